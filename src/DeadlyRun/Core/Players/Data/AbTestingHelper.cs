@@ -1,0 +1,10 @@
+namespace DeadlyRun.Core.Players.Data
+{
+    public class AbTestingHelper
+    {
+        public static bool IsArenaButtonAboveRace()
+        {
+            return Profile.Data.ABCustomDimension > 7;
+        }
+    }
+}

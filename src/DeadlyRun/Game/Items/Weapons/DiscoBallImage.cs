@@ -1,0 +1,39 @@
+using DG.Tweening;
+using JetBrains.Annotations;
+using UnityEngine;
+
+namespace DeadlyRun.Game.Items.Weapons
+{
+    public class DiscoBallImage : MonoBehaviour
+    {
+        [SerializeField, EditorAssigned] private DiscoSound sound;
+        [SerializeField, EditorAssigned] private float bottomYPosition;
+        /// <summary>
+        /// Read when the component is created, so it reflects the screen height at that moment.
+        /// </summary>
+        private float topYPosition = Screen.height;
+
+        public void Show(float duration)
+        {
+            // The drop-in animation runs only when the image is hidden; repeat calls just extend
+            // the sound.
+            if (!gameObject.activeSelf)
+            {
+                transform.DOKill(true);
+                transform.localPosition = new Vector3(0, topYPosition, 0);
+                gameObject.SetActive(true);
+                transform.DOLocalMoveY(bottomYPosition, 1f);
+            }
+            sound.PlayFor(duration);
+        }
+
+        public void Hide()
+        {
+            // DOKill(true) completes any running tween first, so an unfinished drop snaps into
+            // place before the rise starts.
+            transform.DOKill(true);
+            transform.DOLocalMoveY(topYPosition, 1f).OnComplete(
+                () => { gameObject.SetActive(false); });
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DeadlyRun.Network.Responses
+{
+	public class DateResponse: Response
+	{
+		public string Date { get; set; }
+	}
+}

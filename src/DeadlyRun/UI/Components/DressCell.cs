@@ -1,0 +1,9 @@
+namespace DeadlyRun.UI.Components {
+    using UnityEngine;
+
+    /// <summary>
+    /// Has no members; only its presence on a GameObject can matter.
+    /// </summary>
+    public class DressCell : MonoBehaviour {
+    }
+}

@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using DeadlyRun.Core.Players.Profile;
+using DeadlyRun.Game.Players.Rewards;
+using DeadlyRun.Tools;
+using DeadlyRun.UI.Windows.Abstract;
+using Utils;
+
+namespace DeadlyRun.UI.States
+{
+    public class RewardsWindowsState : WindowScreen
+    {
+        private List<Reward> rewards;
+
+        protected override Window InitWindow()
+        {
+            // Works directly on the shared rewards stack, which is cleared after granting.
+            rewards = Data.RewardsStack;
+            UnityEngine.Debug.Log($"Rewards: {rewards.AsString()}");
+            return SingletonMonoBehaviour<WindowPrefabs>.Instance.ShowRewardWindow(rewards);
+        }
+
+        public override void OnStateExit()
+        {
+            UnityEngine.Debug.Log($"exiting reward state");
+            UnityEngine.Debug.Log($"Rewards to get: {rewards.AsString()}");
+            // Each reward is granted once, then the stack is emptied so later visits do not grant
+            // it again.
+            rewards.ForEach(reward => reward.Get());
+
+            Data.CleanUpRewardsStack();
+            
+            base.OnStateExit();
+        }
+    }
+}

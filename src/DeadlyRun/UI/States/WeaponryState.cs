@@ -1,0 +1,25 @@
+using DeadlyRun.UI.Windows.Abstract;
+
+namespace DeadlyRun.UI.States
+{
+	public class WeaponryState : WindowScreen
+	{
+		protected override Window InitWindow()
+		{
+			// Shows the fade, the Next and Back buttons and the object buttons before the window
+			// opens.
+			MenuFlowController.ShowFade();
+			MenuFlowController.ShowNextButton();
+			MenuFlowController.ShowBackButton();
+			
+			MenuFlowController.ShowObjectButtons();
+
+			return MenuFlowController.ShowWeaponry(); 
+		}
+
+		public override void OnStateExit()
+		{
+			base.OnStateExit();
+		}
+	}
+}
