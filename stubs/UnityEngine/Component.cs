@@ -85,6 +85,8 @@ namespace UnityEngine
             }
         }
 
+        internal void SetEnabledSilently(bool value) => enabledValue = value;
+
         public bool isActiveAndEnabled => enabled && gameObjectRef != null && gameObjectRef.IsLive;
     }
 

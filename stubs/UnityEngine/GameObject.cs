@@ -75,6 +75,8 @@ namespace UnityEngine
             }
         }
 
+        internal void SetActiveSilently(bool value) => active = value;
+
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public Component AddComponent(Type type)
