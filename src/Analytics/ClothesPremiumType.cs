@@ -1,0 +1,8 @@
+namespace Analytics
+{
+    public enum ClothesPremiumType
+    {
+        Common,
+        Premium
+    }
+}

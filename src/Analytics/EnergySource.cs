@@ -1,0 +1,10 @@
+namespace Analytics
+{
+    public enum EnergySource
+    {
+        Race,
+        BuyEnergy,
+        Chest,
+        LevelUp
+    }
+}

@@ -1,0 +1,8 @@
+namespace Analytics
+{
+    public enum UnlockResult
+    {
+        Success,
+        AddNotShowed
+    }
+}

@@ -1,0 +1,10 @@
+namespace DeadlyRun.Game.Players.Store
+{
+    public enum ShopItemType
+    {
+        CoinsPackSoft,
+        CoinsPackHard,
+        CoinsPackForAd,
+        EnergyIncrease
+    }
+}

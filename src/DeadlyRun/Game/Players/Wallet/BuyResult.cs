@@ -1,0 +1,8 @@
+namespace DeadlyRun.Game.Players.Wallet
+{
+    public enum BuyResult
+    {
+        Successfull,
+        NotEnoughMoney
+    }
+}

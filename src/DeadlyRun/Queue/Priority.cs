@@ -1,0 +1,10 @@
+namespace DeadlyRun.Queue {
+    /// <summary>
+    /// ExecutionQueue serves lower values first, so High comes before Normal.
+    /// </summary>
+    public enum Priority
+    {
+        High,
+        Normal
+    }
+}
