@@ -36,7 +36,7 @@ public class PlayerQuests
     }
 
     public static bool IsQuestsAvailable => GameSceneController.Instance.GameMode.ShouldTrackQuests
-                                            && Profile.Tutorial.ShowQuestsButton != ShowQuestsButton.No;
+                                            && Profile.Tutorial.ShowQuestsButton != DeadlyRun.Tutorial.ShowElementType.Hide;
 
     public bool HasNotRewardedQuests => CompletedNotShownQuests.Any();
 

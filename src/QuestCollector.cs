@@ -1,4 +1,4 @@
-using DeadlyRun.Core.Players.Profile;
+using static DeadlyRun.Core.Players.Profile;
 using DeadlyRun.Game.Players;
 using DeadlyRun.Game.Items.PlayerItems;
 using DeadlyRun.UI.Game;

@@ -1,3 +1,4 @@
+using DeadlyRun;
 using UnityEngine;
 
 namespace Utils

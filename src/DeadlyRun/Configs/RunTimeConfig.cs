@@ -75,7 +75,7 @@ namespace DeadlyRun.Configs
         private void Save()
         {
             // Saved to local storage only, never to the cloud.
-            SaveController.Save(new ConfigSave(configs), shouldSaveToCloud: false);
+            SaveController.Save(new ConfigSave(configs), false);
         }
 
         /// <summary>

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Base.Physics;
-using DeadlyRun.Analytics;
+using Analytics;
 using DeadlyRun.Configs;
 using DeadlyRun.Core;
 using DeadlyRun.Core.Players;

@@ -12,7 +12,6 @@ using DeadlyRun.UI.Game;
 using DeadlyRun.Utils;
 using JetBrains.Annotations;
 using UnityEngine;
-using Analytics = DeadlyRun.Analytics;
 
 namespace DeadlyRun.Menu.Controllers {
     /// <summary>

@@ -1,4 +1,4 @@
-using DeadlyRun.UI.Windows.Abstract.ObjectsPanel;
+using static DeadlyRun.UI.Windows.Abstract.ObjectsPanel;
 
 namespace DeadlyRun.UI.States
 {

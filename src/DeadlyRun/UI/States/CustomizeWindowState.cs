@@ -1,5 +1,5 @@
 using DeadlyRun.UI.Windows.Abstract;
-using DeadlyRun.UI.Windows.Abstract.ObjectsPanel;
+using static DeadlyRun.UI.Windows.Abstract.ObjectsPanel;
 using DeadlyRun.Utils;
 
 namespace DeadlyRun.UI.States

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using DeadlyRun.Core.Players.Profile;
+using static DeadlyRun.Core.Players.Profile;
 using DeadlyRun.Game.Players.Rewards;
 using DeadlyRun.UI.Windows.Abstract;
 using Utils;

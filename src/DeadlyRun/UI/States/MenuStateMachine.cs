@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using DeadlyRun.Analytics;
-using DeadlyRun.Core.Players.Profile;
+using Analytics;
+using static DeadlyRun.Core.Players.Profile;
 using DeadlyRun.Game.Players.Wallet;
 using DeadlyRun.Quests;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using DeadlyRun.Core.Players.Profile;
+using static DeadlyRun.Core.Players.Profile;
 using DeadlyRun.Game.Players.Rewards;
 using DeadlyRun.Tools;
 using DeadlyRun.UI.Windows.Abstract;

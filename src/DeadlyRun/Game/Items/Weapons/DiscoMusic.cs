@@ -1,6 +1,6 @@
 using System.Collections;
 using DeadlyRun.Configs;
-using DeadlyRun.Core.Players.Profile;
+using static DeadlyRun.Core.Players.Profile;
 using DeadlyRun.Game.Items.PlayerItems;
 using DeadlyRun.Game.Players;
 using DeadlyRun.Game.Players.Commands;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using DeadlyRun.Analytics;
+using Analytics;
 using DeadlyRun.Base.Store;
 using DeadlyRun.Core.Multiplayer;
 using DeadlyRun.Core.Players;

@@ -1,4 +1,4 @@
-using DeadlyRun.Core.Players.Profile;
+using static DeadlyRun.Core.Players.Profile;
 using DeadlyRun.Network;
 using DeadlyRun.Network.Responses;
 using DeadlyRun.Tutorial;

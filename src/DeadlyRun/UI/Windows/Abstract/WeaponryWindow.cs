@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DeadlyRun.Analytics;
+using Analytics;
 using DeadlyRun.Core.Players;
 using DeadlyRun.Core.Players.Boosters;
 using DeadlyRun.Data;

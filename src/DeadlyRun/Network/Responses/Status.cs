@@ -1,0 +1,8 @@
+namespace DeadlyRun.Network.Responses
+{
+    public enum Status
+    {
+        OK,
+        ERROR
+    }
+}
