@@ -21,6 +21,8 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
+        /// <summary>A stand-in sprite is one world unit square, centred on its pivot.</summary>
+        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(1f, 1f, 0f));
     }
 
     public static class Resources
