@@ -85,7 +85,7 @@ namespace UnityEngine
             {
                 foreach (var required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
                 {
-                    if (required != null && GetComponent(required) == null)
+                    if (required != null && !required.IsAbstract && GetComponent(required) == null)
                     {
                         AddComponent(required);
                     }

@@ -154,6 +154,23 @@ namespace UnityEngine
             }
         }
 
+        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
+
+        public void Rotate(Vector3 axis, float angle, Space relativeTo)
+        {
+            var delta = Quaternion.AngleAxis(angle, axis);
+            if (relativeTo == Space.Self)
+            {
+                localRotation = localRotation * delta;
+            }
+            else
+            {
+                rotation = delta * rotation;
+            }
+        }
+
+        public Transform FindChild(string childName) => Find(childName);
+
         public Transform Find(string childName)
         {
             var current = this;
