@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using DeadlyRun;
+using DeadlyRun.Menu.Controllers;
+using DeadlyRun.UI.Game;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DeadlyRun.Tests
+{
+    /// <summary>
+    /// Base of the tests that run the game: each test starts with a fresh engine, an empty
+    /// PlayerPrefs file of its own and the scenes the example host names.
+    /// </summary>
+    public abstract class EngineTest : IDisposable
+    {
+        protected readonly string PrefsFile = Path.Combine(Path.GetTempPath(), $"deadlyrun-test-{Guid.NewGuid():N}.json");
+
+        protected EngineTest()
+        {
+            Environment.SetEnvironmentVariable("DEADLYRUN_PLAYERPREFS", PrefsFile);
+            EngineHost.Reset();
+            EngineHost.RegisterScene("Loading", typeof(AppController), typeof(LoadingSceneController));
+            EngineHost.RegisterScene("MainMenu", typeof(MenuSceneController), typeof(MenuFlowController));
+            EngineHost.RegisterScene("LevelScene", typeof(GameSceneController));
+        }
+
+        /// <summary>Loads the Loading scene and runs frames until the main menu is up.</summary>
+        protected void StartGame()
+        {
+            EngineHost.LoadScene("Loading");
+            Assert.True(EngineHost.RunUntil(() => EngineHost.ActiveScene == "MainMenu", 2000), "The main menu did not load");
+            EngineHost.RunFrames(5);
+        }
+
+        /// <summary>Starts the game again on the same PlayerPrefs file, as a second launch.</summary>
+        protected void Restart()
+        {
+            PlayerPrefs.Save();
+            EngineHost.Reset();
+            EngineHost.RegisterScene("Loading", typeof(AppController), typeof(LoadingSceneController));
+            EngineHost.RegisterScene("MainMenu", typeof(MenuSceneController), typeof(MenuFlowController));
+            EngineHost.RegisterScene("LevelScene", typeof(GameSceneController));
+            StartGame();
+        }
+
+        public void Dispose()
+        {
+            EngineHost.Reset();
+            if (File.Exists(PrefsFile))
+            {
+                File.Delete(PrefsFile);
+            }
+        }
+    }
+}
