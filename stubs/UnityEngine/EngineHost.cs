@@ -1,7 +1,7 @@
 // Engine stand-in: the player loop. Not a Unity API: the host program (example/) and the tests use
 // it to name the root classes of each scene, load a scene and run frames. Each frame advances the
 // clock by a fixed step and runs, in Unity's order: posted async continuations, Start, FixedUpdate,
-// Update, coroutines, tweens (FrameTick), LateUpdate, end-of-frame coroutines, then the objects
+// Update, coroutines, tweens (FrameTick), LateUpdate, OnGUI, end-of-frame coroutines, then the objects
 // destroyed during the frame and a pending scene load. An exception in a message is logged with
 // Debug.LogException and the frame goes on.
 using System;
@@ -142,6 +142,7 @@ namespace UnityEngine
                 Debug.LogException(e);
             }
             Broadcast("LateUpdate");
+            Broadcast("OnGUI");
             StepCoroutines(Wait.EndOfFrame);
             ProcessDestroy();
             ProcessLoads();
@@ -187,7 +188,7 @@ namespace UnityEngine
         {
             foreach (var b in LiveBehaviours())
             {
-                if (b.awoken && b.enabled && Object.IsAlive(b) && b.gameObject.IsLive && (b.started || message != "Update" && message != "LateUpdate" && message != "FixedUpdate"))
+                if (b.awoken && b.enabled && Object.IsAlive(b) && b.gameObject.IsLive && (b.started || message != "Update" && message != "LateUpdate" && message != "FixedUpdate" && message != "OnGUI"))
                 {
                     Call(b, message, args);
                 }
