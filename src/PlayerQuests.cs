@@ -7,8 +7,6 @@ using DeadlyRun;
 using DeadlyRun.Core.Players;
 using DeadlyRun.Core.Players.Saves;
 using DeadlyRun.Game.Items.PlayerItems;
-using DeadlyRun.Game.Levels;
-using DeadlyRun.Game.Modes;
 using DeadlyRun.Game.Players.Rewards;
 using DeadlyRun.Game.Players.Wallet;
 using DeadlyRun.Quests;

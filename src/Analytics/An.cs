@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using DeadlyRun.Configs;
 using DeadlyRun.Core.Players;
-using DeadlyRun.Game.Players.Customization;
-using DeadlyRun.Game.Players.Race;
 using DeadlyRun.Game.Players.Store;
-using DeadlyRun.Game.Players.Store.StarterPacks;
 using DeadlyRun.Game.Players.Wallet;
 using DeadlyRun.Game.Items.PlayerItems;
 using GameAnalyticsSDK;

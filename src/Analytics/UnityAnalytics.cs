@@ -1,17 +1,12 @@
 using UnityEngine;
 using UnityEngine.Analytics;
 using DeadlyRun.Configs;
-using DeadlyRun.Game.Players.Status;
-using DeadlyRun.Game.Players.Race;
 using DeadlyRun.Game.Items;
 using DeadlyRun.Game.Items.PlayerItems;
 using DeadlyRun.Game.Players.Wallet;
 using DeadlyRun.Core.Players;
 using IAnalyticsResult = UnityEngine.Analytics.AnalyticsResult;
-using DeadlyRun.Game.Players.Store.StarterPacks;
-using DeadlyRun.Game.Players.Customization;
 using GameAnalyticsSDK;
-using DeadlyRun.Game.Players.AdsProgram;
 using UnityEngine.Purchasing;
 using DeadlyRun.Game.Players.Store;
 

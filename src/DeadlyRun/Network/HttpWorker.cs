@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Analytics;
-using DeadlyRun.App.Leaderboards;
 using UnityEngine;
 using Coroutiner = Utils.Coroutiner;
 using Debugger = Utils.Debugger;

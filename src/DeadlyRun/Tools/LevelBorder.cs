@@ -1,4 +1,3 @@
-using DeadlyRun.Chunks;
 #if UNITY_5_3
 using UnityEngine.SceneManagement;
 #endif

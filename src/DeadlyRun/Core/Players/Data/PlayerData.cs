@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using DeadlyRun.Core.Facebook;
 using DeadlyRun.Core.Players.Saves;
 using DeadlyRun.Game.Players.Rewards;
 using DeadlyRun.Tools;

@@ -1,7 +1,5 @@
 using System;
 using DeadlyRun.Network;
-using DeadlyRun.Network.Requests;
-using DeadlyRun.Network.Requests.Data;
 using DeadlyRun.Network.Responses;
 using DeadlyRun.Tools;
 using DeadlyRun.Utils;
