@@ -1,0 +1,65 @@
+using System.Linq;
+using Analytics;
+using DeadlyRun.Core.Players;
+using DeadlyRun.Core.Players.Saves;
+using DeadlyRun.Game.Items.PlayerItems;
+using DeadlyRun.Game.Players.Wallet;
+using UnityEngine;
+using Xunit;
+
+namespace DeadlyRun.Tests
+{
+    public class ProfileTests : EngineTest
+    {
+        [Fact]
+        public void NewPlayerGetsTheDefaultOfEverySave()
+        {
+            StartGame();
+
+            Assert.Equal(400, Profile.Wallet.GetAmount(CurrencyType.CoinZ));
+            Assert.Equal(20, Profile.Wallet.GetAmount(CurrencyType.Teeth));
+            Assert.Equal(1, Profile.Level.Level);
+            Assert.True(Profile.Energy.IsFull);
+            Assert.Equal(new[] { PlayerItemType.Fish, PlayerItemType.AngelWings, PlayerItemType.Lego }, Profile.Inventory.Weapons);
+            Assert.False(Profile.Tutorial.ZombieCreated);
+            Assert.StartsWith("Player#", Profile.Data.Name);
+        }
+
+        [Fact]
+        public void ChangesAreSavedAndTheNextStartRestoresThem()
+        {
+            StartGame();
+            Profile.Wallet.AddCurrency(CurrencyType.CoinZ, 150, CurrencyItemType.Cheat);
+            Profile.Energy.LoseOneEnergyPoint(EnergySource.Race);
+            Profile.Data.UpdateName("Rotten");
+            Profile.Level.AddExp(300, CurrencyItemType.Race, RaceType.Practice);
+            EngineHost.RunFrames(2);
+
+            Restart();
+
+            Assert.Equal(550, Profile.Wallet.GetAmount(CurrencyType.CoinZ));
+            Assert.Equal(Profile.Energy.Slots - 1, Profile.Energy.Points);
+            Assert.Equal("Rotten", Profile.Data.Name);
+            Assert.Equal(2, Profile.Level.Level);
+        }
+
+        [Fact]
+        public void AnOldVersionOfTheSavesIsWipedAndAnUnreadableSaveFallsBackToItsDefault()
+        {
+            StartGame();
+            Profile.Wallet.AddCurrency(CurrencyType.CoinZ, 100, CurrencyItemType.Cheat);
+            EngineHost.RunFrames(2);
+
+            PlayerPrefs.SetInt(LocalSaver.VersionKey, LocalSaver.SavesVersion - 1);
+            Restart();
+            Assert.Equal(400, Profile.Wallet.GetAmount(CurrencyType.CoinZ));
+
+            Profile.Wallet.AddCurrency(CurrencyType.CoinZ, 100, CurrencyItemType.Cheat);
+            EngineHost.RunFrames(2);
+            PlayerPrefs.SetString(SaveType.Wallet.ToKey(), "bm90IGEgc2F2ZQ==");
+            Restart();
+            Assert.Equal(400, Profile.Wallet.GetAmount(CurrencyType.CoinZ));
+            Assert.Contains(EngineHost.Log, line => line.Contains("Loading error"));
+        }
+    }
+}
