@@ -3,7 +3,10 @@ using System.IO;
 using DeadlyRun;
 using DeadlyRun.Menu.Controllers;
 using DeadlyRun.UI.Game;
+using Facebook.Unity;
 using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.Purchasing;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -22,6 +25,15 @@ namespace DeadlyRun.Tests
         {
             Environment.SetEnvironmentVariable("DEADLYRUN_PLAYERPREFS", PrefsFile);
             EngineHost.Reset();
+            PhotonCloud.Reset();
+            FacebookStandIn.Reset();
+            BillingStandIn.Reset();
+            AdsStandIn.Reset();
+            RegisterScenes();
+        }
+
+        private static void RegisterScenes()
+        {
             EngineHost.RegisterScene("Loading", typeof(AppController), typeof(LoadingSceneController));
             EngineHost.RegisterScene("MainMenu", typeof(MenuSceneController), typeof(MenuFlowController));
             EngineHost.RegisterScene("LevelScene", typeof(GameSceneController));
@@ -40,9 +52,7 @@ namespace DeadlyRun.Tests
         {
             PlayerPrefs.Save();
             EngineHost.Reset();
-            EngineHost.RegisterScene("Loading", typeof(AppController), typeof(LoadingSceneController));
-            EngineHost.RegisterScene("MainMenu", typeof(MenuSceneController), typeof(MenuFlowController));
-            EngineHost.RegisterScene("LevelScene", typeof(GameSceneController));
+            RegisterScenes();
             StartGame();
         }
 
