@@ -6,6 +6,7 @@ using JetBrains.Annotations;
 using DeadlyRun.Core.Players;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Wallet = DeadlyRun.Game.Players.Wallet;
 
 namespace DeadlyRun.Cheats
 {

@@ -1,5 +1,4 @@
 using static DeadlyRun.Core.Players.Profile;
-using DeadlyRun.Interfaces.UI;
 using DeadlyRun.Tools;
 using JetBrains.Annotations;
 using UnityEngine;

@@ -32,7 +32,7 @@ namespace DeadlyRun.UI.States
             Level.RewardedForLevelUp = true;
             Level.Save();
 
-            Data.HasNewClothes = true;
+            Core.Players.Profile.Data.HasNewClothes = true;
          
             base.OnStateExit();
         }

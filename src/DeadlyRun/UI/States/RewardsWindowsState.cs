@@ -14,7 +14,7 @@ namespace DeadlyRun.UI.States
         protected override Window InitWindow()
         {
             // Works directly on the shared rewards stack, which is cleared after granting.
-            rewards = Data.RewardsStack;
+            rewards = Core.Players.Profile.Data.RewardsStack;
             UnityEngine.Debug.Log($"Rewards: {rewards.AsString()}");
             return SingletonMonoBehaviour<WindowPrefabs>.Instance.ShowRewardWindow(rewards);
         }
@@ -27,7 +27,7 @@ namespace DeadlyRun.UI.States
             // it again.
             rewards.ForEach(reward => reward.Get());
 
-            Data.CleanUpRewardsStack();
+            Core.Players.Profile.Data.CleanUpRewardsStack();
             
             base.OnStateExit();
         }

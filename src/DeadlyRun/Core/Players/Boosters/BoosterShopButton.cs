@@ -1,7 +1,6 @@
 using DeadlyRun.Assets.Source.Base.Utils;
 using DeadlyRun.Menu.Controllers;
 using DeadlyRun.UI.Windows.Abstract;
-using DeadlyRun.UI.Windows.Concrete.ShopWindows.BoostersWindow;
 using DeadlyRun.Utils;
 using JetBrains.Annotations;
 using UnityEngine;

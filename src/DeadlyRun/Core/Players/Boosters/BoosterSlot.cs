@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DeadlyRun.Assets.Source.Base.Utils;
-using DeadlyRun.Core.Boosters.Icons;
 using DeadlyRun.Game.Players.Rewards;
 using DeadlyRun.UI.Components.Views;
 using JetBrains.Annotations;

@@ -14,7 +14,7 @@ namespace DeadlyRun.Game.Players.Rewards
 
         public override void Get()
         {
-            Energy.FullRestore(EnergySource.Chest, true);
+            Core.Players.Profile.Energy.FullRestore(EnergySource.Chest, true);
         }
     }
 }

@@ -39,7 +39,7 @@ namespace DeadlyRun.Game.Players.Rewards
             AddAsList(rewards, new CurrencyReward(CurrencyType.CoinZ, GameValues.ChestV(level), Analytics.CurrencyItemType.Chest));
 
             // With full energy, 5 teeth replace the energy refill.
-            if (Energy.IsFull)
+            if (Profile.Energy.IsFull)
                 AddAsList(rewards, new CurrencyReward(CurrencyType.Teeth, 5, Analytics.CurrencyItemType.Chest));
             else
                 AddAsList(rewards, new RefillEnergyReward());
@@ -78,7 +78,7 @@ namespace DeadlyRun.Game.Players.Rewards
         private static Reward GenerateBoosterReward()
         {
             var level = Level.Level;
-            var list = Boostery.GetAvailableBoosters(level);
+            var list = Profile.Boostery.GetAvailableBoosters(level);
             var boosterType = list.RandomElement();
             var amount = GameValues.FreePerk(level);
 
@@ -205,7 +205,7 @@ namespace DeadlyRun.Game.Players.Rewards
 
             // The booster type uses the profile's current level, not playerLevel.
             var playerLevel2 = Level.Level;
-            var boosterType = Boostery.GetAvailableBoosters(playerLevel2).RandomElement();
+            var boosterType = Profile.Boostery.GetAvailableBoosters(playerLevel2).RandomElement();
             
             // First place gets 3 keys and 4 boosters; second place gets 1 key and 1 booster.
             if (place == 1)
@@ -229,7 +229,7 @@ namespace DeadlyRun.Game.Players.Rewards
             // extra rewards.
             rewards.Add(new CurrencyReward(CurrencyType.Teeth, GameValues.PremPLev(), Analytics.CurrencyItemType.LevelUp));
 
-            var levelUpRewards = Boostery.GetRewardForLevelUp(level);
+            var levelUpRewards = Profile.Boostery.GetRewardForLevelUp(level);
             if (levelUpRewards != null)
                 rewards.AddRange(levelUpRewards);
 

@@ -1,7 +1,6 @@
 using DeadlyRun.Core.Graphics;
 using DeadlyRun.Core.Players;
 using DeadlyRun.Game.Players.Rewards;
-using DeadlyRun.UI.Menus.MainMenu;
 using DeadlyRun.Utils;
 using DG.Tweening;
 using JetBrains.Annotations;

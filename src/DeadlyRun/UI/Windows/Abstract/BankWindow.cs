@@ -5,7 +5,6 @@ namespace DeadlyRun.UI.Windows.Abstract
     using JetBrains.Annotations;
     using System.Linq;
     using DeadlyRun.Game.Players.Store;
-    using Newtonsoft.Json.Utilities;
     using UnityEngine;
     using UnityEngine.UI;
 
@@ -48,7 +47,7 @@ namespace DeadlyRun.UI.Windows.Abstract
 
             ShopItemType type = currency == Wallet.CurrencyType.Teeth ? ShopItemType.CoinsPackSoft : ShopItemType.CoinsPackHard;
             // Gives -1 when no match is found; index is an array index, not a cell index.
-            var index = shopItems.IndexOf(item => item.IsCurrencyPack && item.Type == type);
+            var index = System.Array.FindIndex(shopItems, item => item.IsCurrencyPack && item.Type == type);
             // Adds one for the ad cell that comes before the packs. Index 0 is not shifted, and -1
             // scrolls right by one cell width.
             if (index >0)

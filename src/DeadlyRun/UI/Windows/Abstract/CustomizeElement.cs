@@ -57,7 +57,7 @@ namespace DeadlyRun.UI.Windows.Abstract
 
             if (!model.IsPurchased)
             {
-                price.Init(clothData.premium ? Game.Players.Wallet.CurrencyType.PREMIUM : Game.Players.Wallet.CurrencyType.SIMPLE, model.Price);
+                price.Init(clothData.premium ? DeadlyRun.Game.Players.Wallet.CurrencyType.PREMIUM : DeadlyRun.Game.Players.Wallet.CurrencyType.SIMPLE, model.Price);
                 price.gameObject.SetActive(true);
             }
         }

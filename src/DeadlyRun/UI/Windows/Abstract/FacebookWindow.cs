@@ -10,6 +10,7 @@ using DeadlyRun.Social;
 using JetBrains.Annotations;
 using DeadlyRun.Utils;
 using UnityEngine;
+using Utils;
 
 namespace DeadlyRun.UI.Windows.Abstract
 {

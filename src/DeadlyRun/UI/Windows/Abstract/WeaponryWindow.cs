@@ -6,7 +6,6 @@ using DeadlyRun.Core.Players.Boosters;
 using DeadlyRun.Data;
 using DeadlyRun.Game;
 using DeadlyRun.Game.Players;
-using DeadlyRun.Game.Players.OneRunBoosters;
 using DeadlyRun.Menu.Controllers;
 using DeadlyRun.Tools;
 using DeadlyRun.UI.Components;
@@ -19,6 +18,7 @@ using UnityEngine.UI;
 using AdController = DeadlyRun.Tools.AdController;
 using Extensions = DeadlyRun.Tools.Extensions;
 using PlayerItemType = DeadlyRun.Game.Items.PlayerItems.PlayerItemType;
+using Wallet = DeadlyRun.Game.Players.Wallet;
 
 namespace DeadlyRun.UI.Windows.Abstract
 {
