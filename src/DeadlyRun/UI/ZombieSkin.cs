@@ -17,6 +17,22 @@ namespace DeadlyRun.UI
 		public List<Color> Colors;
 
 		/// <summary>
+		/// The art is set in the editor. A skin made without it (all lists empty) gets one head and
+		/// jaw with no sprite and two colours, so zombies can still be made and dressed:
+		/// RandomColorIndex needs two colours to find a new one.
+		/// </summary>
+		protected override void Init()
+		{
+			if (Heads.Count == 0 && Jaws.Count == 0 && Colors.Count == 0)
+			{
+				Heads.Add(null);
+				Jaws.Add(null);
+				Colors.Add(Color.white);
+				Colors.Add(Color.green);
+			}
+		}
+
+		/// <summary>
 		/// Range with int bounds excludes the maximum, so the result is a valid index; with an
 		/// empty list it returns 0, which is not.
 		/// </summary>

@@ -13,6 +13,7 @@ namespace DeadlyRun.Game.Players
     /// Dresses a character: moves clothing attachments onto bones, tints skin renderers and swaps
     /// head sprites.
     /// </summary>
+    [RequireComponent(typeof(Animator))]
     public class Skeleton : MonoBehaviour
     {
         [SerializeField, UsedImplicitly] private Bone[] bones;

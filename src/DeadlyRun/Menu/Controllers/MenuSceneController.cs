@@ -18,6 +18,7 @@ namespace DeadlyRun.Menu.Controllers {
     /// Runs the menu: an execution queue shows windows, and the selected game mode decides the
     /// ticket price and whether a level may load.
     /// </summary>
+    [RequireComponent(typeof(Animator))]
     public class MenuSceneController : GameGlobalMonoBehaviour<MenuSceneController> {
         private MenuFlowController menuFlow;
         private ExecutionQueue queue;

@@ -18,10 +18,21 @@ namespace DeadlyRun.Game.Players.Clothes
             return CreateCloth(AppConfig.ClothesConfig.clothes.First(data => data.id == id));
         }
 
+        /// <summary>
+        /// Null when the cloth's art is missing (no prefab with a Cloth at its path);
+        /// Skeleton.AttachToSkeleton skips a null cloth, so the zombie is dressed without it.
+        /// </summary>
         public static Cloth CreateCloth(ClothData data)
         {
-            var clothObject = Object.Instantiate(Resources.Load<GameObject>(data.path));
-            var cloth = clothObject.GetComponent<Cloth>() ?? clothObject.AddComponent<Cloth>();
+            var prefab = Resources.Load<GameObject>(data.path);
+            var prefabCloth = prefab != null ? prefab.GetComponent<Cloth>() : null;
+            if (prefabCloth == null)
+            {
+                Debug.LogWarning($"No art for the cloth {data.name} at {data.path}");
+                return null;
+            }
+
+            var cloth = Object.Instantiate(prefabCloth);
             cloth.data = data;
             cloth.id = data.id;
             return cloth;
