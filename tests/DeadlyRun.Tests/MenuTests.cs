@@ -1,0 +1,128 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Analytics;
+using DeadlyRun.Core.Graphics;
+using DeadlyRun.Core.Players;
+using DeadlyRun.Game.Players.Wallet;
+using DeadlyRun.Menu.Controllers;
+using DeadlyRun.Menu.Controllers.states;
+using DeadlyRun.Queue;
+using DeadlyRun.Queue.Commands;
+using DeadlyRun.UI;
+using DeadlyRun.UI.Components;
+using DeadlyRun.UI.States;
+using DeadlyRun.UI.States.Startup;
+using DeadlyRun.UI.Windows.Abstract;
+using DeadlyRun.UI.Windows.Abstract.Menu;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace DeadlyRun.Tests
+{
+    /// <summary>
+    /// The menu's states are entered and left here as the menu Animator's transitions would.
+    /// </summary>
+    public class MenuTests : EngineTest
+    {
+        public MenuTests()
+        {
+            // The menu scene also holds the window prefabs.
+            EngineHost.RegisterScene("MainMenu", typeof(MenuSceneController), typeof(MenuFlowController), typeof(WindowPrefabs));
+        }
+
+        private static Animator MenuAnimator => MenuSceneController.Instance.MenuAnimator;
+
+        [Fact]
+        public void AClickBecomesATriggerAndItsStateOpensAndClosesAPopUp()
+        {
+            StartGame();
+            var energyButton = new GameObject("Energy").AddComponent<EnergyButton>();
+            EngineHost.RunFrames(1);
+
+            energyButton.GetComponent<Button>().onClick.Invoke();
+            Assert.True(MenuAnimator.IsTriggerSet("EnergyClicked"));
+
+            var state = new EnergyScreenState();
+            state.OnStateEnter();
+            EngineHost.RunFrames(1);
+            Assert.False(MenuAnimator.IsTriggerSet("EnergyClicked"));
+            var refill = Object.FindObjectOfType<RefillWindow>();
+            Assert.Equal("PopUpWindows", refill.transform.parent.name);
+
+            state.OnStateExit();
+            EngineHost.RunFrames(1);
+            Assert.False(refill);
+        }
+
+        [Fact]
+        public void TheQueueRunsHighBeforeNormalAndOneForegroundCommandAtATime()
+        {
+            StartGame();
+            var ran = new List<string>();
+            var queue = new ExecutionQueue(new MassInjector());
+            queue.AddToEndOfQueue(new ActionCommand(() => ran.Add("normal")), Priority.Normal);
+            queue.AddToEndOfQueue(new ShowQuestWindowCommand(), Priority.High);
+            queue.AddToEndOfQueue(new ActionCommand(() => ran.Add("high")), Priority.High);
+            queue.StartProcessing();
+            EngineHost.RunFrames(10);
+
+            var quests = Object.FindObjectOfType<QuestListWindow>();
+            Assert.True(quests);
+            Assert.Empty(ran);
+
+            quests.Close();
+            EngineHost.RunFrames(10);
+            Assert.Equal(new[] { "high", "normal" }, ran);
+        }
+
+        [Fact]
+        public void AWindowOpenedByUIBuilderBecomesCurrentAndGetsNextAndBack()
+        {
+            StartGame();
+            var createZombie = new CreateZombieState();
+            createZombie.OnStateEnter();
+            EngineHost.RunFrames(1);
+            Assert.IsType<CreateZombieWindow>(MenuFlowController.Instance.CurrentWindow);
+
+            Object.FindObjectOfType<NextButton>().OnClick();
+            Assert.True(Profile.Tutorial.ZombieCreated);
+            Assert.True(MenuAnimator.IsTriggerSet("NextClicked"));
+            createZombie.OnStateExit();
+
+            var chestRoom = new ChestRoomState();
+            chestRoom.OnStateMachineEnter();
+            foreach (var inner in new[] { "Init", "Choose Chest" })
+            {
+                MenuAnimator.Play(inner);
+                chestRoom.OnStateEnter(MenuAnimator, MenuAnimator.GetCurrentAnimatorStateInfo(0), 0);
+                EngineHost.RunFrames(1);
+            }
+            var room = Assert.IsType<ChestRoomWindow>(MenuFlowController.Instance.CurrentWindow);
+            var buyKeys = room.GetComponentInChildren<Toggle>();
+            Assert.True(buyKeys.isOn);
+
+            MenuFlowController.Instance.ShowBackButton();
+            Object.FindObjectOfType<BackButton>().GetComponent<Button>().onClick.Invoke();
+            Assert.False(buyKeys.isOn);
+            Assert.True(MenuAnimator.IsTriggerSet("BackClicked"));
+        }
+
+        [Fact]
+        public void ACurrencyIndicatorFollowsTheWallet()
+        {
+            StartGame();
+            var indicator = new GameObject("Coins").AddComponent<CurrencyIndicator>();
+            var text = new GameObject("Amount").AddComponent<Text>();
+            // The indicator's counter, as the HUD prefab wires it.
+            typeof(CurrencyIndicator).GetField("value", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(indicator, text.gameObject.AddComponent<AnimatedValue>());
+            EngineHost.RunFrames(60);
+            Assert.Equal("400", text.text);
+
+            Profile.Wallet.AddCurrency(CurrencyType.CoinZ, 150, CurrencyItemType.Cheat);
+            EngineHost.RunFrames(60);
+            Assert.Equal("550", text.text);
+        }
+    }
+}
