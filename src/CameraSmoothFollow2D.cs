@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Base.Physics;
-using Base.Services;
 using DeadlyRun.Levels;
 using JetBrains.Annotations;
 using UnityEngine;

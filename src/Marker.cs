@@ -1,6 +1,3 @@
-using DeadlyRun.Application.Achivement.Data;
-using DeadlyRun.Game.Map.Data;
-using DeadlyRun.Game.Players.Rewards.Abstract;
 using DeadlyRun.Game.Players.Store;
 using JetBrains.Annotations;
 using UnityEngine;

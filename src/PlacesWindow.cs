@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DeadlyRun;
-using DeadlyRun.Game.Levels;
-using DeadlyRun.Game.Modes;
 using DeadlyRun.Game.Players;
 using DeadlyRun.Quests;
 using DeadlyRun.UI;

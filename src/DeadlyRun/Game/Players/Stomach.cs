@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DeadlyRun.Core.Game;
 using DeadlyRun.Game.Players.Modifiers;
 using DeadlyRun.UI.Game.Items;
 using DG.Tweening;

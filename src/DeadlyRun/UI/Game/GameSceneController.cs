@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Analytics;
-using DeadlyRun.Animations;
 using DeadlyRun.Core.Players;
 using DeadlyRun.Game;
 using DeadlyRun.Game.Items;

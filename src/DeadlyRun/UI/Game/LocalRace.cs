@@ -1,6 +1,5 @@
 using DeadlyRun;
 using DeadlyRun.Game.Players;
-using DeadlyRun.Network.PhotonComponents;
 using DeadlyRun.Tools;
 
 namespace DeadlyRun.UI.Game

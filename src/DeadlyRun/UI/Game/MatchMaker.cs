@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DeadlyRun.Core.Players;
-using DeadlyRun.Localization;
 using DeadlyRun.Menu.Controllers;
 using DeadlyRun.Network.NetworkApplications;
 using DeadlyRun.Tools;

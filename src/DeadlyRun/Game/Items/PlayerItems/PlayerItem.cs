@@ -10,7 +10,7 @@ namespace DeadlyRun.Game.Items.PlayerItems
     /// Base for player items. Networked items act only on the owning client; an item without a
     /// PhotonView acts everywhere.
     /// </summary>
-    public abstract class PlayerItem : MonoBehaviour, IPlayerItem
+    public abstract class PlayerItem : Photon.MonoBehaviour, IPlayerItem
     {
         protected PhotonView photonView;
         public PlayerController owner;

@@ -5,7 +5,6 @@ using DeadlyRun.Game.Items.PlayerItems;
 using DeadlyRun.Game.Players;
 using DeadlyRun.Game.Players.Commands;
 using DeadlyRun.UI.Game;
-using DeadlyRun.UI.Utils.ToastMessage;
 using UnityEngine;
 using Utils;
 using Command = DeadlyRun.Game.Players.Commands.Command;

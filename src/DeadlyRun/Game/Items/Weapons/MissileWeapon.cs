@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Linq;
-using AppConfig;
+using static DeadlyRun.AppConfig;
 using DeadlyRun.Configs;
 using DeadlyRun.Game.Items.PlayerItems;
 using DeadlyRun.Game.Players;

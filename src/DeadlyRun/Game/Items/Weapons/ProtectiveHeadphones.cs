@@ -1,5 +1,4 @@
 using System.Linq;
-using DeadlyRun.Game.Items.Pickups;
 using DeadlyRun.Game.Items.PlayerItems;
 using DeadlyRun.Game.Players;
 using DeadlyRun.Game.Players.Commands;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Linq;
 using DeadlyRun.Configs;
-using DeadlyRun.Game.Items.Pickups;
 using DeadlyRun.Game.Items.PlayerItems;
 using DeadlyRun.Game.Players;
 using DeadlyRun.Game.Players.Commands;

@@ -1,5 +1,4 @@
 using DeadlyRun.Game.Players.Commands;
-using DeadlyRun.Game.Sounds;
 using UnityEngine;
 
 namespace DeadlyRun.Game.Players.States

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using DeadlyRun.Game.Players;
-using DeadlyRun.Game.UI.Gameplay;
 using JetBrains.Annotations;
 using UnityEngine;
 

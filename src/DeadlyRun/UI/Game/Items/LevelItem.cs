@@ -21,5 +21,9 @@ namespace DeadlyRun.UI.Game.Items
 		{
 			
 		}
+
+		public virtual void Interact(Player player)
+		{
+		}
 	}
 }

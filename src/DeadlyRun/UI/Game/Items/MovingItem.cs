@@ -2,7 +2,6 @@ using DeadlyRun.Game.Players;
 using JetBrains.Annotations;
 using UnityEngine;
 using DG.Tweening;
-using DeadlyRun.Core.Players.Networking;
 
 namespace DeadlyRun.UI.Game.Items
 {
