@@ -48,7 +48,7 @@ namespace DeadlyRun.UI
 			_nameToPrefabMap.Add ("Cemetary", "Prefabs/Game/Locations/Cemetary");
 		}
 
-		public static T CreateNetworkInstance<T> (Vector3 position, Quaternion rotation, int group) where T : UnityEngine.Object
+		public static T CreateNetworkInstance<T> (Vector3 position, Quaternion rotation, int group = 0) where T : UnityEngine.Object
 		{
 			if (_prefabMap.ContainsKey (typeof(T))) {
 				T newContainer = default(T);

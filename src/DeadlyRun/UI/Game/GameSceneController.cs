@@ -29,6 +29,7 @@ namespace DeadlyRun.UI.Game
     /// Drives one race scene. It gets a match from the current game mode, runs the load queue, and
     /// passes race, hit and quest events to the HUD.
     /// </summary>
+    [RequireComponent(typeof(InputHandler))]
     public class GameSceneController : SingletonMonoBehaviour<GameSceneController>
     {
         [EditorAssigned]

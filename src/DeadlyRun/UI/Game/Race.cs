@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using DeadlyRun.Tools;
 using UnityEngine;
 using Utils;
 using Hashtable = ExitGames.Client.Photon.Hashtable;

@@ -43,7 +43,7 @@ namespace DeadlyRun.UI.Game
 			// this coroutine begins.
 			yield return new WaitForSeconds(7f);
 			GameUI.StartCountdown(5);
-			Tutorial.Instance.StartCounting();
+			Tutorial.Tutorial.Instance.StartCounting();
 			yield return new WaitForSeconds(5f);
 			StartRace();
 		}

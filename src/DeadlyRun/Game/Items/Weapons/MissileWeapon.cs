@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Linq;
-using static DeadlyRun.AppConfig;
 using DeadlyRun.Configs;
 using DeadlyRun.Game.Items.PlayerItems;
 using DeadlyRun.Game.Players;
@@ -349,7 +348,7 @@ namespace DeadlyRun.Game.Items.Weapons
          // instead.
          targetFound = owner != targetPlayer;
          sign = 1;
-         flyingSpeed = GameConfig.MissileFlyingSpeed;
+         flyingSpeed = AppConfig.GameConfig.MissileFlyingSpeed;
          // Parenting, zeroing and unparenting places the rocket exactly at the owner's position in
          // world space.
          transform.parent = owner.transform;

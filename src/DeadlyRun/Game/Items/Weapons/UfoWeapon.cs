@@ -106,7 +106,7 @@ namespace DeadlyRun.Game.Items.Weapons
             HitPlayer(owner.photonView.viewID, targetPlayer.photonView.viewID, Type);
             targetPlayer.TrySetCurrentState(PlayerState.Create(StateType.HangState));
             targetPlayer.transform.SetParent(transform, true);
-            transform.DOMoveY(transform.position.y + LiftHeight, ArrivalTime);
+            transform.DOMove(transform.position + Vector3.up * LiftHeight, ArrivalTime);
             DOVirtual.DelayedCall(owner.Values.Get(PlayerParam.UfoDuration), () =>
             {
                 if (targetPlayer.IsControlledLocally)
@@ -137,7 +137,7 @@ namespace DeadlyRun.Game.Items.Weapons
         private void FlyAway()
         {
             sound.PlayAway();
-            transform.DOMoveY(transform.position.y + AppearHeight, ArrivalTime)
+            transform.DOMove(transform.position + Vector3.up * AppearHeight, ArrivalTime)
                 .OnComplete(() =>
                 {
                     if (photonView.isMine)

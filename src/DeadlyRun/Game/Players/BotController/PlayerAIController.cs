@@ -1,9 +1,12 @@
 using System.Linq;
+using Analytics;
 using DeadlyRun.Configs;
 using DeadlyRun.Game.Items.PlayerItems;
 using DeadlyRun.Game.Players.States;
+using DeadlyRun.UI;
 using DeadlyRun.UI.Game;
 using DeadlyRun.UI.Game.Items;
+using DeadlyRun.Utils;
 using JetBrains.Annotations;
 using UnityEngine;
 using Random = UnityEngine.Random;

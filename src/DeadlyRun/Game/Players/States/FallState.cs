@@ -25,7 +25,7 @@ namespace DeadlyRun.Game.Players.States
             slideDistance = 0f;
             player.Animator.Fall();
             player.Stomach.ResetStomach();
-            player.ResetActiveItems(forceReset: true);
+            player.ResetActiveItems(causedByFall: true);
             // The slide begins at basic run speed whatever speed the player had.
             slideSpeed = AppConfig.GameConfig.BasicPlayerRunSpeed;
         }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using DeadlyRun.UI.Game.Hitlist.HitEvents;
 using DG.Tweening;
 using JetBrains.Annotations;
-using Newtonsoft.Json.Utilities;
 using UnityEngine;
 
 namespace DeadlyRun.UI.Game.Hitlist
@@ -40,7 +39,7 @@ namespace DeadlyRun.UI.Game.Hitlist
 		/// IndexOf returns the first free slot, or an index that is not valid when every slot is
 		/// full.
 		/// </summary>
-		private int FirstEmptyPlace => records.IndexOf(record => record == null);
+		private int FirstEmptyPlace => System.Array.FindIndex(records, record => record == null);
 
 		[UsedImplicitly]
 		public void Start()
