@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using DeadlyRun.Configs;
 using DeadlyRun.Game.Items.PlayerItems;
 using DeadlyRun.Game.Items.Weapons;
-using DeadlyRun.Game.Locations;
 using DeadlyRun.Game.Players.Networking;
 using DeadlyRun.Menu.Controllers;
 using DeadlyRun.Quests;
 using DeadlyRun.UI;
-using DeadlyRun.UI.Menu;
 using DeadlyRun.UI.Windows;
 using DeadlyRun.UI.Windows.Abstract;
 using UnityEngine;
@@ -50,7 +48,7 @@ namespace DeadlyRun.UI
 			_nameToPrefabMap.Add ("Cemetary", "Prefabs/Game/Locations/Cemetary");
 		}
 
-		public static T CreateNetworkInstance<T> (Vector3 position, Quaternion rotation, int group) where T : UnityEngine.Object
+		public static T CreateNetworkInstance<T> (Vector3 position, Quaternion rotation, int group = 0) where T : UnityEngine.Object
 		{
 			if (_prefabMap.ContainsKey (typeof(T))) {
 				T newContainer = default(T);

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Analytics;
-using DeadlyRun.Animations;
 using DeadlyRun.Core.Players;
 using DeadlyRun.Game;
 using DeadlyRun.Game.Items;
@@ -30,6 +29,7 @@ namespace DeadlyRun.UI.Game
     /// Drives one race scene. It gets a match from the current game mode, runs the load queue, and
     /// passes race, hit and quest events to the HUD.
     /// </summary>
+    [RequireComponent(typeof(InputHandler))]
     public class GameSceneController : SingletonMonoBehaviour<GameSceneController>
     {
         [EditorAssigned]

@@ -1,5 +1,4 @@
 using DeadlyRun.Game.Players.Commands;
-using DeadlyRun.Game.Sounds;
 using UnityEngine;
 
 namespace DeadlyRun.Game.Players.States
@@ -26,7 +25,7 @@ namespace DeadlyRun.Game.Players.States
             slideDistance = 0f;
             player.Animator.Fall();
             player.Stomach.ResetStomach();
-            player.ResetActiveItems(forceReset: true);
+            player.ResetActiveItems(causedByFall: true);
             // The slide begins at basic run speed whatever speed the player had.
             slideSpeed = AppConfig.GameConfig.BasicPlayerRunSpeed;
         }
