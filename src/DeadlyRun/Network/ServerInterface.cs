@@ -5,6 +5,7 @@ using DeadlyRun.Core.Players.Saves;
 using DeadlyRun.Network.Responses;
 using Facebook.Unity;
 using UnityEngine;
+using Utils;
 
 namespace DeadlyRun.Network
 {

@@ -5,6 +5,7 @@ using DeadlyRun.Tools;
 using DeadlyRun.Utils;
 using Facebook.Unity;
 using UnityEngine;
+using Utils;
 
 namespace DeadlyRun.Social
 {

@@ -6,6 +6,7 @@ using DeadlyRun.Network.Responses;
 using DeadlyRun.Tools;
 using DeadlyRun.Utils;
 using UnityEngine;
+using Utils;
 
 namespace DeadlyRun.Core.Players.Saves
 {
@@ -126,7 +127,7 @@ namespace DeadlyRun.Core.Players.Saves
                 case SaveType.Config:
                     return new Configs.ConfigSave();
                 case SaveType.Quests:
-                    return new Core.Players.PlayerQuestsSave();
+                    return new global::PlayerQuestsSave();
                     
                 default:
                     throw new ArgumentOutOfRangeException("type", type, null);

@@ -56,7 +56,7 @@ namespace DeadlyRun.Game.Players.Wallet
 
         public void Save()
         {
-            SaveController.Save(new WalletSave(currencies), needsReliableCloudSave: true);
+            SaveController.Save(new WalletSave(currencies), true);
         }
 
         public BuyResult SkipQuest()
