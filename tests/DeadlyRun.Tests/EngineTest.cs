@@ -24,6 +24,8 @@ namespace DeadlyRun.Tests
         protected EngineTest()
         {
             Environment.SetEnvironmentVariable("DEADLYRUN_PLAYERPREFS", PrefsFile);
+            // The game's server is not there unless a test starts the stand-in: a closed local port.
+            Environment.SetEnvironmentVariable("DEADLYRUN_HOST_MAP", "game-server.example:8080=127.0.0.1:9");
             EngineHost.Reset();
             PhotonCloud.Reset();
             FacebookStandIn.Reset();
@@ -43,7 +45,8 @@ namespace DeadlyRun.Tests
         protected void StartGame()
         {
             EngineHost.LoadScene("Loading");
-            Assert.True(EngineHost.RunUntil(() => EngineHost.ActiveScene == "MainMenu", 2000), "The main menu did not load");
+            Assert.True(EngineHost.RunUntil(() => EngineHost.ActiveScene == "MainMenu", 500, true),
+                "The main menu did not load:\n" + string.Join("\n", EngineHost.Log));
             EngineHost.RunFrames(5);
         }
 

@@ -30,9 +30,9 @@ namespace DeadlyRun.Tests
         {
             StartGame();
             Profile.Wallet.AddCurrency(CurrencyType.CoinZ, 150, CurrencyItemType.Cheat);
+            Profile.Level.AddExp(300, CurrencyItemType.Race, RaceType.Practice);
             Profile.Energy.LoseOneEnergyPoint(EnergySource.Race);
             Profile.Data.UpdateName("Rotten");
-            Profile.Level.AddExp(300, CurrencyItemType.Race, RaceType.Practice);
             EngineHost.RunFrames(2);
 
             Restart();
