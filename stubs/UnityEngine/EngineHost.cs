@@ -576,7 +576,7 @@ namespace UnityEngine
                 pendingDestroy.RemoveAll(p => !Object.IsAlive(p.target));
                 ActiveScene = name;
             }
-            Debug.Log($"Scene loaded: {name}");
+            Debug.Log($"Scene loaded: {name} ({string.Join(", ", rootClasses.Select(t => t.Name))})");
             foreach (var type in rootClasses)
             {
                 new GameObject(type.Name).AddComponent(type);
