@@ -6,6 +6,7 @@ using System;
 using System.Diagnostics;
 using DeadlyRun;
 using DeadlyRun.Menu.Controllers;
+using DeadlyRun.UI;
 using DeadlyRun.UI.Game;
 using GameServer;
 using UnityEngine;
@@ -17,7 +18,7 @@ if (server != null)
 }
 
 EngineHost.RegisterScene("Loading", typeof(AppController), typeof(LoadingSceneController));
-EngineHost.RegisterScene("MainMenu", typeof(MenuSceneController), typeof(MenuFlowController));
+EngineHost.RegisterScene("MainMenu", typeof(MenuSceneController), typeof(MenuFlowController), typeof(WindowPrefabs));
 EngineHost.RegisterScene("LevelScene", typeof(GameSceneController));
 
 EngineHost.LoadScene("Loading");

@@ -69,11 +69,15 @@ namespace UnityEngine
         /// <summary>Loads a scene at once, as the player does with its first scene.</summary>
         public static void LoadScene(string name) => WithContext(() => DoLoad(name, false, null));
 
-        public static void RunFrames(int count)
+        public static void RunFrames(int count, bool realTimePacing = false)
         {
             for (int i = 0; i < count && !QuitRequested; i++)
             {
                 RunFrame();
+                if (realTimePacing)
+                {
+                    Thread.Sleep((int)(FrameStep * 1000));
+                }
             }
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using DeadlyRun;
 using DeadlyRun.Menu.Controllers;
+using DeadlyRun.UI;
 using DeadlyRun.UI.Game;
 using Facebook.Unity;
 using UnityEngine;
@@ -37,7 +38,7 @@ namespace DeadlyRun.Tests
         private static void RegisterScenes()
         {
             EngineHost.RegisterScene("Loading", typeof(AppController), typeof(LoadingSceneController));
-            EngineHost.RegisterScene("MainMenu", typeof(MenuSceneController), typeof(MenuFlowController));
+            EngineHost.RegisterScene("MainMenu", typeof(MenuSceneController), typeof(MenuFlowController), typeof(WindowPrefabs));
             EngineHost.RegisterScene("LevelScene", typeof(GameSceneController));
         }
 
@@ -59,7 +60,7 @@ namespace DeadlyRun.Tests
             StartGame();
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             EngineHost.Reset();
             if (File.Exists(PrefsFile))

@@ -1,0 +1,105 @@
+using System;
+using System.Threading.Tasks;
+using Analytics;
+using DeadlyRun.Core.Players;
+using DeadlyRun.Core.Players.Saves;
+using DeadlyRun.Game.Players.Wallet;
+using DeadlyRun.Network;
+using DeadlyRun.Network.Responses;
+using DeadlyRun.UI;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace DeadlyRun.Tests
+{
+    public class CloudTests : EngineTest
+    {
+        private readonly GameServerStandIn server = GameServerStandIn.Start();
+
+        public CloudTests()
+        {
+            Environment.SetEnvironmentVariable("DEADLYRUN_HOST_MAP", server.HostMapFor("game-server.example:8080"));
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            server.Dispose();
+        }
+
+        private static T Await<T>(Task<T> task)
+        {
+            Assert.True(EngineHost.RunUntil(() => task.IsCompleted, 500, true));
+            return task.Result;
+        }
+
+        private void ConnectFacebook()
+        {
+            WindowPrefabs.Instance.ShowCreateZombieWindow(MenuFlowController.Instance.Skeleton).ConnectToFb();
+            Assert.True(EngineHost.RunUntil(() => Profile.Data.HasGuid, 500, true), string.Join("\n", EngineHost.Log));
+            EngineHost.RunFrames(3);
+        }
+
+        private int CloudCoins()
+        {
+            var response = (ProgressResponse)Await(ServerInterface.Load(SaveType.Wallet.ToKey(), Profile.Data.Guid));
+            return response.GetSave<WalletSave>().Currencies[CurrencyType.CoinZ];
+        }
+
+        [Fact]
+        public void ConnectingFacebookGetsAGuidAndTheRewardAndLaterSavesReachTheServer()
+        {
+            StartGame();
+            var teeth = Profile.Wallet.GetAmount(CurrencyType.Teeth);
+
+            ConnectFacebook();
+
+            Assert.Equal(teeth + 32, Profile.Wallet.GetAmount(CurrencyType.Teeth));
+            Assert.True(Profile.Data.IsLoggedInToFacebook());
+            Profile.Wallet.AddCurrency(CurrencyType.CoinZ, 77, CurrencyItemType.Cheat);
+            EngineHost.RunUntil(() => CloudCoins() == 477, 50, true);
+            Assert.Equal(477, CloudCoins());
+        }
+
+        [Fact]
+        public void TheLoadTakesTheNewerOfTheLocalAndTheCloudCopy()
+        {
+            StartGame();
+            ConnectFacebook();
+            var guid = Profile.Data.Guid;
+
+            // A newer cloud copy wins.
+            ServerInterface.Save(SaveType.Wallet.ToKey(), new WalletSave(new System.Collections.Generic.Dictionary<CurrencyType, int>
+                { [CurrencyType.CoinZ] = 9000, [CurrencyType.Teeth] = 1 }), DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeMilliseconds(), guid);
+            EngineHost.RunFrames(10, true);
+            Restart();
+            Assert.Equal(9000, Profile.Wallet.GetAmount(CurrencyType.CoinZ));
+
+            // An older cloud copy loses, and the local one is sent up.
+            Profile.Wallet.AddCurrency(CurrencyType.CoinZ, 1, CurrencyItemType.Cheat);
+            ServerInterface.Save(SaveType.Wallet.ToKey(), new WalletSave(new System.Collections.Generic.Dictionary<CurrencyType, int>
+                { [CurrencyType.CoinZ] = 5, [CurrencyType.Teeth] = 1 }), 1, guid);
+            EngineHost.RunFrames(10, true);
+            Restart();
+            Assert.Equal(9001, Profile.Wallet.GetAmount(CurrencyType.CoinZ));
+            EngineHost.RunUntil(() => CloudCoins() == 9001, 50, true);
+            Assert.Equal(9001, CloudCoins());
+        }
+
+        [Fact]
+        public void WithTheServerDownTheLoadFallsBackToTheLocalSave()
+        {
+            StartGame();
+            ConnectFacebook();
+            Profile.Wallet.AddCurrency(CurrencyType.CoinZ, 10, CurrencyItemType.Cheat);
+            EngineHost.RunFrames(2);
+
+            server.Dispose();
+            Restart();
+
+            Assert.Equal(410, Profile.Wallet.GetAmount(CurrencyType.CoinZ));
+            Assert.Contains(EngineHost.Log, line => line.Contains("using local save"));
+        }
+    }
+}
