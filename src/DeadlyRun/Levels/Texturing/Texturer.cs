@@ -108,7 +108,7 @@ namespace DeadlyRun.Levels.Texturing {
         }
 
         private void InsertSprite(string name, Sprite sprite, GameObject root, Vector3 position, Vector2 scale, float additionalWidth = 0) {
-            InsertSprite(name, sprite, root, position, scale.x, scale.y, 0);
+            InsertSprite(name, sprite, root, position, scale.x, scale.y, additionalWidth);
         }
 
         /// <summary>
