@@ -101,18 +101,14 @@ namespace UnityEngine
 
         public static void RunFrame() => WithContext(Frame);
 
+        /// <summary>
+        /// The thread that runs frames is the game's main thread: it keeps the engine's context,
+        /// so what a script awaits, or a host or test starts between frames, goes on in a frame.
+        /// </summary>
         private static void WithContext(Action action)
         {
-            var previous = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(context);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(previous);
-            }
+            action();
         }
 
         private static void Frame()

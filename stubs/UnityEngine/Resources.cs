@@ -2,10 +2,13 @@
 // src/Resources, copied beside the program. A text file loads as a TextAsset; a ".prefab" file is
 // a list of component class names, one a line, and loads as a prefab whose root carries them; a
 // sprite, or a prefab with no file, loads as a blank placeholder. A missing text gives null.
+// A component line may go on with the values the prefab sets, as name=value (a number, true or
+// false, an enum member's name, text, or @Class for the component of that class on the root).
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -70,15 +73,51 @@ namespace UnityEngine
         private static GameObject BuildPrefab(string name, IEnumerable<string> componentNames)
         {
             var prefab = new GameObject(name, true);
+            var values = new List<(Component, string)>();
             foreach (var line in componentNames.Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")))
             {
-                var type = FindType(line) ?? throw new InvalidOperationException($"Prefab {name}: no component class {line}");
-                if (prefab.GetComponent(type) == null)
-                {
-                    prefab.AddComponent(type);
-                }
+                var parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                var type = FindType(parts[0]) ?? throw new InvalidOperationException($"Prefab {name}: no component class {parts[0]}");
+                var component = prefab.GetComponent(type) ?? prefab.AddComponent(type);
+                values.AddRange(parts.Skip(1).Select(setting => (component, setting)));
+            }
+            foreach (var (component, setting) in values)
+            {
+                SetValue(prefab, component, setting);
             }
             return prefab;
+        }
+
+        private static void SetValue(GameObject prefab, Component component, string setting)
+        {
+            var split = setting.IndexOf('=');
+            var member = setting.Substring(0, split);
+            var text = setting.Substring(split + 1);
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            for (var t = component.GetType(); t != null; t = t.BaseType)
+            {
+                var field = t.GetField(member, flags | BindingFlags.DeclaredOnly);
+                var property = field == null ? t.GetProperty(member, flags | BindingFlags.DeclaredOnly) : null;
+                var memberType = field?.FieldType ?? property?.PropertyType;
+                if (memberType == null)
+                {
+                    continue;
+                }
+                object value = text.StartsWith("@") ? prefab.GetComponent(FindType(text.Substring(1)))
+                    : memberType.IsEnum ? Enum.Parse(memberType, text)
+                    : memberType == typeof(string) ? text
+                    : Convert.ChangeType(text, memberType, System.Globalization.CultureInfo.InvariantCulture);
+                if (field != null)
+                {
+                    field.SetValue(component, value);
+                }
+                else
+                {
+                    property.SetValue(component, value);
+                }
+                return;
+            }
+            throw new InvalidOperationException($"Prefab {prefab.name}: {component.GetType().Name} has no member {member}");
         }
 
         internal static Type FindType(string name) =>

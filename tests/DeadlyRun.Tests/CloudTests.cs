@@ -20,6 +20,8 @@ namespace DeadlyRun.Tests
         public CloudTests()
         {
             Environment.SetEnvironmentVariable("DEADLYRUN_HOST_MAP", server.HostMapFor("game-server.example:8080"));
+            // The first request of a process is slow; the game's one-second timeout is for a warm one.
+            new System.Net.Http.HttpClient().GetStringAsync($"http://127.0.0.1:{server.Port}/tools/date").Wait();
         }
 
         public override void Dispose()

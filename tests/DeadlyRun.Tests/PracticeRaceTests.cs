@@ -24,7 +24,6 @@ namespace DeadlyRun.Tests
     /// </summary>
     public class PracticeRaceTests : EngineTest
     {
-        private const string PlayerPrefab = "Prefabs/Game/Player/NetworkPlayerController";
 
         [Fact]
         public void APracticeRaceRunsFromTheMenuToTheFinishAndBack()
@@ -85,26 +84,11 @@ namespace DeadlyRun.Tests
         {
             EngineHost.RegisterScene("Level1", typeof(TestLevel));
             EngineHost.RegisterScene(Location.Cemetary.ToString(), typeof(Background));
-            PreparePlayerPrefab();
             Profile.Tutorial.CompleteTutorialRace();
 
             MenuSceneController.Instance.SelectGameMode(mode);
             MenuFlowController.Instance.SelectLevel("Level1");
             Assert.True(MenuFlowController.Instance.TryToStartRace());
-        }
-
-        /// <summary>
-        /// The values the editor keeps in the runner prefab, which its text form does not hold: the
-        /// body is moved by PlayerPhysics, not by the engine's gravity, and the body collider is
-        /// the runner's own.
-        /// </summary>
-        private static void PreparePlayerPrefab()
-        {
-            var prefab = Resources.Load<GameObject>(PlayerPrefab);
-            prefab.GetComponent<Rigidbody2D>().isKinematic = true;
-            var role = prefab.GetComponent<PlayerColliderRoleContainer>();
-            role.Role = PlayerColliderRole.Body;
-            role.PlayerHandler = prefab.GetComponent<NetworkPlayerHandler>();
         }
 
         /// <summary>
