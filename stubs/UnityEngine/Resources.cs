@@ -3,7 +3,8 @@
 // a list of component class names, one a line, and loads as a prefab whose root carries them; a
 // sprite, or a prefab with no file, loads as a blank placeholder. A missing text gives null.
 // A component line may go on with the values the prefab sets, as name=value (a number, true or
-// false, an enum member's name, text, or @Class for the component of that class on the root).
+// false, an enum member's name, text, x,y for a Vector2, or @Class for the component of that class on
+// the root).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -106,6 +107,7 @@ namespace UnityEngine
                 object value = text.StartsWith("@") ? prefab.GetComponent(FindType(text.Substring(1)))
                     : memberType.IsEnum ? Enum.Parse(memberType, text)
                     : memberType == typeof(string) ? text
+                    : memberType == typeof(Vector2) ? ParseVector2(text)
                     : Convert.ChangeType(text, memberType, System.Globalization.CultureInfo.InvariantCulture);
                 if (field != null)
                 {
@@ -118,6 +120,13 @@ namespace UnityEngine
                 return;
             }
             throw new InvalidOperationException($"Prefab {prefab.name}: {component.GetType().Name} has no member {member}");
+        }
+
+        /// <summary>A Vector2 written as x,y.</summary>
+        private static Vector2 ParseVector2(string text)
+        {
+            var xy = text.Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            return new Vector2(xy[0], xy[1]);
         }
 
         internal static Type FindType(string name) =>

@@ -207,6 +207,7 @@ namespace DeadlyRun.Game.Players {
 			Stomach.MultiplierChanged += StomachOnMultiplierChanged;
 			weaponPocket = new WeaponPocket(Profile.Weapons);
 			weaponPocket.WeaponChanged += pair => WeaponChanged(pair);
+			ItemUsed += Use;
 			// Starts the cooldown clock so the first analytics report measures from Awake.
 			lastWeaponUsageTime = Time.time;
 		}
