@@ -1,6 +1,7 @@
 using System.Linq;
 using Base.Physics;
 using DeadlyRun.Configs;
+using DeadlyRun.Core.Players;
 using DeadlyRun.Game.Items.PlayerItems;
 using DeadlyRun.Game.Players;
 using DeadlyRun.Game.Players.BotController;
@@ -118,6 +119,67 @@ namespace DeadlyRun.Tests
             EngineHost.RunFrames(10);
             Assert.Equal(x, player.position.x, 2);
             Assert.Equal(StateType.FinishState, StateOf(player));
+        }
+
+        /// <summary>
+        /// A bot standing at x 0 on the floor: with an obstacle ahead it jumps at its strength from
+        /// game.json (strengths only once the tutorial is done), over a pit at even odds, and on
+        /// flat ground never.
+        /// </summary>
+        [Fact]
+        public void ABotJumpsOverPitsAndObstaclesAtItsOdds()
+        {
+            StartGame();
+            var floor = Box("Floor", LayerMask.NameToLayer("platform"), new Vector3(0f, -0.5f, 0f), new Vector2(20f, 1f)).AddComponent<PlatformLevelItem>();
+            Assert.Equal(0, JumpsIn400(floor, 1));
+            Assert.InRange(JumpsIn400(floor, 1, () => Box("Obstacle", LayerMask.NameToLayer("obstacle"), new Vector3(1f, 0.5f, 0f), Vector2.one)), 0, 12);
+
+            Profile.Tutorial.CompleteTutorialRace();
+            Assert.Equal(0, JumpsIn400(floor, 1));
+            Assert.InRange(JumpsIn400(floor, 1, () => Box("Obstacle", LayerMask.NameToLayer("obstacle"), new Vector3(1f, 0.5f, 0f), Vector2.one)), 290, 350);
+            Assert.Equal(400, JumpsIn400(floor, 3, () => Box("Obstacle", LayerMask.NameToLayer("obstacle"), new Vector3(1f, 0.5f, 0f), Vector2.one)));
+
+            // A pit from x 0.6 to 3.
+            floor.transform.position = new Vector3(-9.4f, -0.5f, 0f);
+            Box("Far floor", LayerMask.NameToLayer("platform"), new Vector3(13f, -0.5f, 0f), new Vector2(20f, 1f)).AddComponent<PlatformLevelItem>();
+            Assert.InRange(JumpsIn400(floor, 1), 160, 240);
+        }
+
+        private static GameObject Box(string name, int layer, Vector3 position, Vector2 size)
+        {
+            var box = new GameObject(name) { layer = layer };
+            box.transform.position = position;
+            box.AddComponent<BoxCollider2D>().size = size;
+            return box;
+        }
+
+        /// <summary>How many of 400 fresh bots of that number, each asked once, jump.</summary>
+        private static int JumpsIn400(PlatformLevelItem floor, int botNumber, System.Func<GameObject> ahead = null)
+        {
+            var thing = ahead?.Invoke();
+            Random.seed = 400;
+            var jumps = 0;
+            for (var i = 0; i < 400; i++)
+            {
+                var resolver = new GameObject("Bot").AddComponent<AIResolver>();
+                resolver.playerBounds = new Bounds(new Vector3(0f, 0.5f, 0f), Vector3.one);
+                resolver.currentPlatform = floor;
+                resolver.needCheckJump = true;
+                resolver.jumpDistance = 2.5f;
+                resolver.jumpMaxHeight = 2.5f;
+                resolver.BotNumber = botNumber;
+                resolver.SortPlatforms(resolver.playerBounds);
+                if (resolver.HandleInput() is JumpBeginCommand)
+                {
+                    jumps++;
+                }
+                Object.DestroyImmediate(resolver.gameObject);
+            }
+            if (thing != null)
+            {
+                Object.DestroyImmediate(thing);
+            }
+            return jumps;
         }
     }
 }
