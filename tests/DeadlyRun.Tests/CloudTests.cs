@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using Analytics;
 using DeadlyRun.Core.Players;
@@ -7,6 +8,7 @@ using DeadlyRun.Game.Players.Wallet;
 using DeadlyRun.Network;
 using DeadlyRun.Network.Responses;
 using DeadlyRun.UI;
+using DeadlyRun.UI.Windows.Abstract;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -20,8 +22,12 @@ namespace DeadlyRun.Tests
         public CloudTests()
         {
             Environment.SetEnvironmentVariable("DEADLYRUN_HOST_MAP", server.HostMapFor("game-server.example:8080"));
-            // The first request of a process is slow; the game's one-second timeout is for a warm one.
-            new System.Net.Http.HttpClient().GetStringAsync($"http://127.0.0.1:{server.Port}/tools/date").Wait();
+            // The first requests of a process are slow; the game's one-second timeout is for warm ones.
+            for (var i = 0; i < 3; i++)
+            {
+                var www = new WWW("http://game-server.example:8080/deadlyrun/tools/date");
+                SpinWait.SpinUntil(() => www.isDone, 10000);
+            }
         }
 
         public override void Dispose()
@@ -87,6 +93,27 @@ namespace DeadlyRun.Tests
             Assert.Equal(9001, Profile.Wallet.GetAmount(CurrencyType.CoinZ));
             EngineHost.RunUntil(() => CloudCoins() == 9001, 50, true);
             Assert.Equal(9001, CloudCoins());
+        }
+
+        [Fact]
+        public void AnAccountThatAlreadyHasProgressOffersToLoadIt()
+        {
+            StartGame();
+            ConnectFacebook();
+            Profile.Wallet.AddCurrency(CurrencyType.CoinZ, 1000, CurrencyItemType.Cheat);
+            EngineHost.RunUntil(() => CloudCoins() == 1400, 50, true);
+
+            // The same Facebook user on a new device.
+            PlayerPrefs.DeleteAll();
+            Restart();
+            ConnectFacebook();
+            Assert.Equal(400, Profile.Wallet.GetAmount(CurrencyType.CoinZ));
+
+            UnityEngine.Object.FindObjectOfType<OldFbAccountWindow>().LoadOldAccount();
+            Assert.True(EngineHost.RunUntil(() => EngineHost.ActiveScene == "Loading", 100));
+            Assert.True(EngineHost.RunUntil(() => EngineHost.ActiveScene == "MainMenu", 500, true));
+            Assert.True(AppController.SoftResetExecuted);
+            Assert.Equal(1400, Profile.Wallet.GetAmount(CurrencyType.CoinZ));
         }
 
         [Fact]
