@@ -80,7 +80,7 @@ namespace DeadlyRun.Tests
             Assert.Null(GameSceneController.Instance.Race);
         }
 
-        private static void StartPracticeRace(IGameMode mode)
+        internal static void StartPracticeRace(IGameMode mode)
         {
             EngineHost.RegisterScene("Level1", typeof(TestLevel));
             EngineHost.RegisterScene(Location.Cemetary.ToString(), typeof(Background));
@@ -95,7 +95,7 @@ namespace DeadlyRun.Tests
         /// The few objects of a level: a floor, four spawners, a finish 12 units on, a respawn
         /// portal, the level's floor border and the camera rig.
         /// </summary>
-        private class TestLevel : MonoBehaviour
+        internal class TestLevel : MonoBehaviour
         {
             private void Awake()
             {

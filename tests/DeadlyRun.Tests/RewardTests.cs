@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Analytics;
+using DeadlyRun.Core.Players;
+using DeadlyRun.Core.Players.Boosters;
+using DeadlyRun.Data;
+using DeadlyRun.Game.Players.Rewards;
+using DeadlyRun.Game.Players.Wallet;
+using DeadlyRun.Menu.Controllers;
+using DeadlyRun.UI.Components.Views;
+using DeadlyRun.UI.Game;
+using DeadlyRun.UI.States;
+using DeadlyRun.UI.States.Logic;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace DeadlyRun.Tests
+{
+    /// <summary>
+    /// Issue 11: race rewards and level-up, daily rewards, the chest room.
+    /// </summary>
+    public class RewardTests : EngineTest
+    {
+        private static Animator MenuAnimator => MenuSceneController.Instance.MenuAnimator;
+
+        /// <summary>The icon lists are scene content: one blank entry for each value the code indexes.</summary>
+        internal static void FillIcons()
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            var boosters = (List<PotionView>)typeof(Icons).GetField("boosters", flags).GetValue(Icons.Instance);
+            var weapons = (List<Sprite>)typeof(Icons).GetField("weapons", flags).GetValue(Icons.Instance);
+            foreach (var type in Enum.GetNames(typeof(BoosterType)))
+            {
+                var view = new GameObject(type).AddComponent<PotionView>();
+                view.transform.SetParent(Icons.Instance.transform);
+                boosters.Add(view);
+            }
+            foreach (var type in Enum.GetNames(typeof(DeadlyRun.Game.Items.PlayerItems.PlayerItemType)))
+            {
+                weapons.Add(new Sprite { name = type });
+            }
+        }
+
+        [Fact]
+        public void ARaceCrossingALevelBoundaryLevelsUpAndTheLevelUpIsRewardedOnce()
+        {
+            StartGame();
+            FillIcons();
+            Profile.Level.AddExp(GameValues.TotalExpForLevel(2) - 1, CurrencyItemType.Cheat, RaceType.Practice);
+            PracticeRaceTests.StartPracticeRace(new RewardedRace());
+            Assert.True(EngineHost.RunUntil(() => Profile.Data.RewardsStack != null, 3000), "The race gave no rewards");
+
+            new LoadMenuState().OnStateEnter();
+            Assert.True(EngineHost.RunUntil(() => EngineHost.ActiveScene == "MainMenu" && MenuSceneController.Instance, 500));
+            EngineHost.RunFrames(2);
+            var rewardsState = new RewardsWindowsState();
+            rewardsState.OnStateEnter();
+            rewardsState.OnStateExit();
+            Assert.Equal(2, Profile.Level.Level);
+            Assert.True(MenuAnimator.GetBool("NotYetRewardedForLevelup"));
+
+            var teeth = Profile.Wallet.GetAmount(CurrencyType.Teeth);
+            var jumps = Profile.Inventory.Chest.GetBoosterAmounts(BoosterType.Jump);
+            var levelUp = new LevelUpState();
+            levelUp.OnStateEnter();
+            EngineHost.RunFrames(1);
+            levelUp.OnStateExit();
+            Assert.Equal(teeth + GameValues.PremPLev(), Profile.Wallet.GetAmount(CurrencyType.Teeth));
+            Assert.Equal(jumps + GameValues.FreePerk(2), Profile.Inventory.Chest.GetBoosterAmounts(BoosterType.Jump));
+            Assert.False(MenuAnimator.GetBool("NotYetRewardedForLevelup"));
+
+            // The next start does not offer the level-up again.
+            EngineHost.RunFrames(2);
+            Restart();
+            Assert.Equal(2, Profile.Level.Level);
+            Assert.False(MenuAnimator.GetBool("NotYetRewardedForLevelup"));
+        }
+
+        [Fact]
+        public void TheDailyCheckGivesOneRewardAServerDayTheTutorialRewardOnceAndNoneOffline()
+        {
+            using var server = StartServer();
+            server.Today = new DateTime(2030, 1, 1);
+            StartGame();
+            Assert.True(EngineHost.RunUntil(() => AppConfig.InternetAvailable, 500, true), "The server did not answer");
+            Profile.Tutorial.CompleteTutorialRace();
+            Profile.Tutorial.StartRace();
+            Profile.Tutorial.StartRace();
+
+            // The tutorial's reward first, then one a server day.
+            var keys = Profile.Inventory.Keys;
+            Assert.Equal("GetDailyRewards", Check());
+            var daily = new DailyRewardsState();
+            daily.OnStateEnter();
+            daily.OnStateExit();
+            Assert.Equal(keys + 1, Profile.Inventory.Keys);
+            Assert.Equal("GetDailyRewards", Check());
+            Assert.Equal("2030-01-01", Profile.Inventory.LastDailyRewardDate);
+            Assert.Equal("SkipDailyRewards", Check());
+            server.Today = new DateTime(2030, 1, 2);
+            Assert.Equal("GetDailyRewards", Check());
+            Assert.Equal("SkipDailyRewards", Check());
+
+            server.Today = new DateTime(2030, 1, 3);
+            AppConfig.InternetAvailable = false;
+            Assert.Equal("SkipDailyRewards", Check());
+            Assert.Equal("2030-01-02", Profile.Inventory.LastDailyRewardDate);
+        }
+
+        private static GameServerStandIn StartServer()
+        {
+            var server = GameServerStandIn.Start();
+            Environment.SetEnvironmentVariable("DEADLYRUN_HOST_MAP", server.HostMapFor("game-server.example:8080"));
+            // The first request of a process is slow; the game's one-second timeout is for a warm one.
+            new System.Net.Http.HttpClient().GetStringAsync($"http://127.0.0.1:{server.Port}/tools/date").Wait();
+            return server;
+        }
+
+        /// <summary>Runs the daily check and gives the trigger it set.</summary>
+        private static string Check()
+        {
+            new CheckDailyRewards().OnStateEnter();
+            string trigger = null;
+            EngineHost.RunUntil(() => (trigger = new[] { "GetDailyRewards", "SkipDailyRewards" }
+                .FirstOrDefault(MenuAnimator.IsTriggerSet)) != null, 200, true);
+            return trigger;
+        }
+
+        /// <summary>A local race that rewards as an online race does.</summary>
+        private class RewardedRace : PracticeMode, IGameMode
+        {
+            public new List<Reward> CreateRewards(int level, int place) => new RaceMode().CreateRewards(level, place);
+        }
+    }
+}
