@@ -6,6 +6,7 @@ using Analytics;
 using DeadlyRun.Core.Players;
 using DeadlyRun.Core.Players.Boosters;
 using DeadlyRun.Data;
+using DeadlyRun.Game.Items.PlayerItems;
 using DeadlyRun.Game.Players.Rewards;
 using DeadlyRun.Game.Players.Wallet;
 using DeadlyRun.Menu.Controllers;
@@ -13,8 +14,10 @@ using DeadlyRun.UI.Components.Views;
 using DeadlyRun.UI.Game;
 using DeadlyRun.UI.States;
 using DeadlyRun.UI.States.Logic;
+using DeadlyRun.UI.Windows.Abstract;
 using GameServer;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace DeadlyRun.Tests
@@ -38,7 +41,7 @@ namespace DeadlyRun.Tests
                 view.transform.SetParent(Icons.Instance.transform);
                 boosters.Add(view);
             }
-            foreach (var type in Enum.GetNames(typeof(DeadlyRun.Game.Items.PlayerItems.PlayerItemType)))
+            foreach (var type in Enum.GetNames(typeof(PlayerItemType)))
             {
                 weapons.Add(new Sprite { name = type });
             }
@@ -108,6 +111,47 @@ namespace DeadlyRun.Tests
             AppConfig.InternetAvailable = false;
             Assert.Equal("SkipDailyRewards", Check());
             Assert.Equal("2030-01-02", Profile.Inventory.LastDailyRewardDate);
+        }
+
+        [Fact]
+        public void OpeningAChestSpendsAKeyAndGrantsItsRewardsAndWithNoKeysNothingOpens()
+        {
+            StartGame();
+            FillIcons();
+            var chestRoom = new ChestRoomState();
+            chestRoom.OnStateMachineEnter();
+            MenuAnimator.Play("Init");
+            chestRoom.OnStateEnter(MenuAnimator, MenuAnimator.GetCurrentAnimatorStateInfo(0), 0);
+            // The room's chests are scene content: two of them.
+            var room = UnityEngine.Object.FindObjectOfType<ChestRoomWindow>();
+            var chests = (List<ChestView>)typeof(ChestRoomWindow).GetField("chests", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(room);
+            chests.Add(new GameObject("Chest 1").AddComponent<ChestView>());
+            chests.Add(new GameObject("Chest 2").AddComponent<ChestView>());
+            MenuAnimator.Play("Choose Chest");
+            chestRoom.OnStateEnter(MenuAnimator, MenuAnimator.GetCurrentAnimatorStateInfo(0), 0);
+            EngineHost.RunFrames(30);
+
+            // Without keys the chest does not open.
+            Assert.Equal(0, Profile.Inventory.Keys);
+            chests[0].GetComponentInChildren<Button>().onClick.Invoke();
+            Assert.Null(UnityEngine.Object.FindObjectOfType<RewardWindow>());
+
+            // Keys bought with teeth; the weapon slot comes first: at level 1 the hot sauce.
+            var teeth = Profile.Wallet.GetAmount(CurrencyType.Teeth);
+            room.OnBuyClicked();
+            Assert.Equal(teeth - GameValues.KeysCost(), Profile.Wallet.GetAmount(CurrencyType.Teeth));
+            chests[0].GetComponentInChildren<Button>().onClick.Invoke();
+            Assert.Equal(2, Profile.Inventory.Keys);
+            Assert.True(UnityEngine.Object.FindObjectOfType<RewardWindow>());
+            Assert.DoesNotContain(PlayerItemType.Tobasco, Profile.Inventory.Weapons);
+            room.OnNextAction();
+            EngineHost.RunFrames(120);
+            Assert.Contains(PlayerItemType.Tobasco, Profile.Inventory.Weapons);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<RewardWindow>());
+
+            // An opened chest does not open again.
+            chests[0].GetComponentInChildren<Button>().onClick.Invoke();
+            Assert.Equal(2, Profile.Inventory.Keys);
         }
 
         private static GameServerStandIn StartServer()
