@@ -1,0 +1,150 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Base.Store;
+using DeadlyRun.Core.Players;
+using DeadlyRun.Core.Players.Saves;
+using DeadlyRun.Data;
+using DeadlyRun.Game.Players.Energy;
+using DeadlyRun.Game.Players.Store;
+using DeadlyRun.Game.Players.Wallet;
+using DeadlyRun.Menu.Controllers;
+using DeadlyRun.UI;
+using DeadlyRun.UI.Components;
+using DeadlyRun.UI.Game;
+using DeadlyRun.UI.States;
+using DeadlyRun.UI.Windows.Abstract;
+using DeadlyRun.UI.Windows.InventoryWindow;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+namespace DeadlyRun.Tests
+{
+    /// <summary>
+    /// Issue 14: the coin and teeth banks, the energy spent on races and its refill.
+    /// </summary>
+    public class BankAndEnergyTests : EngineTest
+    {
+        private static Animator MenuAnimator => MenuSceneController.Instance.MenuAnimator;
+
+        [Fact]
+        public void AMoneyPackGrantsNothingUnpaidAndThePackWhenPaid()
+        {
+            StartGame();
+            var cells = OpenBank(new TeethBankState());
+            // The ad cell first, then the packs in the config's order.
+            var teethPack = cells.GetChild(1).GetComponent<ShopItemCell>();
+            var amount = GameValues.AmountOfCurrencyPackForLevel(Profile.Level.Level, 1, ShopItemType.CoinsPackHard);
+            Assert.Equal(amount.ToString(), ((Text)Get(teethPack, "amount")).text);
+
+            teethPack.OnClick();
+            EngineHost.RunFrames(3);
+            Assert.Equal(20, Profile.Wallet.GetAmount(CurrencyType.Teeth));
+            Assert.Contains(EngineHost.Log, line => line.Contains("teeth_pack_1 failed"));
+
+            BillingStandIn.Pays = true;
+            teethPack.OnClick();
+            EngineHost.RunFrames(3);
+            Assert.Equal(20 + amount, Profile.Wallet.GetAmount(CurrencyType.Teeth));
+            Assert.Equal(new[] { "teeth_pack_1" }, BillingStandIn.Paid);
+        }
+
+        [Fact]
+        public void ASoftPackTradesTeethForCoinsOrIsRefusedAndTheAdPackGrantsOnFinished()
+        {
+            StartGame();
+            var cells = OpenBank(new CoinsBankState());
+            var softPack = cells.GetChild(6).GetComponent<ShopItemCell>();
+            var biggerSoftPack = cells.GetChild(7).GetComponent<ShopItemCell>();
+
+            biggerSoftPack.OnClick();
+            Assert.Equal(0, Profile.Wallet.GetAmount(CurrencyType.Teeth));
+            Assert.Equal(400 + ShopItem.amountsOfSoft[1], Profile.Wallet.GetAmount(CurrencyType.CoinZ));
+
+            softPack.OnClick();
+            Assert.Equal(400 + ShopItem.amountsOfSoft[1], Profile.Wallet.GetAmount(CurrencyType.CoinZ));
+            Assert.True(MenuAnimator.IsTriggerSet("TeethBankClicked"));
+
+            var adPack = cells.GetChild(0).GetComponent<ShopItemCell>();
+            adPack.OnClick();
+            EngineHost.RunFrames(3);
+            var forAd = GameValues.AmountOfCurrencyPackForLevel(Profile.Level.Level, 1, ShopItemType.CoinsPackForAd);
+            Assert.Equal(400 + ShopItem.amountsOfSoft[1] + forAd, Profile.Wallet.GetAmount(CurrencyType.CoinZ));
+            Assert.False(adPack);
+        }
+
+        [Fact]
+        public void AnEnergyPointSpentOnARaceComesBackAfterTheTimer()
+        {
+            StartGame();
+            new RaceMode().SpendPrice();
+            Assert.Equal(PlayerEnergy.DefaultSlots - 1, Profile.Energy.Points);
+            Assert.InRange(Profile.Energy.TimeTillRestore, PlayerEnergy.RestoreTime - TimeSpan.FromMinutes(1), PlayerEnergy.RestoreTime);
+
+            // The restore timer started all but two seconds of a restore time ago, as after ten
+            // minutes away: the point is due while the menu's energy indicator is up.
+            var startedAt = DateTime.UtcNow - PlayerEnergy.RestoreTime + TimeSpan.FromSeconds(2);
+            SaveController.Save(new EnergySave(Profile.Energy.Points, Profile.Energy.Slots, startedAt.Ticks));
+            EngineHost.RunFrames(1);
+            Restart();
+            var indicator = new GameObject("Energy").AddComponent<EnergyIndicator>();
+            var timer = new GameObject("Timer").AddComponent<Timer>();
+            Set(indicator, "timer", timer);
+
+            Assert.True(EngineHost.RunUntil(() => Profile.Energy.IsFull, 250, true), "The point did not come back");
+            EngineHost.RunFrames(1);
+            Assert.Equal($"{PlayerEnergy.DefaultSlots}/{PlayerEnergy.DefaultSlots}", timer.GetComponent<Text>().text);
+        }
+
+        [Fact]
+        public void TheRefillWindowFillsTheEnergyForItsPrice()
+        {
+            StartGame();
+            new RaceMode().SpendPrice();
+            new RaceMode().SpendPrice();
+            var state = new EnergyScreenState();
+            state.OnStateEnter();
+            EngineHost.RunFrames(1);
+
+            UnityEngine.Object.FindObjectOfType<RefillWindow>().OnRefillClicked();
+            Assert.True(Profile.Energy.IsFull);
+            Assert.Equal(20 - 2, Profile.Wallet.GetAmount(CurrencyType.Teeth));
+        }
+
+        /// <summary>
+        /// Opens a bank through its menu state, with the bank prefab's content as the scene wires
+        /// it: a parent for the cells, the five tier icons of a pack cell and the ad cell with its
+        /// width. Gives the parent of the cells.
+        /// </summary>
+        private static Transform OpenBank(ModalWindowScreen state)
+        {
+            var bank = (BankWindow)Get(Store.Instance, "bankPrefab");
+            var cells = new GameObject("Cells").transform;
+            Set(bank, "cellsParent", cells);
+            var cell = (ShopItemCell)Get(bank, "itemPrefab");
+            Set(cell, "softIcons", FiveIcons());
+            Set(cell, "hardIcons", FiveIcons());
+            var adCell = new GameObject("Ad cell");
+            adCell.AddComponent<LayoutElement>().minWidth = 300f;
+            Set(bank, "adItemPrefab", adCell.AddComponent(typeof(ShopItemCell).Assembly.GetType("DeadlyRun.UI.Windows.InventoryWindow.ShopItemCellWithAd")));
+
+            state.OnStateEnter();
+            EngineHost.RunFrames(1);
+            Assert.Equal(11, cells.childCount);
+            return cells;
+        }
+
+        private static System.Collections.Generic.List<Image> FiveIcons() =>
+            Enumerable.Range(0, 5).Select(i => new GameObject("Icon").AddComponent<Image>()).ToList();
+
+        private static FieldInfo Field(Type type, string name) =>
+            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+            ?? Field(type.BaseType, name);
+
+        internal static object Get(object target, string name) => Field(target.GetType(), name).GetValue(target);
+
+        internal static void Set(object target, string name, object value) => Field(target.GetType(), name).SetValue(target, value);
+    }
+}
