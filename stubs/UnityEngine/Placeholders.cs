@@ -1,6 +1,7 @@
 // Engine stand-in: scene wiring. Scenes and prefabs are engine assets and are not here, so when a
 // script component is created, each field marked [SerializeField] (or public) that the editor
-// would have filled and that is still null gets a blank placeholder: a GameObject or engine
+// would have filled and that is still null gets the script of its type that the owner's object or
+// a child already carries, else a blank placeholder: a GameObject or engine
 // component becomes a child object of the owner; a script component becomes a blank prefab-like
 // asset of that type, which runs no messages until it is instantiated. Each type is wired once
 // along a chain, so no cycle forms. Arrays and lists become empty, strings "" and plain
@@ -57,7 +58,7 @@ namespace UnityEngine
                 {
                     if (field.GetValue(component) == null)
                     {
-                        var value = Create(field.FieldType, field.Name, component.gameObject);
+                        var value = InHierarchy(field.FieldType, component) ?? Create(field.FieldType, field.Name, component.gameObject);
                         if (value != null)
                         {
                             field.SetValue(component, value);
@@ -70,6 +71,15 @@ namespace UnityEngine
                 wiring.Remove(type);
             }
         }
+
+        /// <summary>
+        /// A script of that type that the owner's object or its children already carry: the one a
+        /// prefab's author would have wired.
+        /// </summary>
+        private static Component InHierarchy(Type type, Component owner) =>
+            typeof(MonoBehaviour).IsAssignableFrom(type) && !IsEngineType(type)
+                ? owner.gameObject.GetComponentsInChildren<Component>(true).FirstOrDefault(c => c != owner && type.IsInstanceOfType(c))
+                : null;
 
         private static object Create(Type type, string name, GameObject owner)
         {

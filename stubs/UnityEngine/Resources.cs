@@ -4,7 +4,8 @@
 // sprite, or a prefab with no file, loads as a blank placeholder. A missing text gives null.
 // A component line may go on with the values the prefab sets, as name=value (a number, true or
 // false, an enum member's name, text, x,y for a Vector2, or @Class for the component of that class on
-// the root).
+// the root). A class name written Child/Class, or Child/Grandchild/Class, puts the component on
+// that child of the root, made on first mention.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -78,8 +79,14 @@ namespace UnityEngine
             foreach (var line in componentNames.Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")))
             {
                 var parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                var type = FindType(parts[0]) ?? throw new InvalidOperationException($"Prefab {name}: no component class {parts[0]}");
-                var component = prefab.GetComponent(type) ?? prefab.AddComponent(type);
+                var path = parts[0].Split('/');
+                var holder = prefab;
+                foreach (var childName in path.Take(path.Length - 1))
+                {
+                    holder = holder.transform.Find(childName)?.gameObject ?? ChildOf(holder, childName);
+                }
+                var type = FindType(path[path.Length - 1]) ?? throw new InvalidOperationException($"Prefab {name}: no component class {parts[0]}");
+                var component = holder.GetComponent(type) ?? holder.AddComponent(type);
                 values.AddRange(parts.Skip(1).Select(setting => (component, setting)));
             }
             foreach (var (component, setting) in values)
@@ -87,6 +94,13 @@ namespace UnityEngine
                 SetValue(prefab, component, setting);
             }
             return prefab;
+        }
+
+        private static GameObject ChildOf(GameObject parent, string name)
+        {
+            var child = new GameObject(name, true);
+            child.transform.SetParent(parent.transform, false);
+            return child;
         }
 
         private static void SetValue(GameObject prefab, Component component, string setting)
