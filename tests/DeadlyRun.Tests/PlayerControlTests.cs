@@ -21,7 +21,7 @@ namespace DeadlyRun.Tests
     public class PlayerControlTests : EngineTest
     {
         /// <summary>Starts a practice race and runs until the user's runner runs.</summary>
-        internal static PlayerController StartRunning()
+        internal static PlayerController StartRunning(bool keepBots = false)
         {
             PracticeRaceTests.StartPracticeRace(new PracticeRaceTests.RewardedPracticeMode());
             Assert.True(EngineHost.RunUntil(() => GameSceneController.Instance?.Race?.UserPlayer?.CurrentState?.StateType == StateType.RunState, 1000),
@@ -31,9 +31,9 @@ namespace DeadlyRun.Tests
             floor.AddComponent<BoxCollider2D>().size = new Vector2(1000f, 1f);
             floor.GetComponent<BoxCollider2D>().isTrigger = true;
             floor.AddComponent<PlatformLevelItem>();
-            // The bots and their weapons are taken out, and the finish is moved out of the way
+            // The bots and their weapons are taken out unless asked for, and the finish is moved out of the way
             // until the test wants it.
-            foreach (var bot in Object.FindObjectsOfType<PlayerAIController>())
+            foreach (var bot in keepBots ? new PlayerAIController[0] : Object.FindObjectsOfType<PlayerAIController>())
             {
                 Object.Destroy(bot.gameObject);
             }

@@ -52,7 +52,6 @@ namespace DeadlyRun.Game.Items.Weapons
             }
 
             photonView.RPC("StartUfo", PhotonTargets.All, target.photonView.viewID, player.photonView.viewID);
-            player.OnItemUse(Type);
         }
 
         /// <summary>

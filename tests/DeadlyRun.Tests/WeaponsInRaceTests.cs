@@ -1,0 +1,139 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using DeadlyRun.Game.Items.PlayerItems;
+using DeadlyRun.Game.Players;
+using DeadlyRun.Game.Players.BotController;
+using DeadlyRun.Game.Players.Commands;
+using DeadlyRun.Game.Players.States;
+using DeadlyRun.UI.Game;
+using DeadlyRun.UI.Game.Hitlist;
+using DeadlyRun.UI.Game.Hitlist.HitEvents;
+using DeadlyRun.UI.Game.Items;
+using UnityEngine;
+using Xunit;
+
+namespace DeadlyRun.Tests
+{
+    /// <summary>
+    /// Issue 9: items fired through the runner's own UseWeapon in a practice race, a pick-up and a
+    /// level item.
+    /// </summary>
+    public class WeaponsInRaceTests : EngineTest
+    {
+        private PlayerController user;
+        private PlayerAIController[] bots;
+
+        /// <summary>A running race whose bots have already used their three weapons.</summary>
+        private void StartRace()
+        {
+            StartGame();
+            user = PlayerControlTests.StartRunning(true);
+            bots = Object.FindObjectsOfType<PlayerAIController>();
+            foreach (var bot in bots)
+            {
+                typeof(PlayerAIController).GetField("weaponUsedTimes", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(bot, 3);
+            }
+        }
+
+        /// <summary>The events waiting in the race HUD's hit list.</summary>
+        private static Queue<HitEvent> HitList()
+        {
+            const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            var list = typeof(GameUIView).GetField("hitList", flags).GetValue(GameSceneController.Instance.GameUi);
+            return (Queue<HitEvent>)typeof(HitList).GetField("addQueue", flags).GetValue(list);
+        }
+
+        [Fact]
+        public void AFishHitsTheNearestRivalAhead()
+        {
+            StartRace();
+            var shooter = bots[0];
+            var rearX = bots.Min(bot => bot.position.x);
+            shooter.transform.position = new Vector3(rearX - 6f, 0f, 0f);
+            user.transform.position = new Vector3(rearX - 3f, 0f, 0f);
+
+            shooter.UseWeapon(PlayerItemType.Fish);
+
+            Assert.True(EngineHost.RunUntil(() => user.CurrentState.StateType == StateType.FallState, 300), "The fish did not knock the user down");
+            Assert.All(bots, bot => Assert.NotEqual(StateType.FallState, bot.CurrentState.StateType));
+            EngineHost.RunFrames(2);
+            var hit = Assert.IsType<FragEvent>(HitList().Last());
+            Assert.Equal((shooter.Name, user.Name), (hit.LeftText, hit.RightText));
+        }
+
+        [Fact]
+        public void AUfoCarriesTheLeaderAwayForItsDuration()
+        {
+            StartRace();
+            user.transform.position = new Vector3(bots.Max(bot => bot.position.x) + 3f, 0f, 0f);
+
+            bots[0].UseWeapon(PlayerItemType.Ufo);
+
+            Assert.True(EngineHost.RunUntil(() => user.CurrentState.StateType == StateType.HangState, 300), "The UFO did not catch the leader");
+            var caughtAt = Time.time;
+            EngineHost.RunFrames(30);
+            Assert.True(user.position.y > 2f, "The caught runner is not lifted");
+            Assert.True(EngineHost.RunUntil(() => user.CurrentState.StateType == StateType.FallState, 600), "The UFO did not let go");
+            Assert.InRange(Time.time - caughtAt, user.Values.Get(Configs.PlayerParam.UfoDuration), user.Values.Get(Configs.PlayerParam.UfoDuration) + 0.5f);
+            var hit = Assert.IsType<FragEvent>(HitList().Last());
+            Assert.Equal((bots[0].Name, user.Name), (hit.LeftText, hit.RightText));
+        }
+
+        /// <summary>The disco ball makes every other runner dance; its owner gets headphones and runs on.</summary>
+        [Fact]
+        public void ADiscoBallMakesTheOthersDance()
+        {
+            StartRace();
+
+            user.UseWeapon(PlayerItemType.DiscoBall);
+            EngineHost.RunFrames(3);
+
+            Assert.All(bots, bot => Assert.Equal(StateType.DanceState, bot.CurrentState.StateType));
+            Assert.Equal(StateType.RunState, user.CurrentState.StateType);
+            Assert.True(user.HasItem(PlayerItemType.ProtectiveHeadphones));
+            Assert.Equal(user.Name, Assert.IsType<DiscoBallEvent>(HitList().Last()).LeftText);
+        }
+
+        /// <summary>Angel wings take the next fall for their owner and are used up by it.</summary>
+        [Fact]
+        public void AngelWingsTakeTheOwnersNextFall()
+        {
+            StartRace();
+
+            user.UseWeapon(PlayerItemType.AngelWings);
+            EngineHost.RunFrames(2);
+            Assert.True(user.HasShield);
+
+            user.HandleCommand(new FallCommand(false));
+            Assert.Equal(StateType.RunState, user.CurrentState.StateType);
+            Assert.False(user.HasShield);
+            EngineHost.RunFrames(2);
+            Assert.Equal(user.Name, Assert.IsType<ShieldEvent>(HitList().Last()).LeftText);
+        }
+
+        /// <summary>Food on the track feeds the runner who touches it; a spring throws him up.</summary>
+        [Fact]
+        public void APickUpAndASpringActOnTheRunnerWhoTouchesThem()
+        {
+            StartRace();
+            user.transform.position = new Vector3(bots.Max(bot => bot.position.x) + 3f, 0f, 0f);
+            var food = new GameObject("Food");
+            food.transform.position = user.position + new Vector3(3f, 0.5f, 0f);
+            food.AddComponent<BoxCollider2D>().isTrigger = true;
+            food.AddComponent<PhotonView>();
+            food.AddComponent<FoodPickUp>().CollideWith = PlayerColliderRole.Body;
+
+            Assert.True(EngineHost.RunUntil(() => user.Stomach.Count == 1, 120), "The food was not eaten");
+
+            var spring = new GameObject("Spring");
+            spring.transform.position = user.position + new Vector3(3f, 0.5f, 0f);
+            spring.AddComponent<BoxCollider2D>().isTrigger = true;
+            spring.AddComponent<SpringLevelItem>().Force = new Vector2(2f, 12f);
+
+            Assert.True(EngineHost.RunUntil(() => user.CurrentState.StateType == StateType.JumpState, 120), "The spring did not throw the runner");
+            Assert.Equal(user.CurrentHorizontalSpeed + 2f, user.CurrentState.HorizontalSpeed, 3);
+            Assert.True(user.GetComponent<Base.Physics.PlayerPhysics>().Velocity.y > 10f);
+        }
+    }
+}
