@@ -89,7 +89,7 @@ namespace DeadlyRun.Quests
 	    public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
 		{
 			// Stores the concrete class name next to the data.
-			info.AddValue("$type", GetType().ToString());
+			info.AddValue("$type", $"{GetType()}, {GetType().Assembly.GetName().Name}");
 			info.AddValue("Tier", Tier);
 			info.AddValue("IsCompleted", IsCompleted);
 		}
