@@ -148,47 +148,47 @@ public class PlayerQuests
 
     public virtual void AddWeaponUsage(PlayerItemType item)
     {
-        ActiveQuests.ForEach(quest => quest.AddWeaponUsage(item));
+        ActiveQuests.ToList().ForEach(quest => quest.AddWeaponUsage(item));
     }
 
     public virtual void Jump()
     {
-        ActiveQuests.ForEach(quest => quest.Jump());
+        ActiveQuests.ToList().ForEach(quest => quest.Jump());
     }
 
     public virtual void StartRace()
     {
-        ActiveQuests.ForEach(quest => quest.StartRace());
+        ActiveQuests.ToList().ForEach(quest => quest.StartRace());
     }
 
     public virtual void FinishRace(int place)
     {
-        ActiveQuests.ForEach(quest => quest.FinishRace(place));
+        ActiveQuests.ToList().ForEach(quest => quest.FinishRace(place));
     }
 
     public virtual void FailRace()
     {
-        ActiveQuests.ForEach(quest => quest.FailRace());
+        ActiveQuests.ToList().ForEach(quest => quest.FailRace());
     }
 
     public virtual void Fall(bool isObstacle)
     {
-        ActiveQuests.ForEach(quest => quest.Fall(isObstacle));
+        ActiveQuests.ToList().ForEach(quest => quest.Fall(isObstacle));
     }
 
     public virtual void UseEnergy()
     {
-        ActiveQuests.ForEach(quest => quest.UseEnergy());
+        ActiveQuests.ToList().ForEach(quest => quest.UseEnergy());
     }
 
     public virtual void UseJerk()
     {
-        ActiveQuests.ForEach(quest => quest.UseJerk());
+        ActiveQuests.ToList().ForEach(quest => quest.UseJerk());
     }
 
     public void Move(Vector3 vector3)
     {
-        ActiveQuests.ForEach(quest => quest.Move(vector3));
+        ActiveQuests.ToList().ForEach(quest => quest.Move(vector3));
     }
 
     public List<Quest> GetAllQuests()

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DeadlyRun.Core.Players;
+using DeadlyRun.Core.Players.Saves;
+using DeadlyRun.Game.Players.Wallet;
+using DeadlyRun.Menu.Controllers;
+using DeadlyRun.Quests;
+using DeadlyRun.UI.Game;
+using DeadlyRun.UI.States;
+using DeadlyRun.UI.Windows.Abstract;
+using UnityEngine;
+using Xunit;
+
+namespace DeadlyRun.Tests
+{
+    /// <summary>
+    /// Issue 13: quests fed by races, claimed, skipped, saved.
+    /// </summary>
+    public class QuestTests : EngineTest
+    {
+        private static readonly Type JumpPerRun = typeof(Quest).Assembly.GetType("DeadlyRun.Quests.JumpNTimesPerRun");
+
+        /// <summary>Starts the game on a quest save holding the given quests and stack.</summary>
+        private void StartWithQuests(int leftInStack, params Quest[] active)
+        {
+            StartGame();
+            EngineHost.RunFrames(10);
+            SaveController.Save(new PlayerQuestsSave(active.ToList(), new List<Quest>(), leftInStack, DateTime.Now), false);
+            EngineHost.RunFrames(1);
+            Restart();
+        }
+
+        private static Quest Find(Type type) => Profile.Quests.GetAllQuests().Single(quest => quest.GetType() == type);
+
+        [Fact]
+        public void ARacesJumpsCompleteAJumpQuestAndThePerRunCountStartsAgainEachRun()
+        {
+            StartWithQuests(0, new JumpNTimes(0), (Quest)Activator.CreateInstance(JumpPerRun, 0));
+            Profile.Tutorial.QuestButtonClick();
+            var completed = new List<Quest>();
+            Profile.Quests.QuestCompleted += completed.Add;
+
+            RunRace(19);
+            Assert.Equal("81", Find(typeof(JumpNTimes)).LeftToDoValue);
+            Assert.Empty(completed);
+
+            // 19 jumps again do not make 20 in a run; the 20th does, and the total reaches 100.
+            RunRace(19, () => Assert.Empty(completed), 62);
+            Assert.Equal(new[] { JumpPerRun, typeof(JumpNTimes) }, completed.Select(quest => quest.GetType()));
+            Assert.True(Profile.Quests.HasNotRewardedQuests);
+        }
+
+        /// <summary>A practice race that tracks quests, with the user's jumps between checks.</summary>
+        private static void RunRace(int jumps, Action check = null, int moreJumps = 0)
+        {
+            PracticeRaceTests.StartPracticeRace(new QuestRace());
+            Assert.True(EngineHost.RunUntil(() => GameSceneController.Instance?.Race?.UserPlayer != null, 1000), "The user's player did not spawn");
+            var race = GameSceneController.Instance.Race;
+            bool started = false, finished = false;
+            race.Started += () => started = true;
+            race.LocalPlayerFinished += (place, time) => finished = true;
+            Assert.True(EngineHost.RunUntil(() => started, 1000), "The race did not start");
+            EngineHost.RunFrames(1);
+            for (var i = 0; i < jumps; i++)
+            {
+                race.UserPlayer.MakeJump(true);
+            }
+            check?.Invoke();
+            for (var i = 0; i < moreJumps; i++)
+            {
+                race.UserPlayer.MakeJump(true);
+            }
+            Assert.True(EngineHost.RunUntil(() => finished, 3000), "The user's player did not finish");
+            new LoadMenuState().OnStateEnter();
+            Assert.True(EngineHost.RunUntil(() => EngineHost.ActiveScene == "MainMenu" && MenuSceneController.Instance, 500));
+            EngineHost.RunFrames(2);
+        }
+
+        private class QuestRace : PracticeMode, IGameMode
+        {
+            public new bool ShouldTrackQuests => true;
+        }
+    }
+}
