@@ -51,6 +51,62 @@ namespace DeadlyRun.Tests
             Assert.True(Profile.Quests.HasNotRewardedQuests);
         }
 
+        [Fact]
+        public void SkippingAndClaimingReplaceAQuestWhileTheStackLastsAndAClaimPaysOnce()
+        {
+            StartWithQuests(1, new JumpNTimes(0), new UseJerkNTimes(0), new SpendNEnergy(0));
+            var state = new QuestsModalWindowState();
+            state.OnStateEnter();
+            var window = UnityEngine.Object.FindObjectOfType<QuestListWindow>();
+            Assert.Equal(3, window.Quests.Count);
+
+            // A skipped quest gives way to the last one of the stack.
+            window.Skip(Find(typeof(UseJerkNTimes)));
+            EngineHost.RunFrames(5);
+            Assert.Equal(3, window.Quests.Count);
+            Assert.DoesNotContain(window.Quests, quest => quest is UseJerkNTimes);
+
+            // A claimed quest pays its reward once; the stack is empty, so none takes its place.
+            var jumps = Find(typeof(JumpNTimes));
+            for (var i = 0; i < 100; i++)
+            {
+                Profile.Quests.Jump();
+            }
+            Assert.True(Profile.Quests.HasNotRewardedQuests);
+            var coins = Profile.Wallet.GetAmount(CurrencyType.CoinZ);
+            window.Claim(jumps);
+            EngineHost.RunFrames(5);
+            Assert.Equal(coins + jumps.Reward, Profile.Wallet.GetAmount(CurrencyType.CoinZ));
+            Assert.False(Profile.Quests.HasNotRewardedQuests);
+            Assert.Equal(2, window.Quests.Count);
+            Assert.Equal(window.Quests, Profile.Quests.GetAllQuests());
+            state.OnStateExit();
+        }
+
+        [Fact]
+        public void TheQuestsAndTheirProgressSurviveASaveAndALoad()
+        {
+            var jerks = new UseJerkNTimes(1);
+            StartWithQuests(2, new JumpNTimes(0), jerks, (Quest)Activator.CreateInstance(JumpPerRun, 2));
+            for (var i = 0; i < 30; i++)
+            {
+                Profile.Quests.Jump();
+            }
+            // One quest completed, not yet rewarded.
+            for (var i = 0; i < jerks.N; i++)
+            {
+                Profile.Quests.UseJerk();
+            }
+            var before = Profile.Quests.GetAllQuests().Select(quest => (quest.GetType(), quest.Tier, quest.IsCompleted, quest.LeftToDoValue)).ToList();
+            Profile.SaveAll();
+            EngineHost.RunFrames(1);
+
+            Restart();
+            Assert.Equal(before, Profile.Quests.GetAllQuests().Select(quest => (quest.GetType(), quest.Tier, quest.IsCompleted, quest.LeftToDoValue)));
+            Assert.Equal("70", Find(typeof(JumpNTimes)).LeftToDoValue);
+            Assert.True(Profile.Quests.HasNotRewardedQuests);
+        }
+
         /// <summary>A practice race that tracks quests, with the user's jumps between checks.</summary>
         private static void RunRace(int jumps, Action check = null, int moreJumps = 0)
         {
