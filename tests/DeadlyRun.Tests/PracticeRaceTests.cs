@@ -80,7 +80,7 @@ namespace DeadlyRun.Tests
             Assert.Null(GameSceneController.Instance.Race);
         }
 
-        private static void StartPracticeRace(IGameMode mode)
+        internal static void StartPracticeRace(IGameMode mode)
         {
             EngineHost.RegisterScene("Level1", typeof(TestLevel));
             EngineHost.RegisterScene(Location.Cemetary.ToString(), typeof(Background));

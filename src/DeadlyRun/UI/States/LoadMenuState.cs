@@ -15,6 +15,8 @@ namespace DeadlyRun.UI.States
             // scene would stay frozen.
             Time.timeScale = 1;
             SingletonMonoBehaviour<GameSceneController>.Instance.CompleteRace();
+            // The boosters taken for this run end with it.
+            Core.Players.Profile.LocalPlayerValues.ClearEffects();
             // The scene loads only after the fade-out finishes.
             Fader.FadeOut(()=> SceneManager.LoadScene("MainMenu"));
         }

@@ -39,6 +39,15 @@ namespace DeadlyRun.Game.Players.Modifiers
             ParametersChanged();
         }
 
+        /// <summary>
+        /// Boosters act for one run: their effects end when the race is left.
+        /// </summary>
+        public void ClearEffects()
+        {
+            effects.Clear();
+            ParametersChanged();
+        }
+
         public Dictionary<int, float> Serialize()
         {
             return Enum.GetValues(typeof(PlayerParam)).Cast<PlayerParam>().Distinct()
