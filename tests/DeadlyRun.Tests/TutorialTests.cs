@@ -1,0 +1,188 @@
+using System.Collections.Generic;
+using System.Linq;
+using DeadlyRun.Core.Players;
+using DeadlyRun.Game;
+using DeadlyRun.Game.Items.PlayerItems;
+using DeadlyRun.Game.Players;
+using DeadlyRun.Levels;
+using DeadlyRun.Menu.Controllers;
+using DeadlyRun.Tools;
+using DeadlyRun.Tutorial;
+using DeadlyRun.UI.Controls;
+using DeadlyRun.UI.Game;
+using DeadlyRun.UI.Game.Items;
+using DeadlyRun.UI.States;
+using DeadlyRun.UI.States.Startup;
+using DeadlyRun.UI.Windows.Abstract.Menu;
+using GameAnalyticsSDK;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace DeadlyRun.Tests
+{
+    /// <summary>
+    /// Issue 16: a new player's tutorial race on "Level0" and its steps, then the menu after it.
+    /// </summary>
+    public class TutorialTests : EngineTest
+    {
+        private static List<string> Steps() => GameAnalytics.Recorded
+            .Where(e => e.Kind == "Progression" && (string)e.Values[1] == "Tutorial")
+            .Select(e => (string)e.Values[2]).ToList();
+
+        [Fact]
+        public void ANewPlayerGoesThroughTheTutorialRaceToTheMenu()
+        {
+            StartGame();
+            EngineHost.RegisterScene("Level0", typeof(TutorialLevel));
+            EngineHost.RegisterScene(Location.Cemetary.ToString(), typeof(Background));
+            GameAnalytics.Recorded.Clear();
+
+            // The menu's first animation calls it for a player whose tutorial is not completed.
+            MenuSceneController.Instance.LoadTutorialLevel();
+            Assert.True(EngineHost.RunUntil(() => GameSceneController.Instance?.Race?.UserPlayer != null, 1000), "The user's player did not spawn");
+            var scene = GameSceneController.Instance;
+            Assert.Equal("TutorialRace", scene.Race.GetType().Name);
+            Assert.Equal("Level0", scene.LoadedLevel);
+            Assert.Equal(new[] { PlayerItemType.Fish }, Profile.Weapons);
+            var player = scene.LocalPlayer;
+            // The runner's pivot is at its feet, as in its prefab.
+            player.GetComponent<BoxCollider2D>().offset = new Vector2(0f, 0.5f);
+            var used = new List<PlayerItemType>();
+            player.ItemUsed += used.Add;
+            var input = scene.GetComponent<InputHandler>();
+            void Tap()
+            {
+                input.OnJumpPressed();
+                input.OnJumpReleased();
+            }
+
+            Step("JumpTutor", "JumpButton", Tap, "Jumped");
+            Assert.True(Profile.Tutorial.TutorialCompleted);
+            Step("WeaponTutor", "UseButton", scene.GameUi.UseWeaponClicked, "WeaponUsed");
+            Assert.Equal(new[] { PlayerItemType.Fish }, used);
+            Step("BoostTutor", "RunButton", player.EmptyStomach, "Boosted");
+            Step("GiftTutor", "JumpButton", Tap, "GiftTaken");
+            Assert.True(EngineHost.RunUntil(() => Steps().Contains("Finished"), 3000), "The user's player did not finish");
+            Assert.Equal(1f, Time.timeScale);
+
+            new LoadMenuState().OnStateEnter();
+            Assert.True(EngineHost.RunUntil(() => EngineHost.ActiveScene == "MainMenu", 500), "The menu did not come back");
+            EngineHost.RunFrames(2);
+            // The normal menu start-up ran: it asks for the zombie.
+            Assert.True(MenuSceneController.Instance.MenuAnimator.GetBool("ZombieNotCreatedYet"));
+            var createZombie = new CreateZombieState();
+            createZombie.OnStateEnter();
+            EngineHost.RunFrames(1);
+            Object.FindObjectOfType<NextButton>().OnClick();
+            createZombie.OnStateExit();
+            EngineHost.RunFrames(1);
+
+            Assert.Equal(new[] { "Prepare", "Countdown", "Start", "JumpTutor", "Jumped", "WeaponTutor", "WeaponUsed",
+                "BoostTutor", "Boosted", "GiftTutor", "GiftTaken", "Finished", "BackToMenu", "ZombieCreated" }, Steps());
+            Restart();
+            Assert.True(Profile.Tutorial.TutorialCompleted && Profile.Tutorial.ZombieCreated);
+        }
+
+        /// <summary>
+        /// Runs until the next trigger prompts with its button on the tutorial canvas, acts, and
+        /// sees the step done and the button back.
+        /// </summary>
+        private static void Step(string prompt, string button, System.Action act, string done)
+        {
+            Assert.True(EngineHost.RunUntil(() => Steps().Contains(prompt), 2000), $"No {prompt}: {string.Join(",", Steps())}");
+            var moved = GameObject.Find(button).transform;
+            Assert.Equal("TutorialCanvas", moved.parent.name);
+            // The game all but stops while the prompt waits.
+            EngineHost.RunFrames(50);
+            Assert.InRange(Time.timeScale, 0f, 0.1f);
+            act();
+            Assert.True(EngineHost.RunUntil(() => Steps().Contains(done), 100), $"No {done}: {string.Join(",", Steps())}");
+            Assert.Equal("Canvas", moved.parent.name);
+        }
+
+        private class JumpTrigger : TutorialTrigger
+        {
+            protected override void StartTutorial() => DeadlyRun.Tutorial.Tutorial.Instance.StartJumpTutorial(this);
+        }
+
+        private class BoostTrigger : TutorialTrigger
+        {
+            protected override void StartTutorial() => DeadlyRun.Tutorial.Tutorial.Instance.ShowBoostTutorial(this);
+        }
+
+        private class GiftTrigger : TutorialTrigger
+        {
+            protected override void StartTutorial() => DeadlyRun.Tutorial.Tutorial.Instance.ShowGiftTutorial(this);
+        }
+
+        /// <summary>
+        /// The tutorial level: a floor, four spawners, the four triggers on the way, a finish, the
+        /// tutorial and the buttons and canvases it moves.
+        /// </summary>
+        private class TutorialLevel : MonoBehaviour
+        {
+            private void Awake()
+            {
+                var floor = new GameObject("Floor") { layer = LayerMask.NameToLayer("platform") };
+                floor.transform.position = new Vector3(20f, -0.5f, 0f);
+                floor.AddComponent<BoxCollider2D>().size = new Vector2(80f, 1f);
+                floor.GetComponent<BoxCollider2D>().isTrigger = true;
+                floor.AddComponent<PlatformLevelItem>();
+
+                for (var i = 0; i < 4; i++)
+                {
+                    new GameObject("Spawner" + i).AddComponent<PlayerSpawner>().transform.position = new Vector3(i * 0.5f, 0.6f, 0f);
+                }
+
+                Place<JumpTrigger>(4f);
+                Place<WeaponTutorial>(10f);
+                Place<BoostTrigger>(16f);
+                Place<GiftTrigger>(22f);
+
+                var finish = new GameObject("Finish");
+                finish.transform.position = new Vector3(28f, 1f, 0f);
+                finish.AddComponent<BoxCollider2D>().size = new Vector2(1f, 20f);
+                finish.GetComponent<BoxCollider2D>().isTrigger = true;
+                finish.AddComponent<FinishLevelItem>().CollideWith = PlayerColliderRole.Body;
+
+                new GameObject("Portal").AddComponent<RespawnPortal>().transform.position = new Vector3(0f, 1f, 0f);
+                var border = new GameObject("Floor border").AddComponent<LevelBorder>();
+                border.transform.position = new Vector3(0f, -10f, 0f);
+                var descriptor = new GameObject("Level").AddComponent<LevelDescriptor>();
+                descriptor.LevelFloor = border;
+                descriptor.Location = Location.Cemetary;
+
+                var followCamera = new GameObject("Follow camera").AddComponent<Camera>();
+                followCamera.gameObject.AddComponent<CameraSmoothFollow2D>();
+                var main = new GameObject("Main camera") { tag = "MainCamera" };
+                main.SetActive(false);
+                main.AddComponent<Camera>();
+                main.AddComponent<SwitchableCamera>().CameraModes = new List<Camera> { followCamera };
+                main.SetActive(true);
+
+                var canvas = new GameObject("Canvas");
+                new GameObject("TutorialCanvas");
+                new GameObject("TutorialFade").AddComponent<Image>();
+                foreach (var button in new[] { "JumpButton", "UseButton", "RunButton" })
+                {
+                    new GameObject(button).transform.SetParent(canvas.transform, false);
+                }
+                new GameObject("Tutorial").AddComponent<DeadlyRun.Tutorial.Tutorial>();
+            }
+
+            private static void Place<T>(float x) where T : TutorialTrigger
+            {
+                var trigger = new GameObject(typeof(T).Name).AddComponent<T>();
+                trigger.transform.position = new Vector3(x, 1f, 0f);
+                var box = trigger.GetComponent<BoxCollider2D>();
+                box.size = new Vector2(0.5f, 20f);
+                box.isTrigger = true;
+            }
+        }
+
+        private class Background : MonoBehaviour
+        {
+        }
+    }
+}
