@@ -12,6 +12,7 @@ using DeadlyRun.UI.Controls;
 using DeadlyRun.UI.Game;
 using DeadlyRun.UI.Game.Items;
 using DeadlyRun.UI.States;
+using DeadlyRun.UI.States.Logic;
 using DeadlyRun.UI.States.Startup;
 using DeadlyRun.UI.Windows.Abstract.Menu;
 using GameAnalyticsSDK;
@@ -63,6 +64,8 @@ namespace DeadlyRun.Tests
             Assert.Equal(new[] { PlayerItemType.Fish }, used);
             Step("BoostTutor", "RunButton", player.EmptyStomach, "Boosted");
             Step("GiftTutor", "JumpButton", Tap, "GiftTaken");
+            // The gift step's own 3 s timer runs out after the jump and ends nothing again.
+            EngineHost.RunFrames((int)(3f / EngineHost.FrameStep) + 1);
             Assert.True(EngineHost.RunUntil(() => Steps().Contains("Finished"), 3000), "The user's player did not finish");
             Assert.Equal(1f, Time.timeScale);
 
@@ -82,6 +85,43 @@ namespace DeadlyRun.Tests
                 "BoostTutor", "Boosted", "GiftTutor", "GiftTaken", "Finished", "BackToMenu", "ZombieCreated" }, Steps());
             Restart();
             Assert.True(Profile.Tutorial.TutorialCompleted && Profile.Tutorial.ZombieCreated);
+        }
+
+        [Fact]
+        public void ASecondPassRecordsNothingTwice()
+        {
+            StartGame();
+            // The tutorial race's start and the first race after it, as the race scenes do.
+            Profile.Tutorial.CompleteTutorialRace();
+            Profile.Tutorial.StartRace();
+            Profile.Tutorial.StartRace();
+            foreach (var first in new[] { true, false })
+            {
+                if (!first)
+                {
+                    Restart();
+                }
+                GameAnalytics.Recorded.Clear();
+                var menu = MenuSceneController.Instance.MenuAnimator;
+                new ArenaClickedState().OnStateEnter();
+                Assert.Equal(first, menu.GetBool("ShowArenaTutorial"));
+                if (first)
+                {
+                    var arenaTutorial = new ArenaTutorialState();
+                    arenaTutorial.OnStateEnter();
+                    arenaTutorial.OnStateExit();
+                    Assert.False(menu.GetBool("ShowArenaTutorial"));
+                }
+
+                new CheckDailyRewards().OnStateEnter();
+                Assert.Equal(first, menu.IsTriggerSet("GetDailyRewards"));
+
+                MenuSceneController.Instance.SelectGameMode(new PracticeMode());
+                MenuFlowController.Instance.SelectLevel("Level1");
+                Assert.True(MenuFlowController.Instance.TryToStartRace());
+                Assert.Equal(first ? new[] { "Played" } : new string[0], Steps());
+                EngineHost.RunFrames(1);
+            }
         }
 
         /// <summary>
