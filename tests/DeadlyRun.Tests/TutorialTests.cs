@@ -141,21 +141,6 @@ namespace DeadlyRun.Tests
             Assert.Equal("Canvas", moved.parent.name);
         }
 
-        private class JumpTrigger : TutorialTrigger
-        {
-            protected override void StartTutorial() => DeadlyRun.Tutorial.Tutorial.Instance.StartJumpTutorial(this);
-        }
-
-        private class BoostTrigger : TutorialTrigger
-        {
-            protected override void StartTutorial() => DeadlyRun.Tutorial.Tutorial.Instance.ShowBoostTutorial(this);
-        }
-
-        private class GiftTrigger : TutorialTrigger
-        {
-            protected override void StartTutorial() => DeadlyRun.Tutorial.Tutorial.Instance.ShowGiftTutorial(this);
-        }
-
         /// <summary>
         /// The tutorial level: a floor, four spawners, the four triggers on the way, a finish, the
         /// tutorial and the buttons and canvases it moves.
@@ -175,10 +160,10 @@ namespace DeadlyRun.Tests
                     new GameObject("Spawner" + i).AddComponent<PlayerSpawner>().transform.position = new Vector3(i * 0.5f, 0.6f, 0f);
                 }
 
-                Place<JumpTrigger>(4f);
+                Place<JumpTutorial>(4f);
                 Place<WeaponTutorial>(10f);
-                Place<BoostTrigger>(16f);
-                Place<GiftTrigger>(22f);
+                Place<BoostTutorial>(16f);
+                Place<GiftTutorial>(22f);
 
                 var finish = new GameObject("Finish");
                 finish.transform.position = new Vector3(28f, 1f, 0f);
