@@ -142,7 +142,7 @@ namespace DeadlyRun.Tests
         /// Practice that rewards the place, so the test sees the mode's rewards for the place the
         /// user finished at.
         /// </summary>
-        private class RewardedPracticeMode : IGameMode
+        internal class RewardedPracticeMode : IGameMode
         {
             public const int CoinsPerPlace = 10;
             private readonly PracticeMode practice = new PracticeMode();
