@@ -37,7 +37,7 @@ namespace DeadlyRun.Tests
         }
 
         /// <summary>The events waiting in the race HUD's hit list.</summary>
-        private static Queue<HitEvent> HitList()
+        internal static Queue<HitEvent> HitList()
         {
             const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
             var list = typeof(GameUIView).GetField("hitList", flags).GetValue(GameSceneController.Instance.GameUi);

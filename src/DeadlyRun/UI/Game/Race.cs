@@ -81,6 +81,7 @@ namespace DeadlyRun.UI.Game
         {
             networkApplication = application;
             networkApplication.EventListener.DisconnectedFromPhoton += EventListenerOnDisconnected;
+            networkApplication.EventListener.PhotonPlayerDisconnected += EventListenerOnPhotonPlayerDisconnected;
             PhotonNetwork.isMessageQueueRunning = true;
             try
             {
@@ -116,6 +117,18 @@ namespace DeadlyRun.UI.Game
                 Debug.LogException(e);
             }
             GameSceneController.Instance.FailMatch();
+        }
+
+        /// <summary>
+        /// The runners of a player who left the room stay on the track; each is reported once.
+        /// </summary>
+        private void EventListenerOnPhotonPlayerDisconnected(PhotonPlayer photonPlayer)
+        {
+            foreach (var player in UnityEngine.Object.FindObjectsOfType<DeadlyRun.Game.Players.PlayerController>()
+                         .Where(player => player.photonView.ownerId == photonPlayer.ID))
+            {
+                PlayerDisconnect(player);
+            }
         }
 
         private void StopCoroutines()

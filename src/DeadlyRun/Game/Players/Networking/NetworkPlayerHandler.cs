@@ -9,6 +9,10 @@ namespace DeadlyRun.Game.Players.Networking
     /// </summary>
     public class NetworkPlayerHandler : Photon.MonoBehaviour
     {
+        /// <summary>
+        /// Added at run time, never set on the prefab.
+        /// </summary>
+        [System.NonSerialized]
         public PlayerController playerController;
 
         /// <summary>

@@ -1,0 +1,101 @@
+using System.Linq;
+using DeadlyRun.Core.Players;
+using DeadlyRun.Game.Players;
+using DeadlyRun.Game.Players.BotController;
+using DeadlyRun.Game.Players.Networking;
+using DeadlyRun.Game.Players.States;
+using DeadlyRun.Menu.Controllers;
+using DeadlyRun.UI.Game;
+using DeadlyRun.UI.Game.Hitlist.HitEvents;
+using ExitGames.Client.Photon;
+using UnityEngine;
+using Xunit;
+
+namespace DeadlyRun.Tests
+{
+    /// <summary>
+    /// Issue 10: an online race through the Photon stand-in, with this client as the room's master.
+    /// </summary>
+    public class NetworkRaceTests : EngineTest
+    {
+        /// <summary>Starts an online race from the menu and runs until the user's runner is in the room.</summary>
+        private static Race JoinOnlineRace()
+        {
+            foreach (var level in LevelLoader.AllRaceLevels)
+            {
+                EngineHost.RegisterScene(level, typeof(PracticeRaceTests.TestLevel));
+            }
+            EngineHost.RegisterScene(Levels.Location.Cemetary.ToString(), typeof(MonoBehaviour));
+            Profile.Tutorial.CompleteTutorialRace();
+            MenuSceneController.Instance.SelectGameMode(new RaceMode());
+            Assert.True(MenuFlowController.Instance.TryToStartRace());
+            Assert.True(EngineHost.RunUntil(() => GameSceneController.Instance?.Race?.UserPlayer != null, 1000),
+                "The user did not join:\n" + string.Join("\n", EngineHost.Log.TakeLast(30)));
+            return GameSceneController.Instance.Race;
+        }
+
+        [Fact]
+        public void AnOnlineRaceFillsItsRoomAndStartsAtTheSyncedTime()
+        {
+            StartGame();
+            var energy = Profile.Energy.Points;
+            var race = JoinOnlineRace();
+
+            var room = PhotonNetwork.room;
+            Assert.True(PhotonNetwork.isMasterClient);
+            Assert.Equal("r", room.customProperties["t"]);
+            Assert.Equal(1, race.PlayersConnected);
+            Assert.Equal(PhotonNetwork.player.ID, room.customProperties["player0"]);
+            Assert.Equal(energy, Profile.Energy.Points);
+
+            // A second client joins and claims the next slot as Race does; a stale claim fails.
+            var remote = PhotonCloud.AddRemotePlayer();
+            Assert.True(PhotonCloud.SetRoomPropertiesAs(remote, new Hashtable { ["player1"] = remote.ID, ["pcount"] = 2 }, new Hashtable { ["pcount"] = 1 }));
+            Assert.False(PhotonCloud.SetRoomPropertiesAs(remote, new Hashtable { ["player1"] = remote.ID, ["pcount"] = 2 }, new Hashtable { ["pcount"] = 1 }));
+            EngineHost.RunFrames(2);
+            Assert.Equal(2, race.PlayersConnected);
+            var place = (int)room.customProperties["startingPlace1"];
+            var spawner = Object.FindObjectsOfType<PlayerSpawner>().OrderBy(s => s.transform.position.x).ElementAt(place);
+            PhotonCloud.InstantiateAs(remote, "Prefabs/Game/Player/NetworkPlayerController", spawner.transform.position, Quaternion.identity);
+
+            var startedAt = WaitForTheStart(race);
+            Assert.Equal(energy - 1, Profile.Energy.Points);
+            // The wait ends at the room's "endWaitAt"; then 3 s to get ready, the master's 2 s
+            // before the start signal, and the 3 s count.
+            Assert.InRange(startedAt - (float)room.customProperties["endWaitAt"], 8f, 8.5f);
+            var players = Object.FindObjectsOfType<PlayerController>();
+            Assert.Equal(4, players.Length);
+            Assert.Equal(2, players.OfType<PlayerAIController>().Count());
+            var mirrored = Assert.Single(players.OfType<NetworkPlayerController>());
+            EngineHost.RunFrames(20);
+            Assert.Equal(StateType.PrepareState, mirrored.CurrentState.StateType);
+            Assert.Equal(StateType.RunState, race.UserPlayer.CurrentState.StateType);
+
+            PhotonCloud.RemoveRemotePlayer(remote);
+            EngineHost.RunFrames(2);
+            Assert.IsType<DisconnectEvent>(WeaponsInRaceTests.HitList().Last());
+            Assert.Equal(energy - 1, Profile.Energy.Points);
+        }
+
+        [Fact]
+        public void ADisconnectDuringTheRaceFailsTheMatch()
+        {
+            StartGame();
+            WaitForTheStart(JoinOnlineRace());
+
+            PhotonCloud.DropConnection();
+            EngineHost.RunFrames(3);
+
+            Assert.Equal(1, EngineHost.Log.Count(line => line.Contains("FailMatch")));
+        }
+
+        /// <summary>Runs until the race starts; the room's clock at the start.</summary>
+        private static float WaitForTheStart(Race race)
+        {
+            var startedAt = -1f;
+            race.Started += () => startedAt = (float)Object.FindObjectOfType<InRoomTime>().RoomTime;
+            Assert.True(EngineHost.RunUntil(() => startedAt >= 0f, 3000), "The race did not start:\n" + string.Join("\n", EngineHost.Log.TakeLast(30)));
+            return startedAt;
+        }
+    }
+}
