@@ -4,6 +4,7 @@ using DeadlyRun.Game.Players;
 using DeadlyRun.Game.Players.BotController;
 using DeadlyRun.Game.Players.Networking;
 using DeadlyRun.Game.Players.States;
+using DeadlyRun.Game.Players.Wallet;
 using DeadlyRun.Menu.Controllers;
 using DeadlyRun.UI.Game;
 using DeadlyRun.UI.Game.Hitlist.HitEvents;
@@ -19,15 +20,15 @@ namespace DeadlyRun.Tests
     public class NetworkRaceTests : EngineTest
     {
         /// <summary>Starts an online race from the menu and runs until the user's runner is in the room.</summary>
-        private static Race JoinOnlineRace()
+        private static Race JoinOnlineRace(IGameMode mode)
         {
-            foreach (var level in LevelLoader.AllRaceLevels)
+            foreach (var level in LevelLoader.AllRaceLevels.Append("LevelArena1"))
             {
                 EngineHost.RegisterScene(level, typeof(PracticeRaceTests.TestLevel));
             }
             EngineHost.RegisterScene(Levels.Location.Cemetary.ToString(), typeof(MonoBehaviour));
             Profile.Tutorial.CompleteTutorialRace();
-            MenuSceneController.Instance.SelectGameMode(new RaceMode());
+            MenuSceneController.Instance.SelectGameMode(mode);
             Assert.True(MenuFlowController.Instance.TryToStartRace());
             Assert.True(EngineHost.RunUntil(() => GameSceneController.Instance?.Race?.UserPlayer != null, 1000),
                 "The user did not join:\n" + string.Join("\n", EngineHost.Log.TakeLast(30)));
@@ -39,7 +40,7 @@ namespace DeadlyRun.Tests
         {
             StartGame();
             var energy = Profile.Energy.Points;
-            var race = JoinOnlineRace();
+            var race = JoinOnlineRace(new RaceMode());
 
             var room = PhotonNetwork.room;
             Assert.True(PhotonNetwork.isMasterClient);
@@ -81,12 +82,30 @@ namespace DeadlyRun.Tests
         public void ADisconnectDuringTheRaceFailsTheMatch()
         {
             StartGame();
-            WaitForTheStart(JoinOnlineRace());
+            WaitForTheStart(JoinOnlineRace(new RaceMode()));
 
             PhotonCloud.DropConnection();
             EngineHost.RunFrames(3);
 
             Assert.Equal(1, EngineHost.Log.Count(line => line.Contains("FailMatch")));
+        }
+
+        /// <summary>The arena uses an owned ticket, at the start, before it would buy one with coins.</summary>
+        [Fact]
+        public void AnArenaRaceUsesAnOwnedTicketAtTheStart()
+        {
+            StartGame();
+            Profile.Inventory.UpdateTickets(1);
+            var coins = Profile.Wallet.GetAmount(CurrencyType.CoinZ);
+            var race = JoinOnlineRace(new ArenaMode());
+            Assert.Equal("a", PhotonNetwork.room.customProperties["t"]);
+            Assert.Equal(1, Profile.Inventory.Tickets);
+
+            WaitForTheStart(race);
+            EngineHost.RunFrames(20);
+
+            Assert.Equal(0, Profile.Inventory.Tickets);
+            Assert.Equal(coins, Profile.Wallet.GetAmount(CurrencyType.CoinZ));
         }
 
         /// <summary>Runs until the race starts; the room's clock at the start.</summary>

@@ -2,7 +2,6 @@ using System.Linq;
 using Base.Physics;
 using DeadlyRun.Configs;
 using DeadlyRun.Core.Players;
-using DeadlyRun.Game.Items.PlayerItems;
 using DeadlyRun.Game.Players;
 using DeadlyRun.Game.Players.BotController;
 using DeadlyRun.Game.Players.Commands;
@@ -26,13 +25,13 @@ namespace DeadlyRun.Tests
             PracticeRaceTests.StartPracticeRace(new PracticeRaceTests.RewardedPracticeMode());
             Assert.True(EngineHost.RunUntil(() => GameSceneController.Instance?.Race?.UserPlayer?.CurrentState?.StateType == StateType.RunState, 1000),
                 "The race did not start:\n" + string.Join("\n", EngineHost.Log.TakeLast(30)));
+            // A floor long enough for the test's jumps; the bots and their weapons are taken out
+            // unless asked for, and the finish is moved away until the test wants it.
             var floor = new GameObject("Long floor") { layer = LayerMask.NameToLayer("platform") };
             floor.transform.position = new Vector3(500f, -0.5f, 0f);
             floor.AddComponent<BoxCollider2D>().size = new Vector2(1000f, 1f);
             floor.GetComponent<BoxCollider2D>().isTrigger = true;
             floor.AddComponent<PlatformLevelItem>();
-            // The bots and their weapons are taken out unless asked for, and the finish is moved out of the way
-            // until the test wants it.
             foreach (var bot in keepBots ? new PlayerAIController[0] : Object.FindObjectsOfType<PlayerAIController>())
             {
                 Object.Destroy(bot.gameObject);
@@ -86,7 +85,7 @@ namespace DeadlyRun.Tests
             EngineHost.RunFrames(1);
             Assert.Equal(StateType.JumpState, StateOf(player));
             Assert.Equal(player.Values.Get(PlayerParam.LongJump), player.CurrentSpeed.x, 3);
-            Assert.True(EngineHost.RunUntil(() => StateOf(player) == StateType.RunState, 300), "The long jump did not land" + string.Join("\n", EngineHost.Log.TakeLast(40)) + StateOf(player) + player.position);
+            Assert.True(EngineHost.RunUntil(() => StateOf(player) == StateType.RunState, 300), "The long jump did not land");
 
             player.HandleCommand(new FallCommand(false));
             Assert.Equal(StateType.FallState, StateOf(player));
@@ -131,13 +130,14 @@ namespace DeadlyRun.Tests
         {
             StartGame();
             var floor = Box("Floor", LayerMask.NameToLayer("platform"), new Vector3(0f, -0.5f, 0f), new Vector2(20f, 1f)).AddComponent<PlatformLevelItem>();
+            GameObject Obstacle() => Box("Obstacle", LayerMask.NameToLayer("obstacle"), new Vector3(1f, 0.5f, 0f), Vector2.one);
             Assert.Equal(0, JumpsIn400(floor, 1));
-            Assert.InRange(JumpsIn400(floor, 1, () => Box("Obstacle", LayerMask.NameToLayer("obstacle"), new Vector3(1f, 0.5f, 0f), Vector2.one)), 0, 12);
+            Assert.InRange(JumpsIn400(floor, 1, Obstacle), 0, 12);
 
             Profile.Tutorial.CompleteTutorialRace();
             Assert.Equal(0, JumpsIn400(floor, 1));
-            Assert.InRange(JumpsIn400(floor, 1, () => Box("Obstacle", LayerMask.NameToLayer("obstacle"), new Vector3(1f, 0.5f, 0f), Vector2.one)), 290, 350);
-            Assert.Equal(400, JumpsIn400(floor, 3, () => Box("Obstacle", LayerMask.NameToLayer("obstacle"), new Vector3(1f, 0.5f, 0f), Vector2.one)));
+            Assert.InRange(JumpsIn400(floor, 1, Obstacle), 290, 350);
+            Assert.Equal(400, JumpsIn400(floor, 3, Obstacle));
 
             // A pit from x 0.6 to 3.
             floor.transform.position = new Vector3(-9.4f, -0.5f, 0f);
