@@ -65,10 +65,14 @@ namespace DeadlyRun.Tests
             var input = GameSceneController.Instance.GetComponent<InputHandler>();
             var physics = player.GetComponent<PlayerPhysics>();
 
+            var followCamera = Object.FindObjectOfType<CameraSmoothFollow2D>().transform;
             var x = player.position.x;
+            var cameraX = followCamera.position.x;
             EngineHost.RunFrames(10);
             Assert.Equal(StateType.RunState, StateOf(player));
             Assert.True(player.position.x > x);
+            // The camera follows the runner.
+            Assert.InRange(followCamera.position.x - cameraX, (player.position.x - x) / 2f, (player.position.x - x) * 1.5f);
             Assert.Equal(player.CurrentHorizontalSpeed, player.CurrentSpeed.x, 3);
 
             input.OnJumpPressed();
