@@ -120,7 +120,7 @@ namespace DeadlyRun.UI.Game
         }
 
         /// <summary>
-        /// The runners of a player who left the room stay on the track; each is reported once.
+        /// The runners that a player who left the room owned stay on the track and are reported.
         /// </summary>
         private void EventListenerOnPhotonPlayerDisconnected(PhotonPlayer photonPlayer)
         {
