@@ -61,13 +61,17 @@ namespace DeadlyRun.Tests
             Assert.Equal(3, window.Quests.Count);
 
             // A skipped quest gives way to the last one of the stack.
-            window.Skip(Find(typeof(UseJerkNTimes)));
+            var skipped = Find(typeof(UseJerkNTimes));
+            var jumps = Find(typeof(JumpNTimes));
+            // The stack's next quest is drawn at random: a fixed seed keeps it away from jumps.
+            UnityEngine.Random.seed = 7;
+            window.Skip(skipped);
             EngineHost.RunFrames(5);
             Assert.Equal(3, window.Quests.Count);
-            Assert.DoesNotContain(window.Quests, quest => quest is UseJerkNTimes);
+            Assert.DoesNotContain(window.Quests, quest => ReferenceEquals(quest, skipped));
+            Assert.DoesNotContain(window.Quests, quest => quest.GetType().Name.StartsWith("Jump") && quest != jumps);
 
             // A claimed quest pays its reward once; the stack is empty, so none takes its place.
-            var jumps = Find(typeof(JumpNTimes));
             for (var i = 0; i < 100; i++)
             {
                 Profile.Quests.Jump();
