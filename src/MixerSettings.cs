@@ -5,32 +5,37 @@ using UnityEngine;
 
 /// <summary>
 /// Applies the player's sound and music switches from Profile.Settings to the game's audio:
-/// the music source and the volume the sound effects read.
+/// the music source and the other sound sources.
 /// </summary>
 public class MixerSettings : GameGlobalMonoBehaviour<MixerSettings>
 {
     [SerializeField] [EditorAssigned] private AudioSource music;
-
-    public static float SfxVolume { get; private set; } = 1f;
 
     protected override void Init()
     {
         ApplySettings();
     }
 
+    /// <summary>
+    /// The music switch sets the music's volume; the sound switch mutes every other source in the
+    /// scene.
+    /// </summary>
     public void ApplySettings()
     {
-        SfxVolume = Profile.Settings.SfxEnabled ? 1f : 0f;
         music.volume = Profile.Settings.MusicEnabled ? 1f : 0f;
+        foreach (var source in FindObjectsOfType<AudioSource>())
+        {
+            if (source != music)
+                source.mute = !Profile.Settings.SfxEnabled;
+        }
     }
 
     /// <summary>
-    /// Music and sounds fade to silence over the duration, as the screen fades out.
+    /// The music fades to silence over the duration, as the screen fades out.
     /// </summary>
     public void FadeOut(float duration)
     {
         DOTween.To(() => music.volume, value => music.volume = value, 0f, duration);
-        DOTween.To(() => SfxVolume, value => SfxVolume = value, 0f, duration);
     }
 
     public void StartMusic()

@@ -14,6 +14,8 @@ namespace UnityEngine
 
         public bool loop { get; set; }
 
+        public bool mute { get; set; }
+
         public bool isPlaying { get; private set; }
 
         public void Play() => isPlaying = true;

@@ -103,6 +103,7 @@ namespace DeadlyRun.Game.Players.Energy
             }
             Points--;
             An.SpendEnergy(1, source);
+            Core.Players.Profile.Quests.UseEnergy();
             AmountChanged(Points);
             TimerStartRequested(TimeTillRestore, Points == 0);
             Save();
