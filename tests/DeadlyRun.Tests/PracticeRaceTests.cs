@@ -99,9 +99,15 @@ namespace DeadlyRun.Tests
         {
             private void Awake()
             {
+                Build(10f, 60f, 12f, 4f);
+            }
+
+            /// <summary>The level's objects, with the floor's centre and width and the finish's place and height.</summary>
+            internal static void Build(float floorX, float floorWidth, float finishX, float finishHeight)
+            {
                 var floor = new GameObject("Floor") { layer = LayerMask.NameToLayer("platform") };
-                floor.transform.position = new Vector3(10f, -0.5f, 0f);
-                floor.AddComponent<BoxCollider2D>().size = new Vector2(60f, 1f);
+                floor.transform.position = new Vector3(floorX, -0.5f, 0f);
+                floor.AddComponent<BoxCollider2D>().size = new Vector2(floorWidth, 1f);
                 floor.GetComponent<BoxCollider2D>().isTrigger = true;
                 floor.AddComponent<PlatformLevelItem>();
 
@@ -111,8 +117,8 @@ namespace DeadlyRun.Tests
                 }
 
                 var finish = new GameObject("Finish");
-                finish.transform.position = new Vector3(12f, 1f, 0f);
-                finish.AddComponent<BoxCollider2D>().size = new Vector2(1f, 4f);
+                finish.transform.position = new Vector3(finishX, 1f, 0f);
+                finish.AddComponent<BoxCollider2D>().size = new Vector2(1f, finishHeight);
                 finish.GetComponent<BoxCollider2D>().isTrigger = true;
                 finish.AddComponent<FinishLevelItem>().CollideWith = PlayerColliderRole.Body;
 

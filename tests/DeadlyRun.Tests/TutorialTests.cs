@@ -149,42 +149,11 @@ namespace DeadlyRun.Tests
         {
             private void Awake()
             {
-                var floor = new GameObject("Floor") { layer = LayerMask.NameToLayer("platform") };
-                floor.transform.position = new Vector3(20f, -0.5f, 0f);
-                floor.AddComponent<BoxCollider2D>().size = new Vector2(80f, 1f);
-                floor.GetComponent<BoxCollider2D>().isTrigger = true;
-                floor.AddComponent<PlatformLevelItem>();
-
-                for (var i = 0; i < 4; i++)
-                {
-                    new GameObject("Spawner" + i).AddComponent<PlayerSpawner>().transform.position = new Vector3(i * 0.5f, 0.6f, 0f);
-                }
-
+                PracticeRaceTests.TestLevel.Build(20f, 80f, 28f, 20f);
                 Place<JumpTutorial>(4f);
                 Place<WeaponTutorial>(10f);
                 Place<BoostTutorial>(16f);
                 Place<GiftTutorial>(22f);
-
-                var finish = new GameObject("Finish");
-                finish.transform.position = new Vector3(28f, 1f, 0f);
-                finish.AddComponent<BoxCollider2D>().size = new Vector2(1f, 20f);
-                finish.GetComponent<BoxCollider2D>().isTrigger = true;
-                finish.AddComponent<FinishLevelItem>().CollideWith = PlayerColliderRole.Body;
-
-                new GameObject("Portal").AddComponent<RespawnPortal>().transform.position = new Vector3(0f, 1f, 0f);
-                var border = new GameObject("Floor border").AddComponent<LevelBorder>();
-                border.transform.position = new Vector3(0f, -10f, 0f);
-                var descriptor = new GameObject("Level").AddComponent<LevelDescriptor>();
-                descriptor.LevelFloor = border;
-                descriptor.Location = Location.Cemetary;
-
-                var followCamera = new GameObject("Follow camera").AddComponent<Camera>();
-                followCamera.gameObject.AddComponent<CameraSmoothFollow2D>();
-                var main = new GameObject("Main camera") { tag = "MainCamera" };
-                main.SetActive(false);
-                main.AddComponent<Camera>();
-                main.AddComponent<SwitchableCamera>().CameraModes = new List<Camera> { followCamera };
-                main.SetActive(true);
 
                 var canvas = new GameObject("Canvas");
                 new GameObject("TutorialCanvas");
