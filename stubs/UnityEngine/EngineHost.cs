@@ -90,11 +90,7 @@ namespace UnityEngine
                 {
                     return true;
                 }
-                RunFrame();
-                if (realTimePacing)
-                {
-                    Thread.Sleep((int)(FrameStep * 1000));
-                }
+                RunFrames(1, realTimePacing);
             }
             return condition();
         }
