@@ -28,7 +28,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        /// <summary>Keys pressed in the current frame; the host or a test adds them.</summary>
+        /// <summary>Keys pressed in the current frame; the host or a test adds them, and they are up again after the frame.</summary>
         public static readonly HashSet<KeyCode> PressedThisFrame = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; set; }

@@ -64,6 +64,7 @@ namespace UnityEngine
             Time.Reset();
             PlayerPrefs.Reload();
             Resources.ClearCache();
+            Input.PressedThisFrame.Clear();
         }
 
         /// <summary>Loads a scene at once, as the player does with its first scene.</summary>
@@ -140,6 +141,7 @@ namespace UnityEngine
             Broadcast("LateUpdate");
             Broadcast("OnGUI");
             StepCoroutines(Wait.EndOfFrame);
+            Input.PressedThisFrame.Clear();
             ProcessDestroy();
             ProcessLoads();
         }

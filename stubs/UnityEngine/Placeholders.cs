@@ -1,12 +1,13 @@
 // Engine stand-in: scene wiring. Scenes and prefabs are engine assets and are not here, so when a
-// script component is created, each field marked [SerializeField] (or public) that the editor
-// would have filled and that is still null gets the script of its type that the owner's object or
-// a child already carries, else a blank placeholder: a GameObject or engine
-// component becomes a child object of the owner; a script component becomes a blank prefab-like
-// asset of that type, which runs no messages until it is instantiated. Each type is wired once
-// along a chain, so no cycle forms. Arrays and lists become empty, strings "" and plain
-// [Serializable] classes a new instance, as Unity's deserialisation leaves them; value fields keep
-// their initialisers.
+// script component is created, its class's view, if it has one (see Resources), is added to its
+// object, and then each field marked [SerializeField] (or public) that the editor would have
+// filled and that is still null gets the script of its type that the owner's object or a child
+// already carries, else a blank placeholder: a GameObject, Transform or engine component becomes
+// a child object of the owner; a script component becomes a prefab-like asset of that type (its
+// view, or blank), which runs no messages until it is instantiated. Each type is wired once along
+// a chain, so no cycle forms. Arrays and lists become empty, strings "" and plain [Serializable]
+// classes a new instance, as Unity's deserialisation leaves them; value fields keep their
+// initialisers.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -40,6 +41,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// While a view is being filled: the components whose empty fields get their placeholders
+        /// once the view's values are set.
+        /// </summary>
+        [ThreadStatic] internal static List<Component> Pending;
+
         internal static void Wire(Component component)
         {
             var type = component.GetType();
@@ -52,6 +59,36 @@ namespace UnityEngine
             {
                 return;
             }
+            try
+            {
+                var view = Resources.ViewOf(type);
+                if (view != null)
+                {
+                    Resources.Fill(component.gameObject, view);
+                }
+                if (Pending != null)
+                {
+                    Pending.Add(component);
+                }
+                else
+                {
+                    FillEmptyFields(component);
+                }
+            }
+            finally
+            {
+                wiring.Remove(type);
+            }
+        }
+
+        internal static void FillEmptyFields(Component component)
+        {
+            if (!Object.IsAlive(component))
+            {
+                return;
+            }
+            var type = component.GetType();
+            var added = wiring.Add(type);
             try
             {
                 foreach (var field in ScriptFields(type))
@@ -68,7 +105,10 @@ namespace UnityEngine
             }
             finally
             {
-                wiring.Remove(type);
+                if (added)
+                {
+                    wiring.Remove(type);
+                }
             }
         }
 
@@ -101,7 +141,11 @@ namespace UnityEngine
             }
             if (typeof(Component).IsAssignableFrom(type))
             {
-                if (type.IsAbstract || wiring.Contains(type) || type == typeof(Transform))
+                if (type == typeof(Transform))
+                {
+                    return Child(name, owner).transform;
+                }
+                if (type.IsAbstract || wiring.Contains(type))
                 {
                     return null;
                 }

@@ -3,9 +3,16 @@
 // a list of component class names, one a line, and loads as a prefab whose root carries them; a
 // sprite, or a prefab with no file, loads as a blank placeholder. A missing text gives null.
 // A component line may go on with the values the prefab sets, as name=value (a number, true or
-// false, an enum member's name, text, x,y for a Vector2, or @Class for the component of that class on
-// the root). A class name written Child/Class, or Child/Grandchild/Class, puts the component on
-// that child of the root, made on first mention.
+// false, an enum member's name, text, x,y for a Vector2, a blank sprite's name, @Class for the
+// component of that class on the root, @Child/Grandchild for that child or its component of the
+// member's type, File.prefab for the view of that name, or such values separated by commas for a
+// list). A class name written Child/Class, or Child/Grandchild/Class, puts the component on that
+// child of the root, made on first mention.
+// Views: the prefabs and scene parts that the editor wires into a script's fields (windows, HUD
+// parts, art lists) are files in the same format under src/Views, copied beside the program. The
+// file named after a script class is that class's view: whenever a component of that class is
+// added, to a scene object, a prefab or a field's placeholder, the view's children, components and
+// values are added to its object.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -75,6 +82,40 @@ namespace UnityEngine
         private static GameObject BuildPrefab(string name, IEnumerable<string> componentNames)
         {
             var prefab = new GameObject(name, true);
+            Fill(prefab, componentNames);
+            return prefab;
+        }
+
+        private static readonly Dictionary<Type, string[]> views = new Dictionary<Type, string[]>();
+
+        /// <summary>The lines of the view of a script class, or null when it has none.</summary>
+        internal static string[] ViewOf(Type type)
+        {
+            lock (views)
+            {
+                if (!views.TryGetValue(type, out var lines))
+                {
+                    var file = System.IO.Path.Combine(AppContext.BaseDirectory, "Views", type.Name + ".prefab");
+                    views[type] = lines = File.Exists(file) ? File.ReadAllLines(file) : null;
+                }
+                return lines;
+            }
+        }
+
+        /// <summary>A prefab built from the view file of that name.</summary>
+        private static GameObject LoadView(string fileName) =>
+            BuildPrefab(System.IO.Path.GetFileNameWithoutExtension(fileName),
+                File.ReadAllLines(System.IO.Path.Combine(AppContext.BaseDirectory, "Views", fileName)));
+
+        /// <summary>
+        /// Adds the listed components and children to the object and sets their values. The
+        /// placeholders of the fields left empty are made once every value of the outermost view is
+        /// set, so they are not made for fields that a line fills.
+        /// </summary>
+        internal static void Fill(GameObject prefab, IEnumerable<string> componentNames)
+        {
+            var outermost = Placeholders.Pending == null;
+            Placeholders.Pending ??= new List<Component>();
             var values = new List<(Component, string)>();
             foreach (var line in componentNames.Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")))
             {
@@ -85,7 +126,7 @@ namespace UnityEngine
                 {
                     holder = holder.transform.Find(childName)?.gameObject ?? ChildOf(holder, childName);
                 }
-                var type = FindType(path[path.Length - 1]) ?? throw new InvalidOperationException($"Prefab {name}: no component class {parts[0]}");
+                var type = FindType(path[path.Length - 1]) ?? throw new InvalidOperationException($"Prefab {prefab.name}: no component class {parts[0]}");
                 var component = holder.GetComponent(type) ?? holder.AddComponent(type);
                 values.AddRange(parts.Skip(1).Select(setting => (component, setting)));
             }
@@ -93,12 +134,17 @@ namespace UnityEngine
             {
                 SetValue(prefab, component, setting);
             }
-            return prefab;
+            if (outermost)
+            {
+                var pending = Placeholders.Pending;
+                Placeholders.Pending = null;
+                pending.ForEach(Placeholders.FillEmptyFields);
+            }
         }
 
         private static GameObject ChildOf(GameObject parent, string name)
         {
-            var child = new GameObject(name, true);
+            var child = new GameObject(name, parent.transform.root.gameObject.isAsset);
             child.transform.SetParent(parent.transform, false);
             return child;
         }
@@ -118,11 +164,21 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                object value = text.StartsWith("@") ? prefab.GetComponent(FindType(text.Substring(1)))
-                    : memberType.IsEnum ? Enum.Parse(memberType, text)
-                    : memberType == typeof(string) ? text
-                    : memberType == typeof(Vector2) ? ParseVector2(text)
-                    : Convert.ChangeType(text, memberType, System.Globalization.CultureInfo.InvariantCulture);
+                var elementType = memberType.IsArray ? memberType.GetElementType()
+                    : memberType.IsGenericType && memberType.GetGenericTypeDefinition() == typeof(List<>) ? memberType.GetGenericArguments()[0]
+                    : null;
+                object value;
+                if (elementType == null)
+                {
+                    value = Parse(prefab, memberType, text);
+                }
+                else
+                {
+                    var items = text.Split(',').Select(item => Parse(prefab, elementType, item)).ToArray();
+                    var list = Array.CreateInstance(elementType, items.Length);
+                    Array.Copy(items, list, items.Length);
+                    value = memberType.IsArray ? list : Activator.CreateInstance(memberType, list);
+                }
                 if (field != null)
                 {
                     field.SetValue(component, value);
@@ -135,6 +191,27 @@ namespace UnityEngine
             }
             throw new InvalidOperationException($"Prefab {prefab.name}: {component.GetType().Name} has no member {member}");
         }
+
+        private static object Parse(GameObject prefab, Type type, string text)
+        {
+            if (text.StartsWith("@"))
+            {
+                var child = prefab.transform.Find(text.Substring(1));
+                return child == null ? prefab.GetComponent(FindType(text.Substring(1))) : Part(child.gameObject, type);
+            }
+            if (text.EndsWith(".prefab"))
+            {
+                return Part(LoadView(text), type);
+            }
+            return type.IsEnum ? Enum.Parse(type, text)
+                : type == typeof(string) ? text
+                : type == typeof(Vector2) ? ParseVector2(text)
+                : type == typeof(Sprite) ? new Sprite { name = text }
+                : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The object itself, or its component of the member's type.</summary>
+        private static object Part(GameObject go, Type type) => type == typeof(GameObject) ? go : go.GetComponent(type);
 
         /// <summary>A Vector2 written as x,y.</summary>
         private static Vector2 ParseVector2(string text)

@@ -65,21 +65,10 @@ namespace DeadlyRun.Tests
         private static List<PlayerItemType> Chosen(WeaponryWindow window) =>
             (List<PlayerItemType>)typeof(WeaponryWindow).GetField("chosen", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
 
-        /// <summary>
-        /// Gives the window's prefab its five slots and a picture per weapon, as the menu scene's
-        /// prefab holds them, and enters the weaponry state for the mode.
-        /// </summary>
+        /// <summary>Enters the weaponry state for the mode, as the menu's Animator does.</summary>
         private static WeaponryWindow OpenWeaponry(IGameMode mode)
         {
             MenuSceneController.Instance.SelectGameMode(mode);
-            const BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
-            var prefab = (WeaponryWindow)typeof(MenuFlowController).GetField("weaponryWindowPrefab", flags).GetValue(MenuFlowController.Instance);
-            var slots = Enumerable.Range(0, 5).Select(i => new GameObject("Slot" + i).AddComponent<WeaponSlot>()).ToList();
-            slots.ForEach(slot => slot.transform.SetParent(prefab.transform));
-            typeof(WeaponryWindow).GetField("slots", flags).SetValue(prefab, slots);
-            typeof(WeaponryWindow).GetField("images", flags).SetValue(prefab,
-                Enum.GetValues(typeof(PlayerItemType)).Cast<PlayerItemType>().Select(type => new Sprite { name = type.ToString() }).ToList());
-
             new WeaponryState().OnStateEnter();
             var window = Assert.IsType<WeaponryWindow>(MenuFlowController.Instance.CurrentWindow);
             window.OnClick();
