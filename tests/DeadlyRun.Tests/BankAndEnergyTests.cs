@@ -33,7 +33,8 @@ namespace DeadlyRun.Tests
         public void AMoneyPackGrantsNothingUnpaidAndThePackWhenPaid()
         {
             StartGame();
-            var cells = OpenBank(new TeethBankState());
+            var bank = new TeethBankState();
+            var cells = OpenBank(bank);
             // The ad cell first, then the packs in the config's order.
             var teethPack = cells.GetChild(1).GetComponent<ShopItemCell>();
             var amount = GameValues.AmountOfCurrencyPackForLevel(Profile.Level.Level, 1, ShopItemType.CoinsPackHard);
@@ -49,6 +50,10 @@ namespace DeadlyRun.Tests
             EngineHost.RunFrames(3);
             Assert.Equal(20 + amount, Profile.Wallet.GetAmount(CurrencyType.Teeth));
             Assert.Equal(new[] { "teeth_pack_1" }, BillingStandIn.Paid);
+
+            bank.OnStateExit();
+            EngineHost.RunFrames(1);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<BankWindow>());
         }
 
         [Fact]
@@ -89,9 +94,7 @@ namespace DeadlyRun.Tests
             SaveController.Save(new EnergySave(Profile.Energy.Points, Profile.Energy.Slots, startedAt.Ticks));
             EngineHost.RunFrames(1);
             Restart();
-            var indicator = new GameObject("Energy").AddComponent<EnergyIndicator>();
-            var timer = new GameObject("Timer").AddComponent<Timer>();
-            Set(indicator, "timer", timer);
+            var timer = new GameObject("Energy").AddComponent<EnergyIndicator>().GetComponentInChildren<Timer>();
 
             Assert.True(EngineHost.RunUntil(() => Profile.Energy.IsFull, 250, true), "The point did not come back");
             EngineHost.RunFrames(1);
@@ -114,30 +117,17 @@ namespace DeadlyRun.Tests
         }
 
         /// <summary>
-        /// Opens a bank through its menu state, with the bank prefab's content as the scene wires
-        /// it: a parent for the cells, the five tier icons of a pack cell and the ad cell with its
-        /// width. Gives the parent of the cells.
+        /// Opens a bank through its menu state, as the menu's Animator enters it, and gives the
+        /// parent of its cells.
         /// </summary>
         private static Transform OpenBank(ModalWindowScreen state)
         {
-            var bank = (BankWindow)Get(Store.Instance, "bankPrefab");
-            var cells = new GameObject("Cells").transform;
-            Set(bank, "cellsParent", cells);
-            var cell = (ShopItemCell)Get(bank, "itemPrefab");
-            Set(cell, "softIcons", FiveIcons());
-            Set(cell, "hardIcons", FiveIcons());
-            var adCell = new GameObject("Ad cell");
-            adCell.AddComponent<LayoutElement>().minWidth = 300f;
-            Set(bank, "adItemPrefab", adCell.AddComponent(typeof(ShopItemCell).Assembly.GetType("DeadlyRun.UI.Windows.InventoryWindow.ShopItemCellWithAd")));
-
             state.OnStateEnter();
             EngineHost.RunFrames(1);
+            var cells = UnityEngine.Object.FindObjectOfType<BankWindow>().transform.Find("Cells");
             Assert.Equal(11, cells.childCount);
             return cells;
         }
-
-        private static System.Collections.Generic.List<Image> FiveIcons() =>
-            Enumerable.Range(0, 5).Select(i => new GameObject("Icon").AddComponent<Image>()).ToList();
 
         private static FieldInfo Field(Type type, string name) =>
             type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
