@@ -125,6 +125,26 @@ namespace DeadlyRun.Tests
         }
 
         /// <summary>
+        /// Issue 22: every runner, bots included, gets its own band of sorting orders, so a bot's
+        /// immortality after a fall blinks and ends with the modifier's duration.
+        /// </summary>
+        [Fact]
+        public void EveryRunnerHasItsOrderAndABotsImmortalityEnds()
+        {
+            StartGame();
+            StartRunning(keepBots: true);
+            var players = Object.FindObjectsOfType<PlayerController>();
+            Assert.Equal(new[] { 0, 1000, 2000, 3000 }, players.Select(p => p.GetComponentInChildren<SpriteRenderer>().sortingOrder).OrderBy(o => o));
+
+            var bot = players.First(p => !p.IsControlledByLocalPlayer);
+            bot.HandleCommand(new FallCommand(false));
+            Assert.True(EngineHost.RunUntil(() => bot.HasImmortality, 300), "The bot did not get up immortal");
+            var from = Time.time;
+            Assert.True(EngineHost.RunUntil(() => !bot.HasImmortality, 600), "The bot stayed immortal");
+            Assert.Equal(bot.Values.Get(PlayerParam.ImmortalityDuration), Time.time - from, 1);
+        }
+
+        /// <summary>
         /// A bot standing at x 0 on the floor: with an obstacle ahead it jumps at its strength from
         /// game.json (strengths only once the tutorial is done), over a pit at even odds, and on
         /// flat ground never.

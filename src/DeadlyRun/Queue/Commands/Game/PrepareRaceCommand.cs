@@ -5,8 +5,8 @@ using DeadlyRun.UI.Game;
 namespace DeadlyRun.Queue.Commands.Game {
     /// <summary>
     /// Makes the race the mode asks for, hands it to the scene controller and prepares it on the
-    /// matched room. The command ends once the user's own player has joined the race, so the
-    /// commands after it find the local player.
+    /// matched room. The command ends once the user's own player has joined the race and the race
+    /// is prepared, so the commands after it find the local player and every runner of the race.
     /// </summary>
     public class PrepareRaceCommand : GameCommand
     {
@@ -16,6 +16,7 @@ namespace DeadlyRun.Queue.Commands.Game {
         private readonly bool isTutorial;
         private Race race;
         private bool playerJoined;
+        private bool racePrepared;
 
         public PrepareRaceCommand(IGameMode gameMode, GameUIView gameUi, PhotonNetworkApplication application, bool isTutorial)
         {
@@ -30,6 +31,7 @@ namespace DeadlyRun.Queue.Commands.Game {
             race = Race.Create(gameMode, isTutorial);
             race.GameUI = gameUi;
             race.MyPlayerJoined += RaceOnMyPlayerJoined;
+            race.Prepared += RaceOnPrepared;
             GameController.Race = race;
             race.Prepare(application);
         }
@@ -41,9 +43,15 @@ namespace DeadlyRun.Queue.Commands.Game {
             playerJoined = true;
         }
 
+        private void RaceOnPrepared()
+        {
+            race.Prepared -= RaceOnPrepared;
+            racePrepared = true;
+        }
+
         public override IEnumerator Update()
         {
-            while (!playerJoined)
+            while (!playerJoined || !racePrepared)
             {
                 yield return null;
             }
