@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using DeadlyRun.Core.Players;
 using DeadlyRun.Core.Players.Saves;
 using DeadlyRun.Game.Players.Wallet;
@@ -10,6 +11,7 @@ using DeadlyRun.UI.Game;
 using DeadlyRun.UI.States;
 using DeadlyRun.UI.Windows.Abstract;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace DeadlyRun.Tests
@@ -45,14 +47,22 @@ namespace DeadlyRun.Tests
             Assert.Equal("81", Find(typeof(JumpNTimes)).LeftToDoValue);
             Assert.Empty(completed);
 
-            // 19 jumps again do not make 20 in a run; the 20th does, and the total reaches 100.
-            RunRace(19, () => Assert.Empty(completed), 62);
+            // 19 jumps again do not make 20 in a run; the 20th does, and the total reaches 100. The HUD's
+            // pop-up shows each with its number; this handler comes after the HUD's, so it reads its text.
+            var shown = new List<string>();
+            RunRace(19, () =>
+            {
+                Assert.Empty(completed);
+                var text = (Text)typeof(GameUIView).GetField("questPopUpText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameSceneController.Instance.GameUi);
+                Profile.Quests.QuestCompleted += quest => shown.Add(text.text);
+            }, 62);
             Assert.Equal(new[] { JumpPerRun, typeof(JumpNTimes) }, completed.Select(quest => quest.GetType()));
+            Assert.Equal(new[] { "Jump <color=#ffffffff>20</color> times in a single race", "Jump <color=#ffffffff>100</color> times" }, shown);
             Assert.True(Profile.Quests.HasNotRewardedQuests);
         }
 
         [Fact]
-        public void SkippingAndClaimingReplaceAQuestWhileTheStackLastsAndAClaimPaysOnce()
+        public void SkippingAndClaimingReplaceAQuestWhileTheStackLastsAndOnlyACompletedQuestIsClaimedOnce()
         {
             StartWithQuests(1, new JumpNTimes(0), new UseJerkNTimes(0), new SpendNEnergy(0));
             var state = new QuestsModalWindowState();
@@ -71,13 +81,17 @@ namespace DeadlyRun.Tests
             Assert.DoesNotContain(window.Quests, quest => ReferenceEquals(quest, skipped));
             Assert.DoesNotContain(window.Quests, quest => quest.GetType().Name.StartsWith("Jump") && quest != jumps);
 
-            // A claimed quest pays its reward once; the stack is empty, so none takes its place.
+            // Only a completed quest can be claimed, and it pays its reward once; the stack is empty, so
+            // none takes its place.
+            var coins = Profile.Wallet.GetAmount(CurrencyType.CoinZ);
+            window.Claim(jumps);
+            Assert.Equal(3, window.Quests.Count);
             for (var i = 0; i < 100; i++)
             {
                 Profile.Quests.Jump();
             }
             Assert.True(Profile.Quests.HasNotRewardedQuests);
-            var coins = Profile.Wallet.GetAmount(CurrencyType.CoinZ);
+            window.Claim(jumps);
             window.Claim(jumps);
             EngineHost.RunFrames(5);
             Assert.Equal(coins + jumps.Reward, Profile.Wallet.GetAmount(CurrencyType.CoinZ));

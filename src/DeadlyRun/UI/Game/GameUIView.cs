@@ -153,7 +153,8 @@ namespace DeadlyRun.UI.Game
 
         public void ShowPopUp(Quest quest)
         {
-            questPopUpText.text = quest.FullDescription;
+            // The HUD has no highlight colors of its own: the numbers take the text's color.
+            questPopUpText.text = Windows.Quests.QuestPopUpWindow.Describe(quest, questPopUpText.color, questPopUpText.color);
             questPopUp.SetActive(true);
             DOVirtual.DelayedCall(QuestPopUpDuration, () => questPopUp.SetActive(false));
         }

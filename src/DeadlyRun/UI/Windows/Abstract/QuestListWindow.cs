@@ -47,7 +47,12 @@ namespace DeadlyRun.UI.Windows.Abstract
         [UsedImplicitly]
         public void Claim(Quest quest)
         {
-            QuestClaimed(quest);
+            // Only a completed quest still listed here is claimed; the owner's QuestRemoved then takes it
+            // off the list, so it pays once.
+            if (quest.IsCompleted && quests.Contains(quest))
+            {
+                QuestClaimed(quest);
+            }
         }
 
         [UsedImplicitly]
