@@ -11,9 +11,11 @@ using DeadlyRun.Game.Players.Wallet;
 using DeadlyRun.Levels;
 using DeadlyRun.Menu.Controllers;
 using DeadlyRun.Tools;
+using DeadlyRun.UI.Components;
 using DeadlyRun.UI.Game;
 using DeadlyRun.UI.Game.Items;
 using DeadlyRun.UI.States;
+using DeadlyRun.UI.Windows.Abstract.Menu;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +41,8 @@ namespace DeadlyRun.Tests
             float preparedAt = -1f, startedAt = -1f;
             race.Prepared += () => preparedAt = Time.time;
             race.Started += () => startedAt = Time.time;
+            var placed = new string[4];
+            race.SomePlayerFinished += (player, place, time) => placed[place - 1] = player.Name;
 
             Assert.True(EngineHost.RunUntil(() => finishPlace > 0, 3000), "The user's player did not finish");
 
@@ -56,6 +60,15 @@ namespace DeadlyRun.Tests
             var reward = Assert.IsType<CurrencyReward>(Assert.Single(Profile.Data.RewardsStack));
             Assert.Equal(RewardedPracticeMode.CoinsPerPlace * finishPlace, reward.Amount);
 
+            // The places list shows each runner at its place, then Next, whose tap the menu's
+            // Animator answers with the menu's loading state.
+            Assert.True(EngineHost.RunUntil(() => placed.All(name => name != null), 1000), "Not every runner finished");
+            var entries = GameSceneController.Instance.GameUi.GetComponentsInChildren<PlaceEntry>();
+            Assert.Equal(placed, entries.Select(entry => entry.PlayerName.text));
+            Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<NextButton>() != null, 100), "No Next button");
+            UnityEngine.Object.FindObjectOfType<NextButton>().OnClick();
+            Assert.True(MenuSceneController.Instance.MenuAnimator.IsTriggerSet("NextClicked"));
+            Assert.DoesNotContain(EngineHost.Log, line => line.StartsWith("Exception"));
             new LoadMenuState().OnStateEnter();
             Assert.True(EngineHost.RunUntil(() => EngineHost.ActiveScene == "MainMenu", 500), "The menu did not come back");
             EngineHost.RunFrames(2);
