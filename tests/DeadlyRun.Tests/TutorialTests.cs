@@ -8,6 +8,7 @@ using DeadlyRun.Levels;
 using DeadlyRun.Menu.Controllers;
 using DeadlyRun.Tools;
 using DeadlyRun.Tutorial;
+using DeadlyRun.UI.Components;
 using DeadlyRun.UI.Controls;
 using DeadlyRun.UI.Game;
 using DeadlyRun.UI.Game.Items;
@@ -62,7 +63,7 @@ namespace DeadlyRun.Tests
             Assert.True(Profile.Tutorial.TutorialCompleted);
             Step("WeaponTutor", "UseButton", scene.GameUi.UseWeaponClicked, "WeaponUsed");
             Assert.Equal(new[] { PlayerItemType.Fish }, used);
-            Step("BoostTutor", "RunButton", player.EmptyStomach, "Boosted");
+            Step("BoostTutor", "RunButton", scene.GameUi.GetComponentInChildren<RunButton>().OnClick, "Boosted");
             Step("GiftTutor", "JumpButton", Tap, "GiftTaken");
             // The gift step's own 3 s timer runs out after the jump and ends nothing again.
             EngineHost.RunFrames((int)(3f / EngineHost.FrameStep) + 1);

@@ -6,6 +6,7 @@ using DeadlyRun.Game.Players;
 using DeadlyRun.Game.Players.BotController;
 using DeadlyRun.Game.Players.Commands;
 using DeadlyRun.Game.Players.States;
+using DeadlyRun.UI.Components;
 using DeadlyRun.UI.Game;
 using DeadlyRun.UI.Game.Hitlist;
 using DeadlyRun.UI.Game.Hitlist.HitEvents;
@@ -112,7 +113,10 @@ namespace DeadlyRun.Tests
             Assert.Equal(user.Name, Assert.IsType<ShieldEvent>(HitList().Last()).LeftText);
         }
 
-        /// <summary>Food on the track feeds the runner who touches it; a spring throws him up.</summary>
+        /// <summary>
+        /// Food on the track feeds the runner who touches it; a spring throws him up; the boost
+        /// button spends the food for speed.
+        /// </summary>
         [Fact]
         public void APickUpAndASpringActOnTheRunnerWhoTouchesThem()
         {
@@ -134,6 +138,10 @@ namespace DeadlyRun.Tests
             Assert.True(EngineHost.RunUntil(() => user.CurrentState.StateType == StateType.JumpState, 120), "The spring did not throw the runner");
             Assert.Equal(user.CurrentHorizontalSpeed + 2f, user.CurrentState.HorizontalSpeed, 3);
             Assert.True(user.GetComponent<Base.Physics.PlayerPhysics>().Velocity.y > 10f);
+
+            GameSceneController.Instance.GameUi.GetComponentInChildren<RunButton>().OnClick();
+            Assert.Equal(0, user.Stomach.Count);
+            Assert.True(user.SpeedMultiplier > 1f, "The boost did not speed the runner");
         }
     }
 }

@@ -14,6 +14,7 @@ using DeadlyRun.Queue;
 using DeadlyRun.Queue.Commands;
 using DeadlyRun.Queue.Commands.Game;
 using DeadlyRun.Tutorial;
+using DeadlyRun.UI.Components;
 using DeadlyRun.UI.Controls;
 using DeadlyRun.UI.Game.Hitlist.HitEvents;
 using DeadlyRun.UI.Game.Items;
@@ -178,6 +179,7 @@ namespace DeadlyRun.UI.Game
 
             gameUi.WeaponClicked += localPlayer.UseWeapon;
             gameUi.SwitchWeaponsClicked += localPlayer.SwitchWeapons;
+            gameUi.GetComponentInChildren<RunButton>().Subscribe(localPlayer);
             localPlayer.UpdateCurrentWeapon();
 
             // Call once per scene, because OnDestroy removes only one subscription.
