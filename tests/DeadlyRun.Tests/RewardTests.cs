@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Analytics;
 using DeadlyRun.Core.Players;
 using DeadlyRun.Core.Players.Boosters;
@@ -10,6 +9,7 @@ using DeadlyRun.Game.Items.PlayerItems;
 using DeadlyRun.Game.Players.Rewards;
 using DeadlyRun.Game.Players.Wallet;
 using DeadlyRun.Menu.Controllers;
+using DeadlyRun.UI.Components;
 using DeadlyRun.UI.Components.Views;
 using DeadlyRun.UI.Game;
 using DeadlyRun.UI.States;
@@ -29,29 +29,10 @@ namespace DeadlyRun.Tests
     {
         private static Animator MenuAnimator => MenuSceneController.Instance.MenuAnimator;
 
-        /// <summary>The icon lists are scene content: one blank entry for each value the code indexes.</summary>
-        internal static void FillIcons()
-        {
-            const BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
-            var boosters = (List<PotionView>)typeof(Icons).GetField("boosters", flags).GetValue(Icons.Instance);
-            var weapons = (List<Sprite>)typeof(Icons).GetField("weapons", flags).GetValue(Icons.Instance);
-            foreach (var type in Enum.GetNames(typeof(BoosterType)))
-            {
-                var view = new GameObject(type).AddComponent<PotionView>();
-                view.transform.SetParent(Icons.Instance.transform);
-                boosters.Add(view);
-            }
-            foreach (var type in Enum.GetNames(typeof(PlayerItemType)))
-            {
-                weapons.Add(new Sprite { name = type });
-            }
-        }
-
         [Fact]
         public void ARaceCrossingALevelBoundaryLevelsUpAndTheLevelUpIsRewardedOnce()
         {
             StartGame();
-            FillIcons();
             Profile.Level.AddExp(GameValues.TotalExpForLevel(2) - 1, CurrencyItemType.Cheat, RaceType.Practice);
             PracticeRaceTests.StartPracticeRace(new RewardedRace());
             Assert.True(EngineHost.RunUntil(() => Profile.Data.RewardsStack != null, 3000), "The race gave no rewards");
@@ -70,6 +51,11 @@ namespace DeadlyRun.Tests
             var levelUp = new LevelUpState();
             levelUp.OnStateEnter();
             EngineHost.RunFrames(1);
+            // The window shows the level and an item per reward, the booster's as its potion.
+            var window = Assert.IsType<LevelUpWindow>(MenuFlowController.Instance.CurrentWindow);
+            Assert.Equal("2", window.GetComponentInChildren<Text>().text);
+            Assert.Equal(2, window.GetComponentsInChildren<RewardItem>().Length);
+            Assert.NotNull(window.GetComponentInChildren<PotionView>());
             levelUp.OnStateExit();
             Assert.Equal(teeth + GameValues.PremPLev(), Profile.Wallet.GetAmount(CurrencyType.Teeth));
             Assert.Equal(jumps + GameValues.FreePerk(2), Profile.Inventory.Chest.GetBoosterAmounts(BoosterType.Jump));
@@ -98,6 +84,7 @@ namespace DeadlyRun.Tests
             Assert.Equal("GetDailyRewards", Check());
             var daily = new DailyRewardsState();
             daily.OnStateEnter();
+            Assert.Single(MenuFlowController.Instance.CurrentWindow.GetComponentsInChildren<RewardItem>());
             daily.OnStateExit();
             Assert.Equal(keys + 1, Profile.Inventory.Keys);
             Assert.Equal("GetDailyRewards", Check());
@@ -117,16 +104,12 @@ namespace DeadlyRun.Tests
         public void OpeningAChestSpendsAKeyAndGrantsItsRewardsAndWithNoKeysNothingOpens()
         {
             StartGame();
-            FillIcons();
             var chestRoom = new ChestRoomState();
             chestRoom.OnStateMachineEnter();
             MenuAnimator.Play("Init");
             chestRoom.OnStateEnter(MenuAnimator, MenuAnimator.GetCurrentAnimatorStateInfo(0), 0);
-            // The room's chests are scene content: two of them.
             var room = UnityEngine.Object.FindObjectOfType<ChestRoomWindow>();
-            var chests = (List<ChestView>)typeof(ChestRoomWindow).GetField("chests", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(room);
-            chests.Add(new GameObject("Chest 1").AddComponent<ChestView>());
-            chests.Add(new GameObject("Chest 2").AddComponent<ChestView>());
+            var chests = room.GetComponentsInChildren<ChestView>();
             MenuAnimator.Play("Choose Chest");
             chestRoom.OnStateEnter(MenuAnimator, MenuAnimator.GetCurrentAnimatorStateInfo(0), 0);
             EngineHost.RunFrames(30);
@@ -142,16 +125,19 @@ namespace DeadlyRun.Tests
             Assert.Equal(teeth - GameValues.KeysCost(), Profile.Wallet.GetAmount(CurrencyType.Teeth));
             chests[0].GetComponentInChildren<Button>().onClick.Invoke();
             Assert.Equal(2, Profile.Inventory.Keys);
-            Assert.True(UnityEngine.Object.FindObjectOfType<RewardWindow>());
+            Assert.Equal("Tobasco", UnityEngine.Object.FindObjectOfType<RewardWindow>().GetComponentInChildren<Image>().sprite.name);
             Assert.DoesNotContain(PlayerItemType.Tobasco, Profile.Inventory.Weapons);
             room.OnNextAction();
             EngineHost.RunFrames(120);
             Assert.Contains(PlayerItemType.Tobasco, Profile.Inventory.Weapons);
             Assert.Null(UnityEngine.Object.FindObjectOfType<RewardWindow>());
 
-            // An opened chest does not open again.
+            // An opened chest does not open again; the next one opens with the next key.
             chests[0].GetComponentInChildren<Button>().onClick.Invoke();
             Assert.Equal(2, Profile.Inventory.Keys);
+            chests[1].GetComponentInChildren<Button>().onClick.Invoke();
+            Assert.Equal(1, Profile.Inventory.Keys);
+            Assert.True(UnityEngine.Object.FindObjectOfType<RewardWindow>());
         }
 
         private static GameServerStandIn StartServer()
