@@ -3,6 +3,7 @@ using System.Reflection;
 using Analytics;
 using DeadlyRun.Core.Graphics;
 using DeadlyRun.Core.Players;
+using DeadlyRun.Core.Players.Data;
 using DeadlyRun.Game.Players.Wallet;
 using DeadlyRun.Menu.Controllers;
 using DeadlyRun.Menu.Controllers.states;
@@ -106,6 +107,27 @@ namespace DeadlyRun.Tests
             Object.FindObjectOfType<BackButton>().GetComponent<Button>().onClick.Invoke();
             Assert.False(buyKeys.isOn);
             Assert.True(MenuAnimator.IsTriggerSet("BackClicked"));
+        }
+
+        [Fact]
+        public void TheSideMenuHintsThePlayButtonAndShutsRaceAndArenaWhileOffline()
+        {
+            StartGame();
+            new MenuScreenState().OnStateEnter();
+            var menu = Assert.IsType<SideMenuWindow>(MenuFlowController.Instance.CurrentWindow);
+            var layout = menu.transform.Find(AbTestingHelper.IsArenaButtonAboveRace() ? "ArenaAbove" : "RaceAbove");
+            var race = layout.Find("Race").GetComponent<Button>();
+            var arena = layout.Find("Arena").GetComponent<Button>();
+            var offline = menu.transform.Find("noInternetSign").gameObject;
+            Assert.True(race.GetComponent<Animator>().IsTriggerSet("PlayHint"));
+            Assert.True(offline.activeSelf);
+            Assert.False(race.interactable || arena.interactable);
+
+            // The server answers again, as the internet checker reports it.
+            AppConfig.InternetAvailable = true;
+            AppConfig.OnInternetStatusChanged(true);
+            Assert.False(offline.activeSelf);
+            Assert.True(race.interactable && arena.interactable);
         }
 
         [Fact]
