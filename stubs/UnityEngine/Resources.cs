@@ -6,8 +6,9 @@
 // false, an enum member's name, text, x,y for a Vector2, a blank sprite's name, @Class for the
 // component of that class on the root, @Child/Grandchild for that child or its component of the
 // member's type, File.prefab for the view of that name, or such values separated by commas for a
-// list). A class name written Child/Class, or Child/Grandchild/Class, puts the component on that
-// child of the root, made on first mention.
+// list; activeSelf=false leaves the component's object inactive). A class name written
+// Child/Class, or Child/Grandchild/Class, puts the component on that child of the root, made on
+// first mention.
 // Views: the prefabs and scene parts that the editor wires into a script's fields (windows, HUD
 // parts, art lists) are files in the same format under src/Views, copied beside the program. The
 // file named after a script class is that class's view: whenever a component of that class is
@@ -187,6 +188,12 @@ namespace UnityEngine
                 {
                     property.SetValue(component, value);
                 }
+                return;
+            }
+            if (member == "activeSelf")
+            {
+                // The active box of the component's object, as the prefab saves it.
+                component.gameObject.SetActive(bool.Parse(text));
                 return;
             }
             throw new InvalidOperationException($"Prefab {prefab.name}: {component.GetType().Name} has no member {member}");

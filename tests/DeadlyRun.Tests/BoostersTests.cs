@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using DeadlyRun.Assets.Source.Base.Utils;
 using DeadlyRun.Configs;
@@ -13,6 +12,7 @@ using DeadlyRun.UI.Components;
 using DeadlyRun.UI.Components.Views;
 using DeadlyRun.UI.Game;
 using DeadlyRun.UI.States;
+using DeadlyRun.UI.Windows.Abstract;
 using DeadlyRun.UI.Windows.InventoryWindow;
 using UnityEngine;
 using UnityEngine.UI;
@@ -29,19 +29,19 @@ namespace DeadlyRun.Tests
         private static Animator MenuAnimator => MenuSceneController.Instance.MenuAnimator;
 
         [Fact]
-        public void TheShopSellsABoosterIntoTheChestOrRefusesWithoutMoney()
+        public void TheWeaponryShopButtonOpensTheShopWhichSellsABoosterIntoTheChestOrRefusesWithoutMoney()
         {
             StartGame();
-            GiveBoosterViews();
-            var cells = new GameObject("Cells").transform;
-            Set(Get(MenuFlowController.Instance, "boosterShopWindow"), "cellsParent", cells);
+            WeaponryTests.OpenWeaponry(new RaceMode()).GetComponentInChildren<BoosterShopButton>().ShowBoosterShop();
+            Assert.True(MenuAnimator.IsTriggerSet("ShowCustomPopUp"));
             new BoostersModalWindowState().OnStateEnter();
             EngineHost.RunFrames(1);
 
             // Level 1 unlocks speed and acceleration; a new player has two and one of them.
-            Assert.Equal(2, cells.childCount);
-            var speed = cells.GetChild(0).GetComponent<BoosterShopItemCell>();
-            var owned = (Text)Get(speed, "currentAmount");
+            var cells = Object.FindObjectOfType<BoosterShopWindow>().GetComponentsInChildren<BoosterShopItemCell>();
+            Assert.Equal(2, cells.Length);
+            var speed = cells[0];
+            var owned = speed.transform.Find("currentAmount").GetComponent<Text>();
             Assert.Equal("2", owned.text);
 
             var cost = GameValues.PerkCost();
@@ -97,38 +97,27 @@ namespace DeadlyRun.Tests
         public void APressPutsOneBoosterInAChosenSlotAndALongPressTheRest()
         {
             StartGame();
-            GiveBoosterViews();
-            MenuSceneController.Instance.SelectGameMode(new RaceMode());
-            var view = new GameObject("Chest").AddComponent<BoosterChestView>();
-            var slots = new List<BoosterSlot> { Slot(), Slot() };
-            var chosen = Slot();
-            var indicator = new GameObject("Effect").AddComponent<EffectIndicator>();
-            indicator.gameObject.SetActive(false);
-            Set(view, "slots", slots);
-            Set(view, "chosen", new List<BoosterSlot> { chosen });
-            Set(view, "indicators", new List<EffectIndicator> { indicator });
-            EngineHost.RunFrames(1);
+            // The weaponry window's boosters chest; Icons' booster views must be there.
+            var view = WeaponryTests.OpenWeaponry(new RaceMode()).GetComponentInChildren<BoosterChestView>();
+            BoosterSlot Slot(string name) => view.transform.Find(name).GetComponent<BoosterSlot>();
+            var slot = Slot("Slot0");
+            var chosen = Slot("Chosen0");
+            var indicator = view.transform.Find("Effect0").GetComponent<EffectIndicator>();
 
-            var press = slots[0].GetComponent<LongPressHandler>();
+            var press = slot.GetComponent<LongPressHandler>();
             press.OnPointerDown();
             press.OnPointerUp();
             Assert.Equal((BoosterType.Speed, 1), (chosen.Type, chosen.Amount));
-            Assert.Equal(1, slots[0].Amount);
+            Assert.Equal(1, slot.Amount);
+            Assert.True(indicator.gameObject.activeSelf);
             Assert.Equal(PlayerParam.Speed, indicator.Param);
 
             press.OnPointerDown();
             EngineHost.RunFrames(30);
-            Assert.True(slots[0].IsEmpty);
+            Assert.True(slot.IsEmpty);
             var taken = Assert.Single(view.ChosenBoosters);
             Assert.Equal((BoosterType.Speed, 2), (taken.First, taken.Second));
             Assert.Equal(2, Profile.Inventory.Chest.GetBoosterAmounts(BoosterType.Speed));
-        }
-
-        private static BoosterSlot Slot()
-        {
-            var slot = new GameObject("Slot").AddComponent<BoosterSlot>();
-            Set(slot, "viewParent", new GameObject("View").transform);
-            return slot;
         }
 
         /// <summary>

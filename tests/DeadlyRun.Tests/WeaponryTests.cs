@@ -66,7 +66,7 @@ namespace DeadlyRun.Tests
             (List<PlayerItemType>)typeof(WeaponryWindow).GetField("chosen", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
 
         /// <summary>Enters the weaponry state for the mode, as the menu's Animator does.</summary>
-        private static WeaponryWindow OpenWeaponry(IGameMode mode)
+        internal static WeaponryWindow OpenWeaponry(IGameMode mode)
         {
             MenuSceneController.Instance.SelectGameMode(mode);
             new WeaponryState().OnStateEnter();
