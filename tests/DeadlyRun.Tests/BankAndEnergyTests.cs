@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Base.Store;
 using DeadlyRun.Core.Players;
 using DeadlyRun.Core.Players.Saves;
@@ -38,7 +37,7 @@ namespace DeadlyRun.Tests
             // The ad cell first, then the packs in the config's order.
             var teethPack = cells.GetChild(1).GetComponent<ShopItemCell>();
             var amount = GameValues.AmountOfCurrencyPackForLevel(Profile.Level.Level, 1, ShopItemType.CoinsPackHard);
-            Assert.Equal(amount.ToString(), ((Text)Get(teethPack, "amount")).text);
+            Assert.Equal(amount.ToString(), teethPack.transform.Find("amount").GetComponent<Text>().text);
 
             teethPack.OnClick();
             EngineHost.RunFrames(3);
@@ -128,13 +127,5 @@ namespace DeadlyRun.Tests
             Assert.Equal(11, cells.childCount);
             return cells;
         }
-
-        private static FieldInfo Field(Type type, string name) =>
-            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
-            ?? Field(type.BaseType, name);
-
-        internal static object Get(object target, string name) => Field(target.GetType(), name).GetValue(target);
-
-        internal static void Set(object target, string name, object value) => Field(target.GetType(), name).SetValue(target, value);
     }
 }

@@ -17,7 +17,6 @@ using DeadlyRun.UI.Windows.InventoryWindow;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static DeadlyRun.Tests.BankAndEnergyTests;
 
 namespace DeadlyRun.Tests
 {
@@ -64,16 +63,9 @@ namespace DeadlyRun.Tests
         public void ABoosterTakenBeforeARaceRaisesThePlayerForThatRunAndIsSpent()
         {
             StartGame();
-            GiveBoosterViews();
-            var mode = new ChargedPracticeMode();
-            MenuSceneController.Instance.SelectGameMode(mode);
             var baseSpeed = Profile.LocalPlayerValues.GetBase(PlayerParam.Speed);
-            TakeBooster(BoosterType.Speed);
+            TakeBooster(new ChargedPracticeMode(), BoosterType.Speed);
             Assert.Equal(1, Profile.Inventory.Chest.GetBoosterAmounts(BoosterType.Speed));
-
-            PracticeRaceTests.StartPracticeRace(mode);
-            Assert.True(EngineHost.RunUntil(() => GameSceneController.Instance?.Race?.UserPlayer != null, 1000), "The user's player did not spawn");
-            EngineHost.RunFrames(2);
             Assert.Equal(baseSpeed * 1.1f, GameSceneController.Instance.Race.UserPlayer.Values.Get(PlayerParam.Speed), 3);
 
             new LoadMenuState().OnStateEnter();
@@ -85,9 +77,7 @@ namespace DeadlyRun.Tests
         public void AnInfiniteBoostersModeSpendsNone()
         {
             StartGame();
-            GiveBoosterViews();
-            MenuSceneController.Instance.SelectGameMode(new PracticeMode());
-            TakeBooster(BoosterType.Acceleration);
+            TakeBooster(new PracticeMode(), BoosterType.Acceleration);
 
             Assert.Equal(1, Profile.Inventory.Chest.GetBoosterAmounts(BoosterType.Acceleration));
             Assert.True(Profile.LocalPlayerValues.Get(PlayerParam.Acceleration) > Profile.LocalPlayerValues.GetBase(PlayerParam.Acceleration));
@@ -121,21 +111,16 @@ namespace DeadlyRun.Tests
         }
 
         /// <summary>
-        /// The pre-race window's toggle of one booster, tapped.
+        /// Starts a practice race in the mode and taps the race HUD's toggle of one booster before
+        /// the start.
         /// </summary>
-        private static void TakeBooster(BoosterType type)
+        private static void TakeBooster(IGameMode mode, BoosterType type)
         {
-            var toggle = new GameObject("Booster").AddComponent<BoosterToggle>();
-            Set(toggle, "boosterType", type);
-            EngineHost.RunFrames(1);
-            toggle.OnClick();
+            PracticeRaceTests.StartPracticeRace(mode);
+            Assert.True(EngineHost.RunUntil(() => GameSceneController.Instance?.Race?.UserPlayer != null, 1000), "The user's player did not spawn");
+            GameSceneController.Instance.GameUi.transform.Find("Boosters/" + type).GetComponent<BoosterToggle>().OnClick();
+            EngineHost.RunFrames(2);
         }
-
-        /// <summary>
-        /// The booster views that the Icons prefab holds, one per booster type.
-        /// </summary>
-        private static void GiveBoosterViews() =>
-            Set(Icons.Instance, "boosters", Enumerable.Range(0, 4).Select(i => new GameObject("Potion").AddComponent<PotionView>()).ToList());
 
         /// <summary>
         /// Practice with boosters taken from the chest, as a race spends them.

@@ -144,7 +144,7 @@ namespace DeadlyRun.Tests
 
         /// <summary>
         /// The tutorial level: a floor, four spawners, the four triggers on the way, a finish, the
-        /// tutorial and the buttons and canvases it moves.
+        /// tutorial and the buttons and canvases it moves (the boost button is the HUD's).
         /// </summary>
         private class TutorialLevel : MonoBehaviour
         {
@@ -159,7 +159,7 @@ namespace DeadlyRun.Tests
                 var canvas = new GameObject("Canvas");
                 new GameObject("TutorialCanvas");
                 new GameObject("TutorialFade").AddComponent<Image>();
-                foreach (var button in new[] { "JumpButton", "UseButton", "RunButton" })
+                foreach (var button in new[] { "JumpButton", "UseButton" })
                 {
                     new GameObject(button).transform.SetParent(canvas.transform, false);
                 }
