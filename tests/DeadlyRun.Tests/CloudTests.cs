@@ -1,9 +1,12 @@
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Analytics;
+using DeadlyRun.Configs;
 using DeadlyRun.Core.Players;
 using DeadlyRun.Core.Players.Saves;
+using DeadlyRun.Game.Players.Clothes;
 using DeadlyRun.Game.Players.Wallet;
 using DeadlyRun.Network;
 using DeadlyRun.Network.Responses;
@@ -49,11 +52,9 @@ namespace DeadlyRun.Tests
             EngineHost.RunFrames(3);
         }
 
-        private int CloudCoins()
-        {
-            var response = (ProgressResponse)Await(ServerInterface.Load(SaveType.Wallet.ToKey(), Profile.Data.Guid));
-            return response.GetSave<WalletSave>().Currencies[CurrencyType.CoinZ];
-        }
+        private T CloudSave<T>(SaveType type) => ((ProgressResponse)Await(ServerInterface.Load(type.ToKey(), Profile.Data.Guid))).GetSave<T>();
+
+        private int CloudCoins() => CloudSave<WalletSave>(SaveType.Wallet).Currencies[CurrencyType.CoinZ];
 
         [Fact]
         public void ConnectingFacebookGetsAGuidAndTheRewardAndLaterSavesReachTheServer()
@@ -102,6 +103,11 @@ namespace DeadlyRun.Tests
             ConnectFacebook();
             Profile.Wallet.AddCurrency(CurrencyType.CoinZ, 1000, CurrencyItemType.Cheat);
             EngineHost.RunUntil(() => CloudCoins() == 1400, 50, true);
+            // A costume with empty slots, in one save.
+            Profile.Costume.Clear();
+            Profile.Costume.Wear(AppConfig.ClothesConfig.clothes.First(cloth => cloth.isDefault));
+            var costume = Profile.Costume.CostumeIds;
+            EngineHost.RunUntil(() => CloudSave<CostumeSave>(SaveType.Costume).Clothes.Count == 1, 50, true);
 
             // The same Facebook user on a new device.
             PlayerPrefs.DeleteAll();
@@ -114,6 +120,7 @@ namespace DeadlyRun.Tests
             Assert.True(EngineHost.RunUntil(() => EngineHost.ActiveScene == "MainMenu", 500, true));
             Assert.True(AppController.SoftResetExecuted);
             Assert.Equal(1400, Profile.Wallet.GetAmount(CurrencyType.CoinZ));
+            Assert.Equal(costume, Profile.Costume.CostumeIds);
         }
 
         [Fact]

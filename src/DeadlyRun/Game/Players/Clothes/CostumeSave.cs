@@ -3,12 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using DeadlyRun.Configs;
 using DeadlyRun.Core.Players.Saves;
+using Newtonsoft.Json;
 
 namespace DeadlyRun.Game.Players.Clothes
 {
     [Serializable]
     public class CostumeSave : ISaveable<CostumeSave>
     {
+        // A loaded save's clothes replace the defaults the parameterless constructor wears.
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public Dictionary<ClothType, int> Clothes;
         public int HeadIndex;
         public int JawIndex;
