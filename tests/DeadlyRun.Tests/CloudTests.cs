@@ -8,10 +8,14 @@ using DeadlyRun.Core.Players;
 using DeadlyRun.Core.Players.Saves;
 using DeadlyRun.Game.Players.Clothes;
 using DeadlyRun.Game.Players.Wallet;
+using DeadlyRun.Menu.Controllers;
 using DeadlyRun.Network;
 using DeadlyRun.Network.Responses;
 using DeadlyRun.UI;
+using DeadlyRun.UI.States.Startup;
 using DeadlyRun.UI.Windows.Abstract;
+using DeadlyRun.UI.Windows.Abstract.Menu;
+using Facebook.Unity;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -69,6 +73,27 @@ namespace DeadlyRun.Tests
             Profile.Wallet.AddCurrency(CurrencyType.CoinZ, 77, CurrencyItemType.Cheat);
             EngineHost.RunUntil(() => CloudCoins() == 477, 50, true);
             Assert.Equal(477, CloudCoins());
+        }
+
+        [Fact]
+        public void AfterACancelledFailedOrSuccessfulConnectNextStillCreatesTheZombie()
+        {
+            StartGame();
+            new CreateZombieState().OnStateEnter();
+            var window = (CreateZombieWindow)MenuFlowController.Instance.CurrentWindow;
+            foreach (var answer in new[] { FacebookStandIn.Answer.Cancelled, FacebookStandIn.Answer.Error, FacebookStandIn.Answer.Success })
+            {
+                FacebookStandIn.LoginAnswer = answer;
+                window.ConnectToFb();
+                Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<FacebookMessageWindow>() != null, 500, true));
+                UnityEngine.Object.FindObjectOfType<FacebookMessageWindow>().OnOutsideClick();
+                EngineHost.RunFrames(2);
+            }
+            Assert.True(Profile.Data.HasGuid);
+            Assert.True(MenuSceneController.Instance.MenuAnimator.IsTriggerSet("OutsideClick"));
+
+            UnityEngine.Object.FindObjectOfType<NextButton>().OnClick();
+            Assert.True(Profile.Tutorial.ZombieCreated);
         }
 
         [Fact]

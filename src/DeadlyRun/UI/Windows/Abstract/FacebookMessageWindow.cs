@@ -1,3 +1,5 @@
+using DeadlyRun.Utils;
+
 namespace DeadlyRun.UI.Windows.Abstract
 {
     /// <summary>
@@ -16,6 +18,9 @@ namespace DeadlyRun.UI.Windows.Abstract
         public override void OnOutsideClick()
         {
             ParentWindow.Restore();
+            // The connect attempt hid the Next button.
+            GameGlobalMonoBehaviour<MenuFlowController>.Instance.ShowNextButton();
+            base.OnOutsideClick();
             Close();
         }
 
