@@ -1,14 +1,21 @@
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Analytics;
+using DeadlyRun.Configs;
 using DeadlyRun.Core.Players;
 using DeadlyRun.Core.Players.Saves;
+using DeadlyRun.Game.Players.Clothes;
 using DeadlyRun.Game.Players.Wallet;
+using DeadlyRun.Menu.Controllers;
 using DeadlyRun.Network;
 using DeadlyRun.Network.Responses;
 using DeadlyRun.UI;
+using DeadlyRun.UI.States.Startup;
 using DeadlyRun.UI.Windows.Abstract;
+using DeadlyRun.UI.Windows.Abstract.Menu;
+using Facebook.Unity;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -49,11 +56,9 @@ namespace DeadlyRun.Tests
             EngineHost.RunFrames(3);
         }
 
-        private int CloudCoins()
-        {
-            var response = (ProgressResponse)Await(ServerInterface.Load(SaveType.Wallet.ToKey(), Profile.Data.Guid));
-            return response.GetSave<WalletSave>().Currencies[CurrencyType.CoinZ];
-        }
+        private T CloudSave<T>(SaveType type) => ((ProgressResponse)Await(ServerInterface.Load(type.ToKey(), Profile.Data.Guid))).GetSave<T>();
+
+        private int CloudCoins() => CloudSave<WalletSave>(SaveType.Wallet).Currencies[CurrencyType.CoinZ];
 
         [Fact]
         public void ConnectingFacebookGetsAGuidAndTheRewardAndLaterSavesReachTheServer()
@@ -68,6 +73,27 @@ namespace DeadlyRun.Tests
             Profile.Wallet.AddCurrency(CurrencyType.CoinZ, 77, CurrencyItemType.Cheat);
             EngineHost.RunUntil(() => CloudCoins() == 477, 50, true);
             Assert.Equal(477, CloudCoins());
+        }
+
+        [Fact]
+        public void AfterACancelledFailedOrSuccessfulConnectNextStillCreatesTheZombie()
+        {
+            StartGame();
+            new CreateZombieState().OnStateEnter();
+            var window = (CreateZombieWindow)MenuFlowController.Instance.CurrentWindow;
+            foreach (var answer in new[] { FacebookStandIn.Answer.Cancelled, FacebookStandIn.Answer.Error, FacebookStandIn.Answer.Success })
+            {
+                FacebookStandIn.LoginAnswer = answer;
+                window.ConnectToFb();
+                Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<FacebookMessageWindow>() != null, 500, true));
+                UnityEngine.Object.FindObjectOfType<FacebookMessageWindow>().OnOutsideClick();
+                EngineHost.RunFrames(2);
+            }
+            Assert.True(Profile.Data.HasGuid);
+            Assert.True(MenuSceneController.Instance.MenuAnimator.IsTriggerSet("OutsideClick"));
+
+            UnityEngine.Object.FindObjectOfType<NextButton>().OnClick();
+            Assert.True(Profile.Tutorial.ZombieCreated);
         }
 
         [Fact]
@@ -102,6 +128,11 @@ namespace DeadlyRun.Tests
             ConnectFacebook();
             Profile.Wallet.AddCurrency(CurrencyType.CoinZ, 1000, CurrencyItemType.Cheat);
             EngineHost.RunUntil(() => CloudCoins() == 1400, 50, true);
+            // A costume with empty slots, in one save.
+            Profile.Costume.Clear();
+            Profile.Costume.Wear(AppConfig.ClothesConfig.clothes.First(cloth => cloth.isDefault));
+            var costume = Profile.Costume.CostumeIds;
+            EngineHost.RunUntil(() => CloudSave<CostumeSave>(SaveType.Costume).Clothes.Count == 1, 50, true);
 
             // The same Facebook user on a new device.
             PlayerPrefs.DeleteAll();
@@ -114,6 +145,7 @@ namespace DeadlyRun.Tests
             Assert.True(EngineHost.RunUntil(() => EngineHost.ActiveScene == "MainMenu", 500, true));
             Assert.True(AppController.SoftResetExecuted);
             Assert.Equal(1400, Profile.Wallet.GetAmount(CurrencyType.CoinZ));
+            Assert.Equal(costume, Profile.Costume.CostumeIds);
         }
 
         [Fact]
