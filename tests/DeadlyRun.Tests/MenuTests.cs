@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Analytics;
-using DeadlyRun.Core.Graphics;
 using DeadlyRun.Core.Players;
 using DeadlyRun.Core.Players.Data;
 using DeadlyRun.Game.Players.Wallet;
@@ -134,11 +132,7 @@ namespace DeadlyRun.Tests
         public void ACurrencyIndicatorFollowsTheWallet()
         {
             StartGame();
-            var indicator = new GameObject("Coins").AddComponent<CurrencyIndicator>();
-            var text = new GameObject("Amount").AddComponent<Text>();
-            // The indicator's counter, as the HUD prefab wires it.
-            typeof(CurrencyIndicator).GetField("value", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(indicator, text.gameObject.AddComponent<AnimatedValue>());
+            var text = new GameObject("Coins").AddComponent<CurrencyIndicator>().GetComponentInChildren<Text>();
             EngineHost.RunFrames(60);
             Assert.Equal("400", text.text);
 
