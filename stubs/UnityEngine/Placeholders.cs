@@ -83,10 +83,6 @@ namespace UnityEngine
 
         internal static void FillEmptyFields(Component component)
         {
-            if (!Object.IsAlive(component))
-            {
-                return;
-            }
             var type = component.GetType();
             var added = wiring.Add(type);
             try

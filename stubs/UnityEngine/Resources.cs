@@ -92,15 +92,12 @@ namespace UnityEngine
         /// <summary>The lines of the view of a script class, or null when it has none.</summary>
         internal static string[] ViewOf(Type type)
         {
-            lock (views)
+            if (!views.TryGetValue(type, out var lines))
             {
-                if (!views.TryGetValue(type, out var lines))
-                {
-                    var file = System.IO.Path.Combine(AppContext.BaseDirectory, "Views", type.Name + ".prefab");
-                    views[type] = lines = File.Exists(file) ? File.ReadAllLines(file) : null;
-                }
-                return lines;
+                var file = System.IO.Path.Combine(AppContext.BaseDirectory, "Views", type.Name + ".prefab");
+                views[type] = lines = File.Exists(file) ? File.ReadAllLines(file) : null;
             }
+            return lines;
         }
 
         /// <summary>A prefab built from the view file of that name.</summary>
