@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Base.Store;
 using DeadlyRun.Core.Players;
 using DeadlyRun.Core.Players.Saves;

@@ -1,10 +1,8 @@
-using System.Linq;
 using DeadlyRun.Assets.Source.Base.Utils;
 using DeadlyRun.Configs;
 using DeadlyRun.Core.Players;
 using DeadlyRun.Core.Players.Boosters;
 using DeadlyRun.Data;
-using DeadlyRun.Game.Players;
 using DeadlyRun.Game.Players.Rewards;
 using DeadlyRun.Game.Players.Wallet;
 using DeadlyRun.Menu.Controllers;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Analytics;
-using DeadlyRun.Configs;
 using DeadlyRun.Core.Players;
 using DeadlyRun.Core.Players.Saves;
 using DeadlyRun.Game.Players.Clothes;

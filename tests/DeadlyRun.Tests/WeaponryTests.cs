@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -7,7 +6,6 @@ using DeadlyRun.Data;
 using DeadlyRun.Game.Items.PlayerItems;
 using DeadlyRun.Game.Players.Wallet;
 using DeadlyRun.Menu.Controllers;
-using DeadlyRun.UI.Components;
 using DeadlyRun.UI.Game;
 using DeadlyRun.UI.States;
 using DeadlyRun.UI.Windows.Abstract;
