@@ -44,6 +44,8 @@ namespace UnityEngine
 
         public static string Root => System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
 
+        private static string ViewsRoot => System.IO.Path.Combine(AppContext.BaseDirectory, "Views");
+
         internal static void ClearCache() => cache.Clear();
 
         public static T Load<T>(string path) where T : Object
@@ -94,7 +96,7 @@ namespace UnityEngine
         {
             if (!views.TryGetValue(type, out var lines))
             {
-                var file = System.IO.Path.Combine(AppContext.BaseDirectory, "Views", type.Name + ".prefab");
+                var file = System.IO.Path.Combine(ViewsRoot, type.Name + ".prefab");
                 views[type] = lines = File.Exists(file) ? File.ReadAllLines(file) : null;
             }
             return lines;
@@ -103,7 +105,7 @@ namespace UnityEngine
         /// <summary>A prefab built from the view file of that name.</summary>
         private static GameObject LoadView(string fileName) =>
             BuildPrefab(System.IO.Path.GetFileNameWithoutExtension(fileName),
-                File.ReadAllLines(System.IO.Path.Combine(AppContext.BaseDirectory, "Views", fileName)));
+                File.ReadAllLines(System.IO.Path.Combine(ViewsRoot, fileName)));
 
         /// <summary>
         /// Adds the listed components and children to the object and sets their values. The
