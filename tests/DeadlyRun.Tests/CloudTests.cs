@@ -52,7 +52,9 @@ namespace DeadlyRun.Tests
         {
             WindowPrefabs.Instance.ShowCreateZombieWindow(MenuFlowController.Instance.Skeleton).ConnectToFb();
             Assert.True(EngineHost.RunUntil(() => Profile.Data.HasGuid, 500, true), string.Join("\n", EngineHost.Log));
-            EngineHost.RunFrames(3);
+            // The connect's own saves reach the server before a test's later ones: the server keeps
+            // the save of a key that arrives last, so an overtaken one would undo a later change.
+            EngineHost.RunFrames(25, true);
         }
 
         private T CloudSave<T>(SaveType type) => ((ProgressResponse)Await(ServerInterface.Load(type.ToKey(), Profile.Data.Guid))).GetSave<T>();
