@@ -6,10 +6,11 @@ using DeadlyRun.Game.Players.Networking;
 using DeadlyRun.Game.Players.States;
 using DeadlyRun.Game.Players.Wallet;
 using DeadlyRun.Menu.Controllers;
+using DeadlyRun.UI.Components;
 using DeadlyRun.UI.Game;
-using DeadlyRun.UI.Game.Hitlist.HitEvents;
 using ExitGames.Client.Photon;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace DeadlyRun.Tests
@@ -48,6 +49,11 @@ namespace DeadlyRun.Tests
             Assert.Equal(1, race.PlayersConnected);
             Assert.Equal(PhotonNetwork.player.ID, room.customProperties["player0"]);
             Assert.Equal(energy, Profile.Energy.Points);
+            // The HUD counts down the wait for the others, on the clock.
+            var countdown = GameSceneController.Instance.GameUi.GetComponentInChildren<Timer>().GetComponent<Text>();
+            var shown = countdown.text;
+            EngineHost.RunFrames(55, true);
+            Assert.True(string.CompareOrdinal(countdown.text, shown) < 0, $"The wait countdown showed {shown}, then {countdown.text}");
 
             // A second client joins and claims the next slot as Race does; a stale claim fails.
             var remote = PhotonCloud.AddRemotePlayer();
@@ -73,8 +79,7 @@ namespace DeadlyRun.Tests
             Assert.Equal(StateType.RunState, race.UserPlayer.CurrentState.StateType);
 
             PhotonCloud.RemoveRemotePlayer(remote);
-            EngineHost.RunFrames(2);
-            Assert.IsType<DisconnectEvent>(WeaponsInRaceTests.HitList().Last());
+            WeaponsInRaceTests.ShownHit("Disconnect", mirrored.Name);
             Assert.Equal(energy - 1, Profile.Energy.Points);
         }
 

@@ -20,9 +20,9 @@ namespace DeadlyRun.Tests
     public class PlayerControlTests : EngineTest
     {
         /// <summary>Starts a practice race and runs until the user's runner runs.</summary>
-        internal static PlayerController StartRunning(bool keepBots = false)
+        internal static PlayerController StartRunning(bool keepBots = false, bool throughWeaponry = false)
         {
-            PracticeRaceTests.StartPracticeRace(new PracticeRaceTests.RewardedPracticeMode());
+            PracticeRaceTests.StartPracticeRace(new PracticeRaceTests.RewardedPracticeMode(), throughWeaponry);
             Assert.True(EngineHost.RunUntil(() => GameSceneController.Instance?.Race?.UserPlayer?.CurrentState?.StateType == StateType.RunState, 1000),
                 "The race did not start:\n" + string.Join("\n", EngineHost.Log.TakeLast(30)));
             // A floor long enough for the test's jumps; the bots and their weapons are taken out

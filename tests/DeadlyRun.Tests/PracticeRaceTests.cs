@@ -93,7 +93,8 @@ namespace DeadlyRun.Tests
             Assert.Null(GameSceneController.Instance.Race);
         }
 
-        internal static void StartPracticeRace(IGameMode mode)
+        /// <summary>Starts the race, or with throughWeaponry, taps the weaponry window's Next, which starts it with the weapons it drew.</summary>
+        internal static void StartPracticeRace(IGameMode mode, bool throughWeaponry = false)
         {
             EngineHost.RegisterScene("Level1", typeof(TestLevel));
             EngineHost.RegisterScene(Location.Cemetary.ToString(), typeof(Background));
@@ -101,6 +102,12 @@ namespace DeadlyRun.Tests
 
             MenuSceneController.Instance.SelectGameMode(mode);
             MenuFlowController.Instance.SelectLevel("Level1");
+            if (throughWeaponry)
+            {
+                WeaponryTests.OpenWeaponry(mode);
+                MenuFlowController.Instance.OnNextClicked();
+                return;
+            }
             Assert.True(MenuFlowController.Instance.TryToStartRace());
         }
 

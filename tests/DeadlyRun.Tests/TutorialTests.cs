@@ -59,9 +59,12 @@ namespace DeadlyRun.Tests
                 input.OnJumpReleased();
             }
 
+            // The HUD's weapon button is hidden until the weapon step.
+            var useButton = scene.GameUi.GetComponentInChildren<WeaponButton>(true).GetComponent<Button>();
             Step("JumpTutor", "JumpButton", Tap, "Jumped");
             Assert.True(Profile.Tutorial.TutorialCompleted);
-            Step("WeaponTutor", "UseButton", scene.GameUi.UseWeaponClicked, "WeaponUsed");
+            Assert.False(useButton.gameObject.activeSelf);
+            Step("WeaponTutor", "UseButton", useButton.onClick.Invoke, "WeaponUsed");
             Assert.Equal(new[] { PlayerItemType.Fish }, used);
             Step("BoostTutor", "RunButton", scene.GameUi.GetComponentInChildren<RunButton>().OnClick, "Boosted");
             Step("GiftTutor", "JumpButton", Tap, "GiftTaken");
@@ -144,7 +147,8 @@ namespace DeadlyRun.Tests
 
         /// <summary>
         /// The tutorial level: a floor, four spawners, the four triggers on the way, a finish, the
-        /// tutorial and the buttons and canvases it moves (the boost button is the HUD's).
+        /// tutorial, the canvases and the jump button it moves (the weapon and boost buttons are
+        /// the HUD's).
         /// </summary>
         private class TutorialLevel : MonoBehaviour
         {
@@ -159,10 +163,7 @@ namespace DeadlyRun.Tests
                 var canvas = new GameObject("Canvas");
                 new GameObject("TutorialCanvas");
                 new GameObject("TutorialFade").AddComponent<Image>();
-                foreach (var button in new[] { "JumpButton", "UseButton" })
-                {
-                    new GameObject(button).transform.SetParent(canvas.transform, false);
-                }
+                new GameObject("JumpButton").transform.SetParent(canvas.transform, false);
                 new GameObject("Tutorial").AddComponent<DeadlyRun.Tutorial.Tutorial>();
             }
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using DeadlyRun.Core.Players;
 using DeadlyRun.Game.Items.PlayerItems;
 using DeadlyRun.Game.Players;
 using DeadlyRun.Game.Players.BotController;
@@ -9,9 +10,9 @@ using DeadlyRun.Game.Players.States;
 using DeadlyRun.UI.Components;
 using DeadlyRun.UI.Game;
 using DeadlyRun.UI.Game.Hitlist;
-using DeadlyRun.UI.Game.Hitlist.HitEvents;
 using DeadlyRun.UI.Game.Items;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace DeadlyRun.Tests
@@ -37,12 +38,15 @@ namespace DeadlyRun.Tests
             }
         }
 
-        /// <summary>The events waiting in the race HUD's hit list.</summary>
-        internal static Queue<HitEvent> HitList()
+        /// <summary>Runs until the race HUD's hit list shows a record of that icon and these names.</summary>
+        internal static HitRecord ShownHit(string icon, string left, string right = "")
         {
-            const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
-            var list = typeof(GameUIView).GetField("hitList", flags).GetValue(GameSceneController.Instance.GameUi);
-            return (Queue<HitEvent>)typeof(HitList).GetField("addQueue", flags).GetValue(list);
+            HitRecord shown = null;
+            Assert.True(EngineHost.RunUntil(() => (shown = Object.FindObjectsOfType<HitRecord>().LastOrDefault(record =>
+                record.GetComponentInChildren<Image>().sprite?.name == icon &&
+                record.GetComponentsInChildren<Text>().Select(text => text.text).SequenceEqual(new[] { left, right }))) != null, 200),
+                $"The hit list shows no {icon} of {left} {right}");
+            return shown;
         }
 
         [Fact]
@@ -58,9 +62,13 @@ namespace DeadlyRun.Tests
 
             Assert.True(EngineHost.RunUntil(() => user.CurrentState.StateType == StateType.FallState, 300), "The fish did not knock the user down");
             Assert.All(bots, bot => Assert.NotEqual(StateType.FallState, bot.CurrentState.StateType));
-            EngineHost.RunFrames(2);
-            var hit = Assert.IsType<FragEvent>(HitList().Last());
-            Assert.Equal((shooter.Name, user.Name), (hit.LeftText, hit.RightText));
+            // The hit shows in the HUD's hit list, stays, then leaves through the top.
+            var record = ShownHit("FishHit", shooter.Name, user.Name);
+            var fadeOut = record.GetComponentInParent<HitList>().transform.Find("FadeOut").position;
+            EngineHost.RunFrames(90);
+            Assert.Equal(1f, record.GetComponent<CanvasGroup>().alpha);
+            Assert.True(EngineHost.RunUntil(() => record.GetComponent<CanvasGroup>().alpha == 0f && record.transform.position == fadeOut, 100),
+                "The record did not leave");
         }
 
         [Fact]
@@ -77,8 +85,32 @@ namespace DeadlyRun.Tests
             Assert.True(user.position.y > 2f, "The caught runner is not lifted");
             Assert.True(EngineHost.RunUntil(() => user.CurrentState.StateType == StateType.FallState, 600), "The UFO did not let go");
             Assert.InRange(Time.time - caughtAt, user.Values.Get(Configs.PlayerParam.UfoDuration), user.Values.Get(Configs.PlayerParam.UfoDuration) + 0.5f);
-            var hit = Assert.IsType<FragEvent>(HitList().Last());
-            Assert.Equal((bots[0].Name, user.Name), (hit.LeftText, hit.RightText));
+            ShownHit("UfoHit", bots[0].Name, user.Name);
+        }
+
+        /// <summary>
+        /// In a race started by the weaponry's Next, a tap on the HUD's weapon button after each
+        /// cooldown fires the pocket's next weapon; a tap with the pocket empty fires nothing.
+        /// </summary>
+        [Fact]
+        public void TheHudsWeaponButtonFiresThePocketsWeaponsInTurn()
+        {
+            StartGame();
+            user = PlayerControlTests.StartRunning(false, true);
+            var pocket = Profile.Weapons.ToList();
+            var used = new List<PlayerItemType>();
+            user.ItemUsed += used.Add;
+            var button = GameSceneController.Instance.GameUi.GetComponentInChildren<WeaponButton>().GetComponent<Button>();
+            var cooldown = (int)(user.Values.Get(Configs.PlayerParam.WeaponCooldownTime) / EngineHost.FrameStep) + 1;
+
+            foreach (var _ in pocket.Append(PlayerItemType.None))
+            {
+                EngineHost.RunFrames(cooldown);
+                button.onClick.Invoke();
+            }
+
+            Assert.NotEmpty(pocket);
+            Assert.Equal(pocket, used);
         }
 
         /// <summary>The disco ball makes every other runner dance; its owner gets headphones and runs on.</summary>
@@ -93,7 +125,7 @@ namespace DeadlyRun.Tests
             Assert.All(bots, bot => Assert.Equal(StateType.DanceState, bot.CurrentState.StateType));
             Assert.Equal(StateType.RunState, user.CurrentState.StateType);
             Assert.True(user.HasItem(PlayerItemType.ProtectiveHeadphones));
-            Assert.Equal(user.Name, Assert.IsType<DiscoBallEvent>(HitList().Last()).LeftText);
+            ShownHit("DiscoBallHit", user.Name);
         }
 
         /// <summary>Angel wings take the next fall for their owner and are used up by it.</summary>
@@ -109,8 +141,7 @@ namespace DeadlyRun.Tests
             user.HandleCommand(new FallCommand(false));
             Assert.Equal(StateType.RunState, user.CurrentState.StateType);
             Assert.False(user.HasShield);
-            EngineHost.RunFrames(2);
-            Assert.Equal(user.Name, Assert.IsType<ShieldEvent>(HitList().Last()).LeftText);
+            ShownHit("Shield", user.Name);
         }
 
         /// <summary>
