@@ -362,6 +362,8 @@ public class MenuFlowController : GameGlobalMonoBehaviour<MenuFlowController>
                 new Tuple<BoosterType, int>(booster, Profile.Inventory.Chest.GetBoosterAmounts(booster))
         ).ToList();
         boosterWindow.Init(unlockedView);
+        // Over the weaponry window its boosters chest takes each purchase; the menu's shelf has none.
+        boosterWindow.BoosterBought += type => CurrentWindow?.GetComponentInChildren<BoosterChestView>()?.AddOne(type);
         return boosterWindow;
     }
 

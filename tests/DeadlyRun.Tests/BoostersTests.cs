@@ -26,10 +26,11 @@ namespace DeadlyRun.Tests
         private static Animator MenuAnimator => MenuSceneController.Instance.MenuAnimator;
 
         [Fact]
-        public void TheWeaponryShopButtonOpensTheShopWhichSellsABoosterIntoTheChestOrRefusesWithoutMoney()
+        public void TheWeaponryShopButtonOpensTheShopWhichSellsABoosterIntoTheChestAndItsViewOrRefusesWithoutMoney()
         {
             StartGame();
-            WeaponryTests.OpenWeaponry(new RaceMode()).GetComponentInChildren<BoosterShopButton>().ShowBoosterShop();
+            var weaponry = WeaponryTests.OpenWeaponry(new RaceMode());
+            weaponry.GetComponentInChildren<BoosterShopButton>().ShowBoosterShop();
             Assert.True(MenuAnimator.IsTriggerSet("ShowCustomPopUp"));
             new BoostersModalWindowState().OnStateEnter();
             EngineHost.RunFrames(1);
@@ -51,6 +52,17 @@ namespace DeadlyRun.Tests
             Assert.Equal(400 - bought * cost, Profile.Wallet.GetAmount(CurrencyType.CoinZ));
             Assert.Equal(2 + bought, Profile.Inventory.Chest.GetBoosterAmounts(BoosterType.Speed));
             Assert.Equal((2 + bought).ToString(), owned.text);
+
+            // The weaponry window's chest view, still open under the shop, offers what was bought.
+            var view = weaponry.GetComponentInChildren<BoosterChestView>();
+            var slot = view.transform.Find("Slot0").GetComponent<BoosterSlot>();
+            var press = slot.GetComponent<LongPressHandler>();
+            press.OnPointerDown();
+            press.OnPointerUp();
+            Assert.Equal(1 + bought, slot.Amount);
+            press.OnPointerDown();
+            EngineHost.RunFrames(30);
+            Assert.Equal(2 + bought, Assert.Single(view.ChosenBoosters).Second);
 
             speed.OnClick();
             Assert.Equal(2 + bought, Profile.Inventory.Chest.GetBoosterAmounts(BoosterType.Speed));

@@ -3,6 +3,7 @@ using DeadlyRun.Configs;
 using DeadlyRun.Core.Players;
 using DeadlyRun.Game.Players.Wallet;
 using DeadlyRun.Menu.Controllers;
+using DeadlyRun.UI.Components;
 using DeadlyRun.UI.States;
 using DeadlyRun.UI.States.Startup;
 using DeadlyRun.UI.Windows.Abstract;
@@ -46,7 +47,7 @@ namespace DeadlyRun.Tests
         }
 
         [Fact]
-        public void ABoughtClothIsWornAndABuyWithoutMoneyChangesNothing()
+        public void ABoughtClothIsWornAndLosesItsPriceAndABuyWithoutMoneyChangesNothing()
         {
             StartGame();
             new CustomizeWindowState().OnStateEnter();
@@ -55,11 +56,17 @@ namespace DeadlyRun.Tests
             var hat = elements.Single(element => element.Cloth.id == AppConfig.DefaultClothes[0]);
             var pants = elements.Single(element => element.Cloth.id == AppConfig.DefaultClothes[1]);
             var coins = Profile.Wallet.GetAmount(CurrencyType.CoinZ);
+            // Each open cell shows its own price, until it is paid.
+            PriceGroup Price(CustomizeElement element) => element.GetComponentInChildren<PriceGroup>(true);
+            Assert.Equal(hat.Cloth.Model.Price.ToString(), Price(hat).GetComponentInChildren<Text>().text);
+            Assert.Equal(pants.Cloth.Model.Price.ToString(), Price(pants).GetComponentInChildren<Text>().text);
 
             hat.OnClick();
             Assert.Equal(coins - hat.Cloth.Model.Price, Profile.Wallet.GetAmount(CurrencyType.CoinZ));
             Assert.True(hat.Cloth.Model.IsPurchased);
             Assert.Equal(hat.Cloth.id, Profile.Costume.GetWearedCloth(ClothType.Hat));
+            Assert.False(Price(hat).gameObject.activeSelf);
+            Assert.True(Price(pants).gameObject.activeSelf);
 
             Profile.Wallet.AddCurrency(CurrencyType.CoinZ, -Profile.Wallet.GetAmount(CurrencyType.CoinZ), Analytics.CurrencyItemType.Cheat);
             var worn = Profile.Costume.GetWearedCloth(pants.Cloth.clothType);
