@@ -5,10 +5,10 @@
 // A component line may go on with the values the prefab sets, as name=value (a number, true or
 // false, an enum member's name, text, x,y for a Vector2, a blank sprite's name, @Class for the
 // component of that class on the root, @Child/Grandchild for that child or its component of the
-// member's type, File.prefab for the view of that name, or such values separated by commas for a
-// list; activeSelf=false leaves the component's object inactive). A class name written
-// Child/Class, or Child/Grandchild/Class, puts the component on that child of the root, made on
-// first mention.
+// member's type, File.prefab for the view of that name, name=value;name=value for an object of a
+// serializable class, or such values separated by commas for a list; activeSelf=false leaves the
+// component's object inactive). A class name written Child/Class, or Child/Grandchild/Class, puts
+// the component on that child of the root, made on first mention.
 // Views: the prefabs and scene parts that the editor wires into a script's fields (windows, HUD
 // parts, art lists) are files in the same format under src/Views, copied beside the program. The
 // file named after a script class is that class's view: whenever a component of that class is
@@ -149,13 +149,13 @@ namespace UnityEngine
             return child;
         }
 
-        private static void SetValue(GameObject prefab, Component component, string setting)
+        private static void SetValue(GameObject prefab, object target, string setting)
         {
             var split = setting.IndexOf('=');
             var member = setting.Substring(0, split);
             var text = setting.Substring(split + 1);
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            for (var t = component.GetType(); t != null; t = t.BaseType)
+            for (var t = target.GetType(); t != null; t = t.BaseType)
             {
                 var field = t.GetField(member, flags | BindingFlags.DeclaredOnly);
                 var property = field == null ? t.GetProperty(member, flags | BindingFlags.DeclaredOnly) : null;
@@ -181,21 +181,21 @@ namespace UnityEngine
                 }
                 if (field != null)
                 {
-                    field.SetValue(component, value);
+                    field.SetValue(target, value);
                 }
                 else
                 {
-                    property.SetValue(component, value);
+                    property.SetValue(target, value);
                 }
                 return;
             }
             if (member == "activeSelf")
             {
                 // The active box of the component's object, as the prefab saves it.
-                component.gameObject.SetActive(bool.Parse(text));
+                ((Component)target).gameObject.SetActive(bool.Parse(text));
                 return;
             }
-            throw new InvalidOperationException($"Prefab {prefab.name}: {component.GetType().Name} has no member {member}");
+            throw new InvalidOperationException($"Prefab {prefab.name}: {target.GetType().Name} has no member {member}");
         }
 
         private static object Parse(GameObject prefab, Type type, string text)
@@ -213,7 +213,19 @@ namespace UnityEngine
                 : type == typeof(string) ? text
                 : type == typeof(Vector2) ? ParseVector2(text)
                 : type == typeof(Sprite) ? new Sprite { name = text }
+                : type.IsClass ? ParseObject(prefab, type, text)
                 : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>An object of a serializable class, its fields written as name=value separated by semicolons.</summary>
+        private static object ParseObject(GameObject prefab, Type type, string text)
+        {
+            var item = Activator.CreateInstance(type);
+            foreach (var setting in text.Split(';'))
+            {
+                SetValue(prefab, item, setting);
+            }
+            return item;
         }
 
         /// <summary>The object itself, or its component of the member's type.</summary>
