@@ -143,5 +143,44 @@ namespace DeadlyRun.Tests
             Assert.Equal(0, user.Stomach.Count);
             Assert.True(user.SpeedMultiplier > 1f, "The boost did not speed the runner");
         }
+
+        /// <summary>
+        /// A Lego's bricks fall onto the floor at its owner's feet; a rival running over them is
+        /// slowed until he is clear of them, and the Lego leaves its owner once all are down.
+        /// </summary>
+        [Fact]
+        public void LegoBricksOnTheFloorSlowARivalRunningOverThem()
+        {
+            StartRace();
+            var rival = bots[0];
+            rival.transform.position = user.position - new Vector3(3f, 0f, 0f);
+
+            user.UseWeapon(PlayerItemType.Lego);
+
+            Assert.True(EngineHost.RunUntil(() => rival.SpeedMultiplier < 1f, 300), "The bricks did not slow the rival");
+            var bricks = Object.FindObjectsOfType<Game.Items.Weapons.LegoPart>();
+            Assert.Equal(5, bricks.Length);
+            Assert.All(bricks, brick => Assert.Equal(0f, brick.transform.position.y, 2));
+            Assert.False(user.HasItem(PlayerItemType.Lego));
+            Assert.True(EngineHost.RunUntil(() => rival.SpeedMultiplier == 1f, 300), "The rival stayed slowed");
+            Assert.DoesNotContain(EngineHost.Log, line => line.StartsWith("Exception"));
+        }
+
+        /// <summary>The Tobasco's flame knocks down the rival in front of its owner.</summary>
+        [Fact]
+        public void TobascoFlameKnocksDownTheRivalInFront()
+        {
+            StartRace();
+            user.transform.position = new Vector3(bots.Max(bot => bot.position.x) + 3f, 0f, 0f);
+            bots[0].transform.position = user.position + new Vector3(2f, 0f, 0f);
+
+            user.UseWeapon(PlayerItemType.Tobasco);
+
+            Assert.True(EngineHost.RunUntil(() => bots[0].CurrentState.StateType == StateType.FallState, 60), "The flame did not knock the rival down");
+            EngineHost.RunFrames(2);
+            var hit = Assert.IsType<FragEvent>(HitList().Last());
+            Assert.Equal((user.Name, bots[0].Name), (hit.LeftText, hit.RightText));
+            Assert.DoesNotContain(EngineHost.Log, line => line.StartsWith("Exception"));
+        }
     }
 }
