@@ -10,6 +10,7 @@ using DeadlyRun.Game.Players.States;
 using DeadlyRun.UI.Components;
 using DeadlyRun.UI.Game;
 using DeadlyRun.UI.Game.Hitlist;
+using DeadlyRun.UI.Game.Hitlist.HitEvents;
 using DeadlyRun.UI.Game.Items;
 using UnityEngine;
 using UnityEngine.UI;
@@ -69,6 +70,26 @@ namespace DeadlyRun.Tests
             Assert.Equal(1f, record.GetComponent<CanvasGroup>().alpha);
             Assert.True(EngineHost.RunUntil(() => record.GetComponent<CanvasGroup>().alpha == 0f && record.transform.position == fadeOut, 100),
                 "The record did not leave");
+        }
+
+        /// <summary>A hit that finds the hit list full pushes its oldest record out; each record leaves once, and nothing throws.</summary>
+        [Fact]
+        public void AFullHitListPushesItsOldestRecordOut()
+        {
+            StartRace();
+            var names = new[] { "A", "B", "C", "D" };
+            foreach (var name in names)
+            {
+                GameSceneController.Instance.GameUi.ProcessHitEvent(new FinishEvent(name));
+            }
+
+            var records = names.Select(name => ShownHit("Finish", name)).ToList();
+            // The first has made room for the fourth; the second stays its whole time.
+            EngineHost.RunFrames(35);
+            Assert.Equal(new[] { 0f, 1f, 1f, 1f }, records.Select(record => record.GetComponent<CanvasGroup>().alpha));
+            Assert.True(EngineHost.RunUntil(() => records.All(record => record.GetComponent<CanvasGroup>().alpha == 0f), 300), "Not every record left");
+            EngineHost.RunFrames(50);
+            Assert.DoesNotContain(EngineHost.Log, line => line.StartsWith("Exception"));
         }
 
         [Fact]

@@ -99,7 +99,7 @@ namespace DeadlyRun.UI.Game.Hitlist
 				AnimateShow(addQueue.Dequeue());
 				return;
 			}
-			if (removeQueue != 0)
+			if (removeQueue > 0)
 			{
 				removeQueue--;
 				SetAsActiveTween(ShiftAll());
@@ -130,6 +130,9 @@ namespace DeadlyRun.UI.Game.Hitlist
 			// a free slot.
 			if (records[records.Length - 1] != null)
 			{
+				// The top record leaves before its stay is over, so its own removal is taken
+				// from the count in advance.
+				removeQueue--;
 				ShiftAll();
 			}
 
