@@ -1,5 +1,5 @@
 // DOTween stand-in: TweenSettingsExtensions, the chained settings of a tween (ease, loops, delay,
-// relative, id, speed, From, look-at, OnComplete). Each returns the tween it was given.
+// relative, unscaled time, id, speed, From, look-at, OnComplete). Each returns the tween it was given.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -48,6 +48,13 @@ namespace DG.Tweening
             {
                 tweener.MakeFrom();
             }
+            return t;
+        }
+
+        /// <summary>With isIndependentUpdate, the tween runs on unscaled time.</summary>
+        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
+        {
+            t.ignoreTimeScale = isIndependentUpdate;
             return t;
         }
 

@@ -130,7 +130,7 @@ namespace DeadlyRun.Tests
 
         /// <summary>
         /// Runs until the next trigger prompts with its button on the tutorial canvas, acts, and
-        /// sees the step done and the button back.
+        /// sees the step done, the button back and then the time scale.
         /// </summary>
         private static void Step(string prompt, string button, System.Action act, string done)
         {
@@ -143,6 +143,9 @@ namespace DeadlyRun.Tests
             act();
             Assert.True(EngineHost.RunUntil(() => Steps().Contains(done), 100), $"No {done}: {string.Join(",", Steps())}");
             Assert.Equal("Canvas", moved.parent.name);
+            // Time is back to normal speed 0.3 s later.
+            EngineHost.RunFrames((int)(0.3f / EngineHost.FrameStep) + 1);
+            Assert.Equal(1f, Time.timeScale);
         }
 
         /// <summary>

@@ -57,8 +57,8 @@ namespace DeadlyRun.Tutorial
         {
             started = false;
             Ended = true;
-            // Brings time scale back to 1 over 0.3 seconds instead of at once.
-            DOVirtual.Float(Time.timeScale, 1, 0.3f, value => Time.timeScale = value).SetEase(Ease.Linear);
+            // Brings time scale back to 1 over 0.3 seconds of real time instead of at once.
+            DOVirtual.Float(Time.timeScale, 1, 0.3f, value => Time.timeScale = value).SetEase(Ease.Linear).SetUpdate(true);
         }
     }
 }
