@@ -33,7 +33,7 @@ namespace DeadlyRun.UI.Game.Hitlist
 		{
 			// Only the local owner of the matching player sends the event, so the feed gets it
 			// once.
-			CheckAndFire(playerId, () => photonView.RPC("ItemUse", PhotonTargets.All, playerId, item));
+			CheckAndFire(playerId, () => photonView.RPC("ItemUse", PhotonTargets.All, playerId, (int) item));
 		}
 
 		private void WeaponOnHitPlayer(int killerId, int victimId, PlayerItemType weapon)
@@ -65,9 +65,9 @@ namespace DeadlyRun.UI.Game.Hitlist
 		}
 
 		[PunRPC]
-		void ItemUse(int playerId, PlayerItemType weapon)
+		void ItemUse(int playerId, int weapon)
 		{
-			SingletonMonoBehaviour<GameSceneController>.Instance.OnItemUse(playerId, weapon);
+			SingletonMonoBehaviour<GameSceneController>.Instance.OnItemUse(playerId, (PlayerItemType) weapon);
 		}
 	}
 }
