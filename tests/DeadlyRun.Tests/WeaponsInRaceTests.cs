@@ -63,16 +63,18 @@ namespace DeadlyRun.Tests
 
             Assert.True(EngineHost.RunUntil(() => user.CurrentState.StateType == StateType.FallState, 300), "The fish did not knock the user down");
             Assert.All(bots, bot => Assert.NotEqual(StateType.FallState, bot.CurrentState.StateType));
-            // The hit shows in the HUD's hit list, stays, then leaves through the top.
+            // The hit shows in the HUD's hit list, stays, then leaves through the top and is gone.
             var record = ShownHit("FishHit", shooter.Name, user.Name);
             var fadeOut = record.GetComponentInParent<HitList>().transform.Find("FadeOut").position;
             EngineHost.RunFrames(90);
             Assert.Equal(1f, record.GetComponent<CanvasGroup>().alpha);
-            Assert.True(EngineHost.RunUntil(() => record.GetComponent<CanvasGroup>().alpha == 0f && record.transform.position == fadeOut, 100),
-                "The record did not leave");
+            var shownAt = record.transform.position;
+            Assert.True(EngineHost.RunUntil(() => record.GetComponent<CanvasGroup>().alpha < 0.1f, 100), "The record did not fade");
+            Assert.True(Vector3.Distance(record.transform.position, fadeOut) < Vector3.Distance(shownAt, fadeOut) / 5, "The record did not leave");
+            Assert.True(EngineHost.RunUntil(() => !record, 20), "The record is not gone");
         }
 
-        /// <summary>A hit that finds the hit list full pushes its oldest record out; each record leaves once, and nothing throws.</summary>
+        /// <summary>A hit that finds the hit list full pushes its oldest record out; each record leaves once and is gone, and nothing throws.</summary>
         [Fact]
         public void AFullHitListPushesItsOldestRecordOut()
         {
@@ -86,8 +88,9 @@ namespace DeadlyRun.Tests
             var records = names.Select(name => ShownHit("Finish", name)).ToList();
             // The first has made room for the fourth; the second stays its whole time.
             EngineHost.RunFrames(35);
-            Assert.Equal(new[] { 0f, 1f, 1f, 1f }, records.Select(record => record.GetComponent<CanvasGroup>().alpha));
-            Assert.True(EngineHost.RunUntil(() => records.All(record => record.GetComponent<CanvasGroup>().alpha == 0f), 300), "Not every record left");
+            Assert.False(records[0]);
+            Assert.All(records.Skip(1), record => Assert.Equal(1f, record.GetComponent<CanvasGroup>().alpha));
+            Assert.True(EngineHost.RunUntil(() => records.All(record => !record), 300), "Not every record left");
             EngineHost.RunFrames(50);
             Assert.DoesNotContain(EngineHost.Log, line => line.StartsWith("Exception"));
         }
@@ -104,9 +107,9 @@ namespace DeadlyRun.Tests
             var caughtAt = Time.time;
             EngineHost.RunFrames(30);
             Assert.True(user.position.y > 2f, "The caught runner is not lifted");
+            ShownHit("UfoHit", bots[0].Name, user.Name);
             Assert.True(EngineHost.RunUntil(() => user.CurrentState.StateType == StateType.FallState, 600), "The UFO did not let go");
             Assert.InRange(Time.time - caughtAt, user.Values.Get(Configs.PlayerParam.UfoDuration), user.Values.Get(Configs.PlayerParam.UfoDuration) + 0.5f);
-            ShownHit("UfoHit", bots[0].Name, user.Name);
         }
 
         /// <summary>

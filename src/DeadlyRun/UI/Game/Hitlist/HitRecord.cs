@@ -56,7 +56,7 @@ namespace DeadlyRun.UI.Game.Hitlist
 
         /// <summary>
         /// Snaps alpha to 1 first so the fade always runs the full range from opaque to
-        /// transparent.
+        /// transparent; the record is destroyed at its end.
         /// </summary>
         public void FadeOut(float duration)
         {
@@ -64,7 +64,7 @@ namespace DeadlyRun.UI.Game.Hitlist
             DOTween.To(() => cg.alpha, value =>
             {
                 cg.alpha = value;
-            }, 0, duration);
+            }, 0, duration).OnComplete(() => Destroy(gameObject));
         }
     }
 }
