@@ -30,6 +30,7 @@ namespace DeadlyRun.UI.Game.Hitlist
 		private HitRecord recordPrefab;
 		private readonly Queue<HitEvent> addQueue = new Queue<HitEvent>();
 		private Tween activeTween;
+		private Tween checkLoop;
 		private HitRecord[] records;
 		[SerializeField]
 		[EditorAssigned]
@@ -46,7 +47,7 @@ namespace DeadlyRun.UI.Game.Hitlist
 		{
 			records = new HitRecord[positions.Count];
 			// Checks every 0.3 seconds and starts the next step only when no tween is running.
-			DOVirtual.DelayedCall(0.3f, () =>
+			checkLoop = DOVirtual.DelayedCall(0.3f, () =>
 			{
 				if (activeTween == null)
 				{
@@ -54,6 +55,12 @@ namespace DeadlyRun.UI.Game.Hitlist
 				}
 			}
 			).SetLoops(-1);
+		}
+
+		[UsedImplicitly]
+		public void OnDestroy()
+		{
+			checkLoop.Kill();
 		}
 
 
