@@ -90,7 +90,7 @@ namespace DeadlyRun.Tests
             createZombie.OnStateExit();
 
             var chestRoom = new ChestRoomState();
-            chestRoom.OnStateMachineEnter();
+            chestRoom.OnStateMachineEnter(MenuAnimator, 0);
             foreach (var inner in new[] { "Init", "Choose Chest" })
             {
                 MenuAnimator.Play(inner);
@@ -105,6 +105,11 @@ namespace DeadlyRun.Tests
             Object.FindObjectOfType<BackButton>().GetComponent<Button>().onClick.Invoke();
             Assert.False(buyKeys.isOn);
             Assert.True(MenuAnimator.IsTriggerSet("BackClicked"));
+            // Leaving the chest room's sub-machine closes its window.
+            chestRoom.OnStateMachineExit(MenuAnimator, 0);
+            EngineHost.RunFrames(60);
+            Assert.False(room);
+            Assert.Null(MenuFlowController.Instance.CurrentWindow);
         }
 
         [Fact]

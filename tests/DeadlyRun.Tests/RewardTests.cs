@@ -105,7 +105,7 @@ namespace DeadlyRun.Tests
         {
             StartGame();
             var chestRoom = new ChestRoomState();
-            chestRoom.OnStateMachineEnter();
+            chestRoom.OnStateMachineEnter(MenuAnimator, 0);
             MenuAnimator.Play("Init");
             chestRoom.OnStateEnter(MenuAnimator, MenuAnimator.GetCurrentAnimatorStateInfo(0), 0);
             var room = UnityEngine.Object.FindObjectOfType<ChestRoomWindow>();

@@ -65,5 +65,13 @@ namespace UnityEngine
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
         }
+
+        public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash)
+        {
+        }
+
+        public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash)
+        {
+        }
     }
 }

@@ -20,13 +20,13 @@ namespace DeadlyRun.UI.States
 		private MenuFlowController menuFlow;
 
 		[UsedImplicitly]
-		public void OnStateMachineEnter()
+		public override void OnStateMachineEnter(Animator animator, int stateMachinePathHash)
 		{
 			menuFlow = GameGlobalMonoBehaviour<MenuFlowController>.Instance;
 		}
 
 		[UsedImplicitly]
-		public void OnStateMachineExit()
+		public override void OnStateMachineExit(Animator animator, int stateMachinePathHash)
 		{
 			// The window is closed only when the sub-machine exits, not on each inner state
 			// change.
