@@ -6,7 +6,8 @@ namespace DeadlyRun.UI.States
     {
         protected override void StartState()
         {
-            // Practice only selects the mode and leaves random-level as it is.
+            // Practice plays the selected level, so random-level is turned off.
+            MenuFlowController.MenuStateMachine.SetRandomLevel(false);
             MenuSceneController.SelectGameMode(new PracticeMode());
         }
     }
