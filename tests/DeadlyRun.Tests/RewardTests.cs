@@ -125,9 +125,12 @@ namespace DeadlyRun.Tests
             Assert.Equal(teeth - GameValues.KeysCost(), Profile.Wallet.GetAmount(CurrencyType.Teeth));
             chests[0].GetComponentInChildren<Button>().onClick.Invoke();
             Assert.Equal(2, Profile.Inventory.Keys);
-            Assert.Equal("Tobasco", UnityEngine.Object.FindObjectOfType<RewardWindow>().GetComponentInChildren<Image>().sprite.name);
+            var popup = UnityEngine.Object.FindObjectOfType<RewardWindow>();
+            Assert.Equal("Tobasco", popup.GetComponentInChildren<Image>().sprite.name);
             Assert.DoesNotContain(PlayerItemType.Tobasco, Profile.Inventory.Weapons);
             room.OnNextAction();
+            // A tap on the pop-up while it closes does nothing more.
+            popup.OnImageClicked();
             EngineHost.RunFrames(120);
             Assert.Contains(PlayerItemType.Tobasco, Profile.Inventory.Weapons);
             Assert.Null(UnityEngine.Object.FindObjectOfType<RewardWindow>());

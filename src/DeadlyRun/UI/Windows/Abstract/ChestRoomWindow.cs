@@ -224,12 +224,14 @@ namespace DeadlyRun.UI.Windows.Abstract
         }
 
         /// <summary>
-        /// Clears the field at once so other close paths skip it while the animation plays.
+        /// Clears the field and the image's handler at once so other close paths skip it while
+        /// the animation plays.
         /// </summary>
         public void CloseRewardWindow()
         {
             var popup = this.rewardWindow;
             this.rewardWindow = null;
+            popup.ImageClicked -= RewardWindowOnImageClicked;
             // Scaling, moving and fading all wait for the reward animation to end.
             var animationTime = popup.AnimateRewards();
             popup.transform.DOScale(Vector3.zero, FadeDuration).SetDelay(animationTime);
