@@ -19,7 +19,7 @@ namespace DeadlyRun.UI.Game
     {
         public bool CanLoadGame
         {
-            get { return Profile.Wallet.CanBuyArenaTicket; }
+            get { return Profile.Inventory.Tickets > 0 || Profile.Wallet.CanBuyArenaTicket; }
         }
 
         /// <summary>
