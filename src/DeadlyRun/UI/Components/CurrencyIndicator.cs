@@ -24,9 +24,11 @@ namespace DeadlyRun.UI.Components {
         }
 
         private void OnCurrencyAmountChanged(CurrencyType currencyType, int amount) {
-            // Other currencies are ignored; the icon pulses to 1.3 and back over 0.3 s.
+            // Other currencies are ignored; a running pulse is finished first, so the icon pulses
+            // from its normal size to 1.3 and back over 0.3 s.
             if (currencyType == type) {
                 value.Value = amount;
+                icon.transform.DOComplete();
                 icon.transform.DOScale(1.3f, 0.15f).SetLoops(2, LoopType.Yoyo);
             }
         }
