@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using DeadlyRun.Game.Players;
 using JetBrains.Annotations;
 using UnityEngine;
@@ -142,7 +141,7 @@ namespace DeadlyRun.UI.Components
             tween.timeScale = 1 / Time.timeScale; //UI animation, should be unscaled
         }
 
-        [Conditional("UNITY_EDITOR")]
+#if UNITY_EDITOR
         private void Update()
         {
             if (Input.GetKeyDown(KeyCode.LeftShift))
@@ -150,5 +149,6 @@ namespace DeadlyRun.UI.Components
                 OnClick();
             }
         }
+#endif
     }
 }

@@ -289,16 +289,16 @@ namespace DeadlyRun.UI.Components
             currentWeapons = new Tuple<PlayerItemType, PlayerItemType>(weaponType, preview);
         }
 
+#if UNITY_EDITOR
         /// <summary>
-        /// The attribute strips calls to Update outside the editor, giving a keyboard shortcut for
-        /// firing while testing.
+        /// Built in the editor only, giving a keyboard shortcut for firing while testing.
         /// </summary>
-        [System.Diagnostics.Conditional("UNITY_EDITOR")]
         private void Update()
         {
             if (Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown(KeyCode.Return)) {
                 OnClick();
             }
         }
+#endif
     }
 }
