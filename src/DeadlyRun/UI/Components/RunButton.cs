@@ -124,8 +124,7 @@ namespace DeadlyRun.UI.Components
             // keeping moves exactly ±500.
             transform.DOComplete();
             var tween = transform.DOLocalMoveX(transform.localPosition.x + 500, 0.7f).SetEase(Ease.OutQuart);
-            // Dividing by a Time.timeScale of 0 makes this infinite.
-            tween.timeScale = 1 / Time.timeScale; //UI animation, should be unscaled
+            tween.SetUpdate(true); //UI animation, should be unscaled
         }
 
         public void Deactivate()
@@ -138,7 +137,7 @@ namespace DeadlyRun.UI.Components
             active = false;
             transform.DOComplete();
             var tween = transform.DOLocalMoveX(transform.localPosition.x - 500, 0.7f).SetEase(Ease.OutQuart);
-            tween.timeScale = 1 / Time.timeScale; //UI animation, should be unscaled
+            tween.SetUpdate(true); //UI animation, should be unscaled
         }
 
 #if UNITY_EDITOR
