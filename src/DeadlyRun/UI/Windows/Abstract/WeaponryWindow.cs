@@ -95,7 +95,9 @@ namespace DeadlyRun.UI.Windows.Abstract
 
             rerollButton.HideText();
             lottery.gameObject.SetActive(true);
-            // StopRolling runs after RollTime (3 s) unless OnClick ends the roll earlier.
+            // StopRolling runs after RollTime (3 s) unless OnClick ends the roll earlier; the
+            // delayed call of a roll still running is killed first.
+            delayedCall?.Kill();
             delayedCall = DOVirtual.DelayedCall(RollTime, StopRolling);
 
             chosen.Clear();
