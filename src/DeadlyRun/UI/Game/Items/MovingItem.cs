@@ -85,7 +85,7 @@ namespace DeadlyRun.UI.Game.Items
 				Debug.LogWarning("Changed values would NOT sync between different clients");
 			}
 		}
-		private void DrawGizmos()
+		private void OnDrawGizmos()
 		{
 			Gizmos.color = Color.gray;
 			Gizmos.DrawLine(startPosition, startPosition + MovingOffset);
