@@ -41,8 +41,8 @@ public class GameNetworkController : Photon.MonoBehaviour {
     [PunRPC]
     private void RaceStart()
     {   
-        // Only the first delivery runs the StartRace handlers.
-        if (raceStartEventReceived) return;
+        // Once a StartRace handler has taken the start, later deliveries do nothing.
+        if (raceStartEventProcessed) return;
 
         raceStartEventReceived = true;
         if (StartRace != null)

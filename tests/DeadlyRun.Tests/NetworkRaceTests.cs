@@ -113,6 +113,35 @@ namespace DeadlyRun.Tests
             Assert.Equal(coins, Profile.Wallet.GetAmount(CurrencyType.CoinZ));
         }
 
+        /// <summary>
+        /// A client in another master's room takes the master's start signal even when it arrives
+        /// before the client's race has found the room's network controller.
+        /// </summary>
+        [Fact]
+        public void AClientInAnotherMastersRoomTakesAStartSignalThatCameEarly()
+        {
+            StartGame();
+            var room = PhotonCloud.CreateRemoteRoom(null, new RoomOptions { maxPlayers = 4, customRoomPropertiesForLobby = new[] { "t", "l" },
+                customRoomProperties = new Hashtable { ["t"] = "r", ["l"] = "Level1", ["pcount"] = 1, ["startingPlace0"] = 2, ["startingPlace1"] = 0, ["endWaitAt"] = 100f } });
+            var master = PhotonCloud.MasterClientOf(room);
+            EngineHost.RegisterScene("Level1", typeof(PracticeRaceTests.TestLevel));
+            EngineHost.RegisterScene(Levels.Location.Cemetary.ToString(), typeof(MonoBehaviour));
+            Profile.Tutorial.CompleteTutorialRace();
+            MenuSceneController.Instance.SelectGameMode(new RaceMode());
+            Assert.True(MenuFlowController.Instance.TryToStartRace());
+            Assert.True(EngineHost.RunUntil(() => GameSceneController.Instance?.Race != null, 1000));
+            var race = GameSceneController.Instance.Race;
+            var prepared = false;
+            race.Prepared += () => prepared = true;
+            EngineHost.RunFrames(2);
+
+            // The master's controller and its start signal arrive together.
+            var controller = PhotonCloud.InstantiateAs(master, "Prefabs/Utils/GameNetworkController", Vector3.zero, Quaternion.identity);
+            PhotonCloud.RpcAs(master, controller.GetComponent<PhotonView>().viewID, "RaceStart");
+
+            Assert.True(EngineHost.RunUntil(() => prepared, 100), "The race did not start:\n" + string.Join("\n", EngineHost.Log.TakeLast(30)));
+        }
+
         /// <summary>Runs until the race starts; the room's clock at the start.</summary>
         private static float WaitForTheStart(Race race)
         {
