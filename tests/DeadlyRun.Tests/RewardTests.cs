@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using Analytics;
 using DeadlyRun.Core.Players;
 using DeadlyRun.Core.Players.Boosters;
@@ -101,6 +105,14 @@ namespace DeadlyRun.Tests
         }
 
         [Fact]
+        public void AServerErrorOnTheDateCountsAsOffline()
+        {
+            using var server = StartFailingServer();
+            StartGame();
+            Assert.False(AppConfig.InternetAvailable);
+        }
+
+        [Fact]
         public void OpeningAChestSpendsAKeyAndGrantsItsRewardsAndWithNoKeysNothingOpens()
         {
             StartGame();
@@ -147,6 +159,31 @@ namespace DeadlyRun.Tests
             // The first request of a process is slow; the game's one-second timeout is for a warm one.
             new System.Net.Http.HttpClient().GetStringAsync($"http://127.0.0.1:{server.Port}/tools/date").Wait();
             return server;
+        }
+
+        /// <summary>A server in the game server's place that answers every request with a server error.</summary>
+        private static HttpListener StartFailingServer()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var address = $"127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}";
+            probe.Stop();
+            var listener = new HttpListener();
+            listener.Prefixes.Add($"http://{address}/");
+            listener.Start();
+            Task.Run(async () =>
+            {
+                while (listener.IsListening)
+                {
+                    var context = await listener.GetContextAsync();
+                    context.Response.StatusCode = 500;
+                    context.Response.OutputStream.Write(Encoding.UTF8.GetBytes("{\"Status\":\"ERROR\"}"));
+                    context.Response.Close();
+                }
+            });
+            Environment.SetEnvironmentVariable("DEADLYRUN_HOST_MAP", "game-server.example:8080=" + address);
+            new System.Net.Http.HttpClient().GetAsync($"http://{address}/tools/date").Wait();
+            return listener;
         }
 
         /// <summary>Runs the daily check and gives the trigger it set.</summary>

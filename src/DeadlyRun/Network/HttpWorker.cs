@@ -35,7 +35,9 @@ namespace DeadlyRun.Network
                 if (www.isDone)
                 {
                     Debugger.Log("result of request: " + www.text, DebugType.Main);
-                    tcs.SetResult(www.text);
+                    // A failed request, a network or a server error, completes with null as a
+                    // timed-out one does.
+                    tcs.SetResult(string.IsNullOrEmpty(www.error) ? www.text : null);
                     yield break;
                 }
 
