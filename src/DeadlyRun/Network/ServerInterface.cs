@@ -36,11 +36,12 @@ namespace DeadlyRun.Network
 			return responseString == null ? null : serializer.RestoreFromString<DateResponse> (responseString);
 		}
 
-		public static async void Save(string key, ISaveable saveable, long timestamp, string guid)
+		public static async System.Threading.Tasks.Task<Response> Save(string key, ISaveable saveable, long timestamp, string guid)
 		{
 			var response = await HttpWorker.ExecutePost($"{ServerIP}/progress/save/{key}", new KeyValuePair<string, string>("guid", guid),
 				new KeyValuePair<string, string>("data", serializer.StoreToString(saveable)),
 				new System.Collections.Generic.KeyValuePair<string, string>("timestamp", timestamp.ToString ()));
+			return response == null ? new Response() { Status = Status.ERROR } : serializer.RestoreFromString<Response>(response);
 		}
 
 		public static async System.Threading.Tasks.Task<Response> Load(string key, string guid)
