@@ -28,9 +28,9 @@ namespace Base.Configs
 			// Resource paths are relative to Resources, below the "Config" folder, and are given
 			// without an extension.
 			string path = Path.Combine(Folder, name);
-			// This strips the extension. For example, "Config/levels.json" becomes
+			// This strips the extension, if any. For example, "Config/levels.json" becomes
 			// "Config/levels".
-			path = path.Replace(Path.GetExtension(path), "");
+			path = path.Substring(0, path.Length - Path.GetExtension(path).Length);
 
 			Object obj = Resources.Load(path);
 
