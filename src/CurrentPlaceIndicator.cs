@@ -44,11 +44,10 @@ public class CurrentPlaceIndicator : MonoBehaviour
     [UsedImplicitly]
     private void Update()
     {
-        // Update runs before Start finishes waiting, so nothing is shown until the race is
-        // available.
+        // Update runs before Start finishes waiting, so nothing is shown until Start has taken
+        // the race and the first place of the local player.
         if (race == null)
         {
-            race = controller.Race;
             return;
         }
 
