@@ -128,11 +128,11 @@ namespace Analytics
             GameAnalytics.NewDesignEvent(string.Format("race:boosts:{0}", mapLevel), boostsUsedPerRace);
             GameAnalytics.NewDesignEvent(string.Format("race:brains:{0}", mapLevel), brainsTakenPerRace);
             // The average is the summed int values of each BoostMultiplier divided by the number
-            // of boosts. Two boosts worth 2 and 3 give 2.5.
-            GameAnalytics.NewDesignEvent(string.Format("race:avgBoost:{0}", mapLevel), (float)totalBoostPower / boostsUsedPerRace);
+            // of boosts. Two boosts worth 2 and 3 give 2.5; a race with no boost sends 0.
+            GameAnalytics.NewDesignEvent(string.Format("race:avgBoost:{0}", mapLevel), boostsUsedPerRace == 0 ? 0f : (float)totalBoostPower / boostsUsedPerRace);
             // Each boost carries at most 3 brains (see GetBrains), so this average never exceeds
             // 3.
-            GameAnalytics.NewDesignEvent(string.Format("race:avgBrains:{0}", mapLevel), (float)totalBrainsUsedForBoost / boostsUsedPerRace);
+            GameAnalytics.NewDesignEvent(string.Format("race:avgBrains:{0}", mapLevel), boostsUsedPerRace == 0 ? 0f : (float)totalBrainsUsedForBoost / boostsUsedPerRace);
 
 
             GameAnalytics.NewDesignEvent(string.Format("race:fplace:{0}:{1}", mapLevel, startPlace), finishPlace);

@@ -16,6 +16,7 @@ using DeadlyRun.UI.Game;
 using DeadlyRun.UI.Game.Items;
 using DeadlyRun.UI.States;
 using DeadlyRun.UI.Windows.Abstract.Menu;
+using GameAnalyticsSDK;
 using UnityEngine;
 using Xunit;
 
@@ -59,6 +60,8 @@ namespace DeadlyRun.Tests
             Assert.True(finishTime > TimeSpan.Zero);
             var reward = Assert.IsType<CurrencyReward>(Assert.Single(Profile.Data.RewardsStack));
             Assert.Equal(RewardedPracticeMode.CoinsPerPlace * finishPlace, reward.Amount);
+            // No boost was used: the race's boost averages go to analytics as numbers, not NaN.
+            Assert.DoesNotContain(GameAnalytics.Recorded, e => e.Kind == "Design" && float.IsNaN((float)e.Values[1]));
 
             // The places list shows each runner at its place, then Next, whose tap the menu's
             // Animator answers with the menu's loading state.
