@@ -238,7 +238,7 @@ namespace Analytics
         }
         public static void ClothesUnfitManual(int index, ClothesPremiumType clothesPremiumType, ClothType clothType)
         {
-            CustomEventWrapper("da_clothes_fit_manual", true, 
+            CustomEventWrapper("da_clothes_unfit_manual", true, 
                 "index", index.ToString(), 
                 "clothesPremiumType", clothesPremiumType.ToString(), 
                 "clothType", clothType.ToString());

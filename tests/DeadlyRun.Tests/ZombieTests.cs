@@ -67,6 +67,10 @@ namespace DeadlyRun.Tests
             Assert.Equal(hat.Cloth.id, Profile.Costume.GetWearedCloth(ClothType.Hat));
             Assert.False(Price(hat).gameObject.activeSelf);
             Assert.True(Price(pants).gameObject.activeSelf);
+            // A second tap takes it off, which analytics hears as an unfit, not a fit.
+            hat.OnClick();
+            Assert.Equal(0, Profile.Costume.GetWearedCloth(ClothType.Hat));
+            Assert.Equal("da_clothes_unfit_manual", UnityEngine.Analytics.Analytics.Recorded.Last().Key);
 
             Profile.Wallet.AddCurrency(CurrencyType.CoinZ, -Profile.Wallet.GetAmount(CurrencyType.CoinZ), Analytics.CurrencyItemType.Cheat);
             var worn = Profile.Costume.GetWearedCloth(pants.Cloth.clothType);
