@@ -72,7 +72,9 @@ public class L10n : GameGlobalMonoBehaviour<L10n>
 
 	public static string LocalizeFormat(string key, params object[] args)
 	{
-		string result = string.Format((texts.ContainsKey(key) ? texts[key] : key), args);
+		// Line breaks are matched and converted back as in Localize.
+		key = key.Replace("\n", "\\n");
+		string result = string.Format((texts.ContainsKey(key) ? texts[key] : key).Replace("\\n", "\n"), args);
 
 		// Matches "[n|one|few]" or "[n|one|few|many]"; n is a single digit argument index, and the
 		// three-part form uses "few" for "many".
