@@ -29,8 +29,7 @@ public class SliderScrollRectInteraction : MonoBehaviour
 
     private void OnScrollRectValueChanged(Vector2 value)
     {
-        // Rounds the scroll position up, so the slider shows full until the view is scrolled to
-        // the very bottom.
-        slider.normalizedValue = Mathf.Ceil(value.y);
+        // The slider follows the scroll position, as the scroll view follows the slider.
+        slider.normalizedValue = value.y;
     }
 }
