@@ -64,6 +64,8 @@ public class SwitchableCamera : MonoBehaviour
             alphaProjection = myCamera.projectionMatrix;
             CurrentMode = newMode;
 
+            // Killing the old tween stops it from writing t after the new blend starts.
+            tTween?.Kill();
             if (time == 0f)
             {
                 t = 1f;
@@ -71,8 +73,6 @@ public class SwitchableCamera : MonoBehaviour
             else
             {
                 t = 0f;
-                // Killing the old tween stops it from writing t after the new blend starts.
-                tTween?.Kill();
                 tTween = DOVirtual.Float(0f, 1f, time, value => t = value);
             }
         }
