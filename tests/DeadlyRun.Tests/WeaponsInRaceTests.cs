@@ -104,6 +104,11 @@ namespace DeadlyRun.Tests
             var caughtAt = Time.time;
             EngineHost.RunFrames(30);
             Assert.True(user.position.y > 2f, "The caught runner is not lifted");
+            // The catch silences the saucer's loop, whose fade-in was still to come.
+            object Field(object owner, string name) => owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+            var loop = (AudioSource)Field(Field(Object.FindObjectOfType<Game.Items.Weapons.UfoWeapon>(), "sound"), "continuousSound");
+            EngineHost.RunFrames(75);
+            Assert.Equal(0f, loop.volume);
             Assert.True(EngineHost.RunUntil(() => user.CurrentState.StateType == StateType.FallState, 600), "The UFO did not let go");
             Assert.InRange(Time.time - caughtAt, user.Values.Get(Configs.PlayerParam.UfoDuration), user.Values.Get(Configs.PlayerParam.UfoDuration) + 0.5f);
             ShownHit("UfoHit", bots[0].Name, user.Name);
