@@ -6,11 +6,17 @@ public class TobascoSound : MonoBehaviour {
     [SerializeField, EditorAssigned] AudioSource startSound;
     [SerializeField, EditorAssigned] AudioSource continuousSound;
 
+    // The inspector volume is the peak of the fade-in and the start of the fade-out; it is taken
+    // before any fade changes it.
+    float originalContinuousSoundVolume;
+
+    void Awake() {
+        originalContinuousSoundVolume = continuousSound.volume;
+    }
+
     public void PlayStart() {
         startSound.Play();
         float delay = .3f;
-        // The inspector volume is the peak of the fade-in and the start of the fade-out.
-        float originalContinuousSoundVolume = continuousSound.volume;
         DOVirtual.Float(0f, originalContinuousSoundVolume, .2f, value => {
             // Guards against the source being destroyed before the delayed tween runs.
             if (continuousSound) continuousSound.volume = value;
