@@ -50,8 +50,8 @@ public class SimpleParallax : MonoBehaviour {
             // the two swap roles.
             if(rightEdge.x <= Screen.width) {
                 secondItem.transform.position = transform.position;
-                // Floored to a whole unit, so any fraction of the jump is dropped.
-                int coefX = Mathf.FloorToInt(secondItem.transform.position.x + GetComponent<Renderer>().bounds.size.x - diffX);
+                // One sprite width ahead, fraction included, so the pair stays seamless.
+                float coefX = secondItem.transform.position.x + GetComponent<Renderer>().bounds.size.x - diffX;
                 secondItem.transform.position = new Vector3(coefX, secondItem.transform.position.y, secondItem.transform.position.z);
 
                 SimpleParallax backupItem = secondItem;
