@@ -13,7 +13,7 @@ public class SlidingObstacleDitch : MonoBehaviour {
     // Minimum width is the combined world width of the two end pieces, so the middle never gets a
     // negative scale.
     minWidth = leftPart.sprite.bounds.size.x * leftPart.transform.lossyScale.x 
-      + rightPart.bounds.size.x * rightPart.transform.lossyScale.x;
+      + rightPart.sprite.bounds.size.x * rightPart.transform.lossyScale.x;
   }
 
   public void Update() {
