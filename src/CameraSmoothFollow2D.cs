@@ -107,9 +107,9 @@ public class CameraSmoothFollow2D : MonoBehaviour
         var snapPositionScreen = new Vector3(rect.center.x, targetSnapScreenY, targetScreenPoint.z);
         var snapPositionWorld = camera.ScreenToWorldPoint(snapPositionScreen);
 
-        // Uses the raw offset, not the smoothed currentOffset, so the lead ahead of the runner
-        // changes instantly with speed.
-        xOffset = targetPosition.x - offset - snapPositionWorld.x;
+        // Uses the smoothed currentOffset, so the lead ahead of the runner follows speed changes
+        // gradually.
+        xOffset = targetPosition.x - currentOffset - snapPositionWorld.x;
 
         var maxPositionScreen = new Vector3(rect.center.x, rect.yMax, targetScreenPoint.z);
         var maxPositionWorld = camera.ScreenToWorldPoint(maxPositionScreen);
@@ -207,10 +207,10 @@ public class CameraSmoothFollow2D : MonoBehaviour
         // front of the camera.
         const int z = 10;
 
-        GL.Begin(GL.LINES);
-        // SetPass is called after GL.Begin here; the lines use lineMaterial's color with alpha
+        // SetPass comes before GL.Begin, so the lines use lineMaterial's color with alpha
         // blending.
         lineMaterial.SetPass(0);
+        GL.Begin(GL.LINES);
         GL.Color(new Color(lineMaterial.color.r, lineMaterial.color.g, lineMaterial.color.b, lineMaterial.color.a));
 
         var rect = new Rect(
