@@ -82,7 +82,7 @@ namespace Analytics
         public static void SpendEnergy(int amount, EnergySource source)
         {
             GameAnalytics.NewResourceEvent(GAResourceFlowType.Sink, "Energy", amount, source.ToString(), "");
-            CustomEventWrapper("da_spend_energy", true, "amount", amount.ToString());
+            CustomEventWrapper("da_spend_energy", true, "amount", amount.ToString(), "source", source.ToString());
         }
 
         public static void StartSession()
