@@ -62,7 +62,7 @@ public class PlayerQuests
     {
         DateTime currentTime = DateTime.Now;
 
-        int timeGap = Mathf.RoundToInt((float) (currentTime - timeOfLastStackRenewal).TotalDays);
+        int timeGap = (currentTime.Date - timeOfLastStackRenewal.Date).Days;
         if (currentTime.Date != timeOfLastStackRenewal.Date && timeGap > 0)
         {
             questsLeftInStack = Mathf.Min(questsLeftInStack + timeGap * 3, maxStackCount);
