@@ -11,6 +11,8 @@ public class PlayerName : MonoBehaviour
 {
     [SerializeField, EditorAssigned] private Text text;
 
+    private Race race;
+
     [UsedImplicitly]
     private IEnumerator Start()
     {
@@ -26,10 +28,17 @@ public class PlayerName : MonoBehaviour
         // Start fully transparent so the name does not flash before the fade-in 0.5 s later.
         text.color = new Color(1, 1, 1, 0);
 
-        FindObjectOfType<GameSceneController>().Race.Prepared += RaceOnPrepared;
+        race = FindObjectOfType<GameSceneController>().Race;
+        race.Prepared += RaceOnPrepared;
 
         yield return new WaitForSeconds(.5f);
         ShowSmoothly();
+    }
+
+    private void OnDestroy()
+    {
+        // The race outlives a label whose player left, so it must not call it any more.
+        if (race != null) race.Prepared -= RaceOnPrepared;
     }
 
     private void RaceOnPrepared()
