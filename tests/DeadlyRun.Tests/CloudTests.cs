@@ -122,6 +122,24 @@ namespace DeadlyRun.Tests
             Assert.Equal(9001, CloudCoins());
         }
 
+        /// <summary>A later local save of another kind does not make an older local wallet beat a newer cloud one.</summary>
+        [Fact]
+        public void EachKindOfSaveIsComparedByItsOwnTime()
+        {
+            StartGame();
+            ConnectFacebook();
+            Profile.Wallet.AddCurrency(CurrencyType.CoinZ, 1, CurrencyItemType.Cheat);
+            EngineHost.RunFrames(10, true);
+            ServerInterface.Save(SaveType.Wallet.ToKey(), new WalletSave(new System.Collections.Generic.Dictionary<CurrencyType, int>
+                { [CurrencyType.CoinZ] = 9000, [CurrencyType.Teeth] = 1 }), DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), Profile.Data.Guid);
+            EngineHost.RunFrames(10, true);
+            Profile.Level.AddExp(1, CurrencyItemType.Cheat, RaceType.Practice);
+            EngineHost.RunFrames(10, true);
+
+            Restart();
+            Assert.Equal(9000, Profile.Wallet.GetAmount(CurrencyType.CoinZ));
+        }
+
         [Fact]
         public void AnAccountThatAlreadyHasProgressOffersToLoadIt()
         {

@@ -59,7 +59,7 @@ namespace DeadlyRun.Core.Players.Saves
             var buffer = ms.GetBuffer();
             var result = Convert.ToBase64String(buffer);
             PlayerPrefs.SetString(saveStruct.Obj.Type.ToKey(), result);
-            PlayerPrefs.SetString(TimeStampKey, saveStruct.Timestamp.ToString());
+            PlayerPrefs.SetString(TimeStampKey + ":" + saveStruct.Obj.Type.ToKey(), saveStruct.Timestamp.ToString());
             PlayerPrefs.Save();
         }
 
@@ -78,7 +78,8 @@ namespace DeadlyRun.Core.Players.Saves
             {
                 var ms = new System.IO.MemoryStream(Convert.FromBase64String(value));
                 var result = (T) formatter.Deserialize(ms);
-                timestamp = Convert.ToInt64(PlayerPrefs.GetString(TimeStampKey));
+                // A save written before each kind kept its own time falls back to the shared one.
+                timestamp = Convert.ToInt64(PlayerPrefs.GetString(TimeStampKey + ":" + key, PlayerPrefs.GetString(TimeStampKey)));
 
                 return result;
             }
