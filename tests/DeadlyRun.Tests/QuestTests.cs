@@ -125,6 +125,22 @@ namespace DeadlyRun.Tests
             Assert.True(Profile.Quests.HasNotRewardedQuests);
         }
 
+        /// <summary>The weapon types a quest has already counted are saved with it, so after a load they count no more.</summary>
+        [Fact]
+        public void ADifferentWeaponsQuestRemembersTheTypesItCountedAcrossALoad()
+        {
+            StartWithQuests(0, new UseNDifferentWeapons(0));
+            Profile.Quests.AddWeaponUsage(Game.Items.PlayerItems.PlayerItemType.Fish);
+            Profile.Quests.AddWeaponUsage(Game.Items.PlayerItems.PlayerItemType.Lego);
+            Profile.SaveAll();
+            EngineHost.RunFrames(1);
+
+            Restart();
+            Profile.Quests.AddWeaponUsage(Game.Items.PlayerItems.PlayerItemType.Fish);
+            Assert.Equal("1", Find(typeof(UseNDifferentWeapons)).LeftToDoValue);
+            Assert.False(Find(typeof(UseNDifferentWeapons)).IsCompleted);
+        }
+
         /// <summary>A practice race that tracks quests, with the user's jumps between checks.</summary>
         private static void RunRace(int jumps, Action check = null, int moreJumps = 0)
         {

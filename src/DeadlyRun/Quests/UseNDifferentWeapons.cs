@@ -52,6 +52,20 @@ namespace DeadlyRun.Quests
 
         public UseNDifferentWeapons(SerializationInfo info, StreamingContext context) : base(info, context)
         {
+            // A quest saved before the counted types were kept starts with none.
+            try
+            {
+                usedItems = (List<PlayerItemType>)info.GetValue("usedItems", typeof(List<PlayerItemType>));
+            }
+            catch (SerializationException)
+            {
+            }
+        }
+
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("usedItems", usedItems);
         }
     }
 }
