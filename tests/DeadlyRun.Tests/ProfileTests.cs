@@ -43,6 +43,24 @@ namespace DeadlyRun.Tests
             Assert.Equal(2, Profile.Level.Level);
         }
 
+        /// <summary>At the top level more exp is kept, but raises no level and restores no energy.</summary>
+        [Fact]
+        public void ExpAtTheTopLevelLevelsUpNoMore()
+        {
+            StartGame();
+            var levelUps = 0;
+            Profile.Level.LevelUp += level => levelUps++;
+            Profile.Level.AddExp(Data.GameValues.TotalExpForLevel(50), CurrencyItemType.Race, RaceType.Practice);
+            Assert.Equal((50, 1), (Profile.Level.Level, levelUps));
+            Profile.Level.RewardedForLevelUp = true;
+            Profile.Energy.LoseOneEnergyPoint(EnergySource.Race);
+
+            Profile.Level.AddExp(10, CurrencyItemType.Race, RaceType.Practice);
+            Assert.Equal((50, 1), (Profile.Level.Level, levelUps));
+            Assert.True(Profile.Level.RewardedForLevelUp);
+            Assert.Equal(Profile.Energy.Slots - 1, Profile.Energy.Points);
+        }
+
         [Fact]
         public void AnOldVersionOfTheSavesIsWipedAndAnUnreadableSaveFallsBackToItsDefault()
         {

@@ -182,7 +182,8 @@ namespace DeadlyRun.Core.Players
         private const int MaxLevel = 50;
 
         /// <summary>
-        /// Slot i - 1 holds the total exp needed to reach level i.
+        /// Slot i - 1 holds the total exp needed to reach level i; the last slot, past MaxLevel, is
+        /// int.MaxValue, so no exp reaches it.
         /// </summary>
         private readonly int[] expForLevels = new int[MaxLevel + 1];
         private int exp;
@@ -214,6 +215,7 @@ namespace DeadlyRun.Core.Players
             this.playsOnCurrentStage = playsOnCurrentStage;
             RewardedForLevelUp = rewardedForLevel;
             for (var i = 1; i < expForLevels.Length; i++) expForLevels[i - 1] = GameValues.TotalExpForLevel(i);
+            expForLevels[MaxLevel] = int.MaxValue;
             level = ExpToLevel(exp);
         }
 
