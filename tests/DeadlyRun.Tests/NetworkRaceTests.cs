@@ -95,12 +95,14 @@ namespace DeadlyRun.Tests
             Assert.Equal(1, EngineHost.Log.Count(line => line.Contains("FailMatch")));
         }
 
-        /// <summary>The arena uses an owned ticket, at the start, before it would buy one with coins.</summary>
+        /// <summary>The arena uses an owned ticket, at the start, before it would buy one with coins; the ticket count's listeners hear of it.</summary>
         [Fact]
         public void AnArenaRaceUsesAnOwnedTicketAtTheStart()
         {
             StartGame();
             Profile.Inventory.UpdateTickets(1);
+            var shown = -1;
+            Profile.Inventory.TicketsAmountChanged += tickets => shown = tickets;
             var coins = Profile.Wallet.GetAmount(CurrencyType.CoinZ);
             var race = JoinOnlineRace(new ArenaMode());
             Assert.Equal("a", PhotonNetwork.room.customProperties["t"]);
@@ -110,6 +112,7 @@ namespace DeadlyRun.Tests
             EngineHost.RunFrames(20);
 
             Assert.Equal(0, Profile.Inventory.Tickets);
+            Assert.Equal(0, shown);
             Assert.Equal(coins, Profile.Wallet.GetAmount(CurrencyType.CoinZ));
         }
 

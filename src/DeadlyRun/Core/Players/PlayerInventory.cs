@@ -187,6 +187,7 @@ namespace DeadlyRun.Core.Players
         public void SpendTicket()
         {
             Tickets = Mathf.Max(0, Tickets - 1);
+            TicketsAmountChanged(Tickets);
             Save();
         }
     }
