@@ -33,7 +33,8 @@ namespace DeadlyRun.Game.Players.BotController
         private bool needJump = false;
         private bool tutorialComplete;
         
-        public AIResolver()
+        [UsedImplicitly]
+        private void Awake()
         {
             platformLayer = 1 << LayerMask.NameToLayer("platform");
             obstacleLayer = 1 << LayerMask.NameToLayer("obstacle");
