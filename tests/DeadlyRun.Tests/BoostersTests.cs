@@ -120,6 +120,33 @@ namespace DeadlyRun.Tests
             Assert.Equal(2, Profile.Inventory.Chest.GetBoosterAmounts(BoosterType.Speed));
         }
 
+        /// <summary>A booster bought into a slot the player emptied still moves one a tap.</summary>
+        [Fact]
+        public void ABoosterBoughtIntoAnEmptiedSlotMovesOneATap()
+        {
+            StartGame();
+            var weaponry = WeaponryTests.OpenWeaponry(new RaceMode());
+            var view = weaponry.GetComponentInChildren<BoosterChestView>();
+            var slot = view.transform.Find("Slot0").GetComponent<BoosterSlot>();
+            var press = slot.GetComponent<LongPressHandler>();
+            press.OnPointerDown();
+            EngineHost.RunFrames(30);
+            Assert.True(slot.IsEmpty);
+
+            weaponry.GetComponentInChildren<BoosterShopButton>().ShowBoosterShop();
+            new BoostersModalWindowState().OnStateEnter();
+            EngineHost.RunFrames(1);
+            var speed = Object.FindObjectOfType<BoosterShopWindow>().GetComponentsInChildren<BoosterShopItemCell>()[0];
+            speed.OnClick();
+            speed.OnClick();
+            Assert.Equal((BoosterType.Speed, 2), (slot.Type, slot.Amount));
+
+            press.OnPointerDown();
+            press.OnPointerUp();
+            Assert.Equal(1, slot.Amount);
+            Assert.Equal(3, Assert.Single(view.ChosenBoosters).Second);
+        }
+
         /// <summary>
         /// Starts a practice race in the mode and taps the race HUD's toggle of one booster before
         /// the start.

@@ -194,10 +194,13 @@ namespace DeadlyRun.Core.Players.Boosters
 		    else
 		    {
 			    slot = this.slots.FirstOrDefault(sl => sl.IsEmpty);
-			    // Only a slot taken from the empty ones is subscribed here. A slot found by
-			    // FindSlot already has handlers from Start or an earlier call.
-			    slot.SlotPressed += this.OnSlotPressed;
-			    slot.SlotLongPressed += this.OnSlotLongPressed;
+			    // Only an empty slot that never held a booster (no Effects yet) is subscribed here.
+			    // A slot that held one already has handlers from Start or an earlier call.
+			    if (slot.Effects == null)
+			    {
+				    slot.SlotPressed += this.OnSlotPressed;
+				    slot.SlotLongPressed += this.OnSlotLongPressed;
+			    }
 		    }
             
 		    slot.Type = boosterType;
