@@ -196,6 +196,26 @@ namespace DeadlyRun.Tests
             Assert.True(user.SpeedMultiplier > 1f, "The boost did not speed the runner");
         }
 
+        /// <summary>A boost eaten after a fall lasts its full time: the end of the boost from before the fall does not cut it.</summary>
+        [Fact]
+        public void ABoostEatenAfterAFallLastsItsFullTime()
+        {
+            StartGame();
+            user = PlayerControlTests.StartRunning();
+            var run = GameSceneController.Instance.GameUi.GetComponentInChildren<RunButton>();
+            user.Consume(new Nutrition());
+            run.OnClick();
+            var firstEnds = Time.time + AppConfig.GameConfig.BrainsDuration[0];
+
+            user.HandleCommand(new FallCommand(false));
+            Assert.Equal(1f, user.Stomach.Multiplier);
+            Assert.True(EngineHost.RunUntil(() => user.CurrentState.StateType == StateType.RunState, 300), "The runner did not get up");
+            user.Consume(new Nutrition());
+            run.OnClick();
+            EngineHost.RunUntil(() => Time.time > firstEnds + 0.2f, 300);
+            Assert.True(user.Stomach.Multiplier > 1f, "The boost from before the fall ended the new one");
+        }
+
         /// <summary>
         /// A Lego's bricks fall onto the floor at its owner's feet; a rival running over them is
         /// slowed until he is clear of them, and the Lego leaves its owner once all are down.

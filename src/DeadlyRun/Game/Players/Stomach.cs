@@ -41,6 +41,7 @@ namespace DeadlyRun.Game.Players
         private readonly List<Nutrition> foodInside = new List<Nutrition>();
 
         private int boostUsageTotal = 0;
+        private Tween resetCall;
 
         public Stomach()
         {
@@ -80,9 +81,10 @@ namespace DeadlyRun.Game.Players
             // BrainsDuration[2].
             UnableToEat();
             Multiplier = Values.Get(Configs.PlayerParam.Acceleration);
-            // The reset is not cancelled by a later EatAll, so an earlier timer can end a newer
+            // A later EatAll cancels the pending reset, so an earlier timer cannot end a newer
             // boost early.
-            DOVirtual.DelayedCall(AccelerationDuration, ResetStomach, false);
+            resetCall?.Kill();
+            resetCall = DOVirtual.DelayedCall(AccelerationDuration, ResetStomach, false);
             FoodEaten(foodInside.Count);
             var eatenCount = foodInside.Count;
             foodInside.Clear();
@@ -105,7 +107,7 @@ namespace DeadlyRun.Game.Players
 
         /// <summary>
         /// Also called on a fall, which ends any boost early; the delayed call from EatAll still
-        /// fires later.
+        /// fires later unless a newer EatAll has replaced it.
         /// </summary>
         public void ResetStomach()
         {
