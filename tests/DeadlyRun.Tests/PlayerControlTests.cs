@@ -124,6 +124,22 @@ namespace DeadlyRun.Tests
             Assert.Equal(StateType.FinishState, StateOf(player));
         }
 
+        /// <summary>A runner who drowns while still immortal comes back with a new immortality that ends the earlier one.</summary>
+        [Fact]
+        public void ImmortalityGrantedAgainEndsTheEarlierOne()
+        {
+            StartGame();
+            var player = StartRunning();
+            player.HandleCommand(new FallCommand(false));
+            Assert.True(EngineHost.RunUntil(() => player.HasImmortality, 300), "The runner did not get up immortal");
+
+            player.transform.position = new Vector3(player.position.x, -20f, 0f);
+            EngineHost.RunFrames(1);
+            Assert.True(EngineHost.RunUntil(() => StateOf(player) == StateType.RunState, 300), "The runner did not respawn");
+            Assert.True(player.HasImmortality);
+            Assert.Single(Object.FindObjectsOfType<Game.Items.PlayerItems.ImmortalModifier>());
+        }
+
         /// <summary>
         /// Issue 22: every runner, bots included, gets its own band of sorting orders, so a bot's
         /// immortality after a fall blinks and ends with the modifier's duration.

@@ -22,25 +22,28 @@ namespace DeadlyRun.Game.Items.PlayerItems
 
         private PlayerController owner;
         private Tweener tweener;
+        private Tween timer;
 
         public override void InternalUse(PlayerController player)
         {
             owner = player;
-            // Any active modifier of this type is removed first, so only one is held at a time.
+            // Any active modifier of this type is finished first, its blink and timer stopped, so
+            // only one is held at a time.
             if (player.HasItem(Type))
-                player.RemoveActiveItem(Type);
+                player.GetActiveItem(Type).ForceFinish(false);
             player.AddActiveItem(this);
             // The blink goes from 1 to Alpha and back every 0.25 s and loops until the tween is
             // killed in ForceFinish.
             tweener = DOTween.To(() => 1, value => player.Animator.UpdateBlinking(value), Alpha, 0.25f).SetLoops(-1, LoopType.Yoyo);
             float duration = player.Values.Get(PlayerParam.ImmortalityDuration);
-            DOVirtual.DelayedCall(duration, () => ForceFinish(false)); 
+            timer = DOVirtual.DelayedCall(duration, () => ForceFinish(false)); 
         }
 
         public override void ForceFinish(bool causedByFall)
         {
             owner.SetShield(false);
             tweener.Kill(false);
+            timer?.Kill();
             owner.Animator.StopBlink();
             owner.RemoveActiveItem(this);
             Destroy(gameObject);
