@@ -149,6 +149,34 @@ namespace DeadlyRun.Tests
             ShownHit("DiscoBallHit", user.Name);
         }
 
+        /// <summary>
+        /// The disco ball over the user's screen stays for a disco that follows one ended early by
+        /// another item, and drops again for one that starts while the last one's ball rises away.
+        /// </summary>
+        [Fact]
+        public void EachDiscoShowsItsBallForItsWholeTime()
+        {
+            StartRace();
+            var ball = GameSceneController.Instance.GameUi.DiscoBallImage.gameObject;
+            bots[0].UseWeapon(PlayerItemType.DiscoBall);
+            EngineHost.RunFrames(3);
+            Assert.True(ball.activeSelf);
+            var firstEnds = Time.realtimeSinceStartup + user.Values.Get(Configs.PlayerParam.DiscoBallDuration);
+            user.GetActiveItem(PlayerItemType.DiscoMusic).ForceFinish(false);
+            EngineHost.RunFrames(60, true);
+            Assert.False(ball.activeSelf);
+
+            bots[1].UseWeapon(PlayerItemType.DiscoBall);
+            EngineHost.RunUntil(() => Time.realtimeSinceStartup > firstEnds, 500, true);
+            EngineHost.RunFrames(55, true);
+            Assert.True(ball.activeSelf, "The first disco's time hid the second one's ball");
+
+            Assert.True(EngineHost.RunUntil(() => !user.HasItem(PlayerItemType.DiscoMusic), 500, true), "The second disco did not end");
+            bots[2].UseWeapon(PlayerItemType.DiscoBall);
+            EngineHost.RunFrames(60, true);
+            Assert.True(ball.activeSelf, "The third disco's ball did not drop");
+        }
+
         /// <summary>Angel wings take the next fall for their owner and are used up by it.</summary>
         [Fact]
         public void AngelWingsTakeTheOwnersNextFall()

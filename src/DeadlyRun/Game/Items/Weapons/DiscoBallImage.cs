@@ -12,11 +12,14 @@ namespace DeadlyRun.Game.Items.Weapons
         /// Read when the component is created, so it reflects the screen height at that moment.
         /// </summary>
         private float topYPosition = Screen.height;
+        private Tween rise;
 
         public void Show(float duration)
         {
-            // The drop-in animation runs only when the image is hidden; repeat calls just extend
-            // the sound.
+            // A rise still running is completed first, so its end hides the image and the drop runs
+            // again. The drop-in animation runs only when the image is hidden; repeat calls just
+            // extend the sound.
+            rise?.Kill(true);
             if (!gameObject.activeSelf)
             {
                 transform.DOKill(true);
@@ -32,7 +35,7 @@ namespace DeadlyRun.Game.Items.Weapons
             // DOKill(true) completes any running tween first, so an unfinished drop snaps into
             // place before the rise starts.
             transform.DOKill(true);
-            transform.DOLocalMoveY(topYPosition, 1f).OnComplete(
+            rise = transform.DOLocalMoveY(topYPosition, 1f).OnComplete(
                 () => { gameObject.SetActive(false); });
         }
     }

@@ -16,6 +16,7 @@ namespace DeadlyRun.Game.Items.Weapons
         private PlayerController playerController;
         private DG.Tweening.Tween destroyingCall;
         private float finishTime;
+        private Coroutine checking;
 
         public void AddTime(float myTime)
         {
@@ -37,6 +38,7 @@ namespace DeadlyRun.Game.Items.Weapons
             }
             else
             {
+                Coroutiner.StopGlobalCoroutine(checking);
                 playerController.RemoveActiveItem(this);
                 playerController.GetActiveItem(PlayerItemType.ProtectiveHeadphones)?.ForceFinish(false);
                 playerController.HandleCommand(new RunCommand());
@@ -59,7 +61,7 @@ namespace DeadlyRun.Game.Items.Weapons
             }
             // Real time is used, so Time.timeScale does not affect the duration.
             finishTime = Time.realtimeSinceStartup + myTime;
-            Coroutiner.StartGlobalCoroutine(CheckIfShouldFinish());
+            checking = Coroutiner.StartGlobalCoroutine(CheckIfShouldFinish());
 
         }
 
