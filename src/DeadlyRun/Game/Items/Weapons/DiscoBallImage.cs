@@ -9,9 +9,9 @@ namespace DeadlyRun.Game.Items.Weapons
         [SerializeField, EditorAssigned] private DiscoSound sound;
         [SerializeField, EditorAssigned] private float bottomYPosition;
         /// <summary>
-        /// Read when the component is created, so it reflects the screen height at that moment.
+        /// Read at each use, not in a field initializer, where the engine forbids screen queries.
         /// </summary>
-        private float topYPosition = Screen.height;
+        private float topYPosition => Screen.height;
         private Tween rise;
 
         public void Show(float duration)
