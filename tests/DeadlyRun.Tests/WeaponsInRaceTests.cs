@@ -224,6 +224,25 @@ namespace DeadlyRun.Tests
             Assert.True(user.SpeedMultiplier > 1f, "The boost did not speed the runner");
         }
 
+        /// <summary>A mine thrown at a platform's face lands on its top, not on the face.</summary>
+        [Fact]
+        public void AMineLandsOnAPlatformsTopNotOnItsFace()
+        {
+            StartGame();
+            user = PlayerControlTests.StartRunning();
+            var step = new GameObject("Step") { layer = LayerMask.NameToLayer("platform") };
+            step.transform.position = user.position + new Vector3(2f, 0f, 0f);
+            step.AddComponent<BoxCollider2D>().size = new Vector2(3f, 1f);
+            step.GetComponent<BoxCollider2D>().isTrigger = true;
+
+            user.UseWeapon(PlayerItemType.ProximityMine);
+            EngineHost.RunFrames(60);
+
+            var mine = Object.FindObjectOfType<Game.Items.Weapons.ProximityMine>().transform.position;
+            Assert.Equal(step.transform.position.y + 0.6f, mine.y, 2);
+            Assert.InRange(mine.x, step.transform.position.x - 1.5f, step.transform.position.x + 1.5f);
+        }
+
         /// <summary>A boost eaten after a fall lasts its full time: the end of the boost from before the fall does not cut it.</summary>
         [Fact]
         public void ABoostEatenAfterAFallLastsItsFullTime()

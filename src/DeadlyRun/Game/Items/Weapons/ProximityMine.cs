@@ -81,7 +81,7 @@ namespace DeadlyRun.Game.Items.Weapons
          foreach (var _ in Enumerable.Range(0, int.MaxValue))
          {
             var hit = Physics2D.Raycast(transform.position, dir, 1000, 1 << LayerMask.NameToLayer("platform"));
-            if (hit && Vector2.Dot(hit.normal, Vector2.right) < 0.01f)
+            if (hit && Vector2.Dot(hit.normal, Vector2.left) < 0.01f)
             {
                // Lifted 0.1 units so the mine sits on the surface rather than inside it.
                endPoint = hit.point + Vector2.up * 0.1f;
