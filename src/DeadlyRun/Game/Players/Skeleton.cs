@@ -83,7 +83,7 @@ namespace DeadlyRun.Game.Players
 
         public Bone GetBone(GameObject obj)
         {
-            return bones.FirstOrDefault(it => it.Joint == obj);
+            return bones.FirstOrDefault(it => it.Joint.gameObject == obj);
         }
 
         public void AttachToSkeleton(BoneAttachment item)
