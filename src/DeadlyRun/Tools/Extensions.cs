@@ -339,10 +339,10 @@ namespace DeadlyRun.Tools
         }
 
         /// <summary>
-        /// Reassigning the parameter is invisible to the caller, so the enumerator passed in is
-        /// left unchanged.
+        /// At the end, the caller's enumerator is replaced by a fresh one over the list (passed by
+        /// ref, as an extension on an interface cannot be), and false is returned.
         /// </summary>
-        public static bool NextOrReset<T>(this IEnumerator<T> enumerator, IEnumerable<T> list)
+        public static bool NextOrReset<T>(ref IEnumerator<T> enumerator, IEnumerable<T> list)
         {
             var res = enumerator.MoveNext();
             if (!res)
