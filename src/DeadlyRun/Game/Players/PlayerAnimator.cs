@@ -185,12 +185,12 @@ namespace DeadlyRun.Game.Players
             Animator.SetInteger(FinishAnimationTypeValName, place);
             if (place <= 1)
             {
-                var type = Random.Range(0, 4);
+                var type = Random.Range(0, WinAnimationsCount);
                 Animator.SetFloat(WinAnimationTypeVarName, type / (float) (WinAnimationsCount - 1));
             }
             else
             {
-                var type = Random.Range(0, 4);
+                var type = Random.Range(0, LoseAnimationsCount);
                 Animator.SetFloat(LoseAnimationTypeVarName, type / (float) (LoseAnimationsCount - 1));
             }
         }
@@ -220,7 +220,7 @@ namespace DeadlyRun.Game.Players
         public void Prepare()
         {
             SetTrigger(PrepareAnimationTrigger);
-            var idleType = Random.Range(0, PrepareAnimationsCount + 1);
+            var idleType = Random.Range(0, PrepareAnimationsCount);
             Animator.SetFloat(PrepareAnimationTypeVarName, (float) idleType / (PrepareAnimationsCount - 1));
         }
 
