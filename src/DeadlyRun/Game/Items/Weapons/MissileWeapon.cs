@@ -215,7 +215,7 @@ namespace DeadlyRun.Game.Items.Weapons
                var leader = GameSceneController.Instance.Race.CurrentLeader();
                var shotDirection = transform.position - pointMain;
                var leaderDirection = leader.position - transform.position;
-               var dotProduct = Vector3.Dot(shotDirection, leaderDirection);
+               var dotProduct = Vector3.Dot(shotDirection.normalized, leaderDirection.normalized);
 
                // Only the owner decides retargets, and only when the new leader lies roughly along
                // the flight line (dot product above 0.7), so the rocket does not swing round to a
