@@ -78,6 +78,8 @@ namespace DeadlyRun.Core.Players.Boosters
 				}
 				else
 				{
+					amountText.gameObject.SetActive(true);
+					infinitySymbol.SetActive(false);
 					amountText.text = value.ToString();
 				}
 			}
