@@ -26,7 +26,7 @@ namespace DeadlyRun.Quests
 		    }
             catch (InvalidCastException)
             {
-                counter = GetJvalue(info, "counter").Value<int>();
+                counter = GetJvalue(info, "counter").Value<float>();
 		    }
         }
 
