@@ -182,12 +182,12 @@ namespace DeadlyRun.Tools
         }
 
         /// <summary>
-        /// GameObject.Find searches the whole scene, not just this parent, so a same-named object
-        /// elsewhere is returned as is and is not reparented.
+        /// Only the parent's own children are searched, so a same-named object elsewhere in the
+        /// scene is not taken for the child.
         /// </summary>
         public static GameObject AddOrReplaceChild(this GameObject parent, string childName, bool stay = true)
         {
-            var child = GameObject.Find(childName);
+            var child = parent.transform.Find(childName)?.gameObject;
             if (child == null)
             {
                 child = new GameObject(childName);
