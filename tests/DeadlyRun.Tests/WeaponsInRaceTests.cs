@@ -157,6 +157,34 @@ namespace DeadlyRun.Tests
             ShownHit("DiscoBallHit", user.Name);
         }
 
+        /// <summary>
+        /// The disco ball over the user's screen stays for a disco that follows one ended early by
+        /// another item, and drops again for one that starts while the last one's ball rises away.
+        /// </summary>
+        [Fact]
+        public void EachDiscoShowsItsBallForItsWholeTime()
+        {
+            StartRace();
+            var ball = GameSceneController.Instance.GameUi.DiscoBallImage.gameObject;
+            bots[0].UseWeapon(PlayerItemType.DiscoBall);
+            EngineHost.RunFrames(3);
+            Assert.True(ball.activeSelf);
+            var firstEnds = Time.realtimeSinceStartup + user.Values.Get(Configs.PlayerParam.DiscoBallDuration);
+            user.GetActiveItem(PlayerItemType.DiscoMusic).ForceFinish(false);
+            EngineHost.RunFrames(60, true);
+            Assert.False(ball.activeSelf);
+
+            bots[1].UseWeapon(PlayerItemType.DiscoBall);
+            EngineHost.RunUntil(() => Time.realtimeSinceStartup > firstEnds, 500, true);
+            EngineHost.RunFrames(55, true);
+            Assert.True(ball.activeSelf, "The first disco's time hid the second one's ball");
+
+            Assert.True(EngineHost.RunUntil(() => !user.HasItem(PlayerItemType.DiscoMusic), 500, true), "The second disco did not end");
+            bots[2].UseWeapon(PlayerItemType.DiscoBall);
+            EngineHost.RunFrames(60, true);
+            Assert.True(ball.activeSelf, "The third disco's ball did not drop");
+        }
+
         /// <summary>Angel wings take the next fall for their owner and are used up by it.</summary>
         [Fact]
         public void AngelWingsTakeTheOwnersNextFall()
@@ -202,6 +230,45 @@ namespace DeadlyRun.Tests
             GameSceneController.Instance.GameUi.GetComponentInChildren<RunButton>().OnClick();
             Assert.Equal(0, user.Stomach.Count);
             Assert.True(user.SpeedMultiplier > 1f, "The boost did not speed the runner");
+        }
+
+        /// <summary>A mine thrown at a platform's face lands on its top, not on the face.</summary>
+        [Fact]
+        public void AMineLandsOnAPlatformsTopNotOnItsFace()
+        {
+            StartGame();
+            user = PlayerControlTests.StartRunning();
+            var step = new GameObject("Step") { layer = LayerMask.NameToLayer("platform") };
+            step.transform.position = user.position + new Vector3(2f, 0f, 0f);
+            step.AddComponent<BoxCollider2D>().size = new Vector2(3f, 1f);
+            step.GetComponent<BoxCollider2D>().isTrigger = true;
+
+            user.UseWeapon(PlayerItemType.ProximityMine);
+            EngineHost.RunFrames(60);
+
+            var mine = Object.FindObjectOfType<Game.Items.Weapons.ProximityMine>().transform.position;
+            Assert.Equal(step.transform.position.y + 0.6f, mine.y, 2);
+            Assert.InRange(mine.x, step.transform.position.x - 1.5f, step.transform.position.x + 1.5f);
+        }
+
+        /// <summary>A boost eaten after a fall lasts its full time: the end of the boost from before the fall does not cut it.</summary>
+        [Fact]
+        public void ABoostEatenAfterAFallLastsItsFullTime()
+        {
+            StartGame();
+            user = PlayerControlTests.StartRunning();
+            var run = GameSceneController.Instance.GameUi.GetComponentInChildren<RunButton>();
+            user.Consume(new Nutrition());
+            run.OnClick();
+            var firstEnds = Time.time + AppConfig.GameConfig.BrainsDuration[0];
+
+            user.HandleCommand(new FallCommand(false));
+            Assert.Equal(1f, user.Stomach.Multiplier);
+            Assert.True(EngineHost.RunUntil(() => user.CurrentState.StateType == StateType.RunState, 300), "The runner did not get up");
+            user.Consume(new Nutrition());
+            run.OnClick();
+            EngineHost.RunUntil(() => Time.time > firstEnds + 0.2f, 300);
+            Assert.True(user.Stomach.Multiplier > 1f, "The boost from before the fall ended the new one");
         }
 
         /// <summary>

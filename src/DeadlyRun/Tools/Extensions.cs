@@ -182,12 +182,12 @@ namespace DeadlyRun.Tools
         }
 
         /// <summary>
-        /// GameObject.Find searches the whole scene, not just this parent, so a same-named object
-        /// elsewhere is returned as is and is not reparented.
+        /// Only the parent's own children are searched, so a same-named object elsewhere in the
+        /// scene is not taken for the child.
         /// </summary>
         public static GameObject AddOrReplaceChild(this GameObject parent, string childName, bool stay = true)
         {
-            var child = GameObject.Find(childName);
+            var child = parent.transform.Find(childName)?.gameObject;
             if (child == null)
             {
                 child = new GameObject(childName);
@@ -339,10 +339,10 @@ namespace DeadlyRun.Tools
         }
 
         /// <summary>
-        /// Reassigning the parameter is invisible to the caller, so the enumerator passed in is
-        /// left unchanged.
+        /// At the end, the caller's enumerator is replaced by a fresh one over the list (passed by
+        /// ref, as an extension on an interface cannot be), and false is returned.
         /// </summary>
-        public static bool NextOrReset<T>(this IEnumerator<T> enumerator, IEnumerable<T> list)
+        public static bool NextOrReset<T>(ref IEnumerator<T> enumerator, IEnumerable<T> list)
         {
             var res = enumerator.MoveNext();
             if (!res)
