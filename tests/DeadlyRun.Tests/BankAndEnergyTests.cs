@@ -49,7 +49,7 @@ namespace DeadlyRun.Tests
             Assert.Equal(20 + amount, Profile.Wallet.GetAmount(CurrencyType.Teeth));
             Assert.Equal(new[] { "teeth_pack_1" }, BillingStandIn.Paid);
 
-            bank.OnStateExit();
+            Exit(bank);
             EngineHost.RunFrames(1);
             Assert.Null(UnityEngine.Object.FindObjectOfType<BankWindow>());
         }
@@ -106,7 +106,7 @@ namespace DeadlyRun.Tests
             new RaceMode().SpendPrice();
             new RaceMode().SpendPrice();
             var state = new EnergyScreenState();
-            state.OnStateEnter();
+            Enter(state);
             EngineHost.RunFrames(1);
 
             UnityEngine.Object.FindObjectOfType<RefillWindow>().OnRefillClicked();
@@ -120,7 +120,7 @@ namespace DeadlyRun.Tests
         /// </summary>
         private static Transform OpenBank(ModalWindowScreen state)
         {
-            state.OnStateEnter();
+            Enter(state);
             EngineHost.RunFrames(1);
             var cells = UnityEngine.Object.FindObjectOfType<BankWindow>().transform.Find("Cells");
             Assert.Equal(11, cells.childCount);

@@ -32,7 +32,7 @@ namespace DeadlyRun.Tests
             var weaponry = WeaponryTests.OpenWeaponry(new RaceMode());
             weaponry.GetComponentInChildren<BoosterShopButton>().ShowBoosterShop();
             Assert.True(MenuAnimator.IsTriggerSet("ShowCustomPopUp"));
-            new BoostersModalWindowState().OnStateEnter();
+            Enter(new BoostersModalWindowState());
             EngineHost.RunFrames(1);
 
             // Level 1 unlocks speed and acceleration; a new player has two and one of them.
@@ -78,7 +78,7 @@ namespace DeadlyRun.Tests
             Assert.Equal(1, Profile.Inventory.Chest.GetBoosterAmounts(BoosterType.Speed));
             Assert.Equal(baseSpeed * 1.1f, GameSceneController.Instance.Race.UserPlayer.Values.Get(PlayerParam.Speed), 3);
 
-            new LoadMenuState().OnStateEnter();
+            Enter(new LoadMenuState());
             Assert.True(EngineHost.RunUntil(() => EngineHost.ActiveScene == "MainMenu", 500), "The menu did not come back");
             Assert.Equal(baseSpeed, Profile.LocalPlayerValues.Get(PlayerParam.Speed));
         }
@@ -134,7 +134,7 @@ namespace DeadlyRun.Tests
             Assert.True(slot.IsEmpty);
 
             weaponry.GetComponentInChildren<BoosterShopButton>().ShowBoosterShop();
-            new BoostersModalWindowState().OnStateEnter();
+            Enter(new BoostersModalWindowState());
             EngineHost.RunFrames(1);
             var speed = Object.FindObjectOfType<BoosterShopWindow>().GetComponentsInChildren<BoosterShopItemCell>()[0];
             speed.OnClick();

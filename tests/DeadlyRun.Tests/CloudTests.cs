@@ -80,7 +80,7 @@ namespace DeadlyRun.Tests
         public void AfterACancelledFailedOrSuccessfulConnectNextStillCreatesTheZombie()
         {
             StartGame();
-            new CreateZombieState().OnStateEnter();
+            Enter(new CreateZombieState());
             var window = (CreateZombieWindow)MenuFlowController.Instance.CurrentWindow;
             foreach (var answer in new[] { FacebookStandIn.Answer.Cancelled, FacebookStandIn.Answer.Error, FacebookStandIn.Answer.Success })
             {

@@ -60,6 +60,14 @@ namespace DeadlyRun.Tests
             StartGame();
         }
 
+        /// <summary>Enters a menu state as the menu's Animator does.</summary>
+        protected static void Enter(StateMachineBehaviour state) =>
+            state.OnStateEnter(MenuSceneController.Instance.MenuAnimator, default, 0);
+
+        /// <summary>Leaves a menu state as the menu's Animator does.</summary>
+        protected static void Exit(StateMachineBehaviour state) =>
+            state.OnStateExit(MenuSceneController.Instance.MenuAnimator, default, 0);
+
         public virtual void Dispose()
         {
             EngineHost.Reset();

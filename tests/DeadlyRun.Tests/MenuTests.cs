@@ -43,13 +43,13 @@ namespace DeadlyRun.Tests
             Assert.True(MenuAnimator.IsTriggerSet("EnergyClicked"));
 
             var state = new EnergyScreenState();
-            state.OnStateEnter();
+            Enter(state);
             EngineHost.RunFrames(1);
             Assert.False(MenuAnimator.IsTriggerSet("EnergyClicked"));
             var refill = Object.FindObjectOfType<RefillWindow>();
             Assert.Equal("PopUpWindows", refill.transform.parent.name);
 
-            state.OnStateExit();
+            Exit(state);
             EngineHost.RunFrames(1);
             Assert.False(refill);
         }
@@ -80,14 +80,14 @@ namespace DeadlyRun.Tests
         {
             StartGame();
             var createZombie = new CreateZombieState();
-            createZombie.OnStateEnter();
+            Enter(createZombie);
             EngineHost.RunFrames(1);
             Assert.IsType<CreateZombieWindow>(MenuFlowController.Instance.CurrentWindow);
 
             Object.FindObjectOfType<NextButton>().OnClick();
             Assert.True(Profile.Tutorial.ZombieCreated);
             Assert.True(MenuAnimator.IsTriggerSet("NextClicked"));
-            createZombie.OnStateExit();
+            Exit(createZombie);
 
             var chestRoom = new ChestRoomState();
             chestRoom.OnStateMachineEnter(MenuAnimator, 0);
@@ -116,7 +116,7 @@ namespace DeadlyRun.Tests
         public void TheSideMenuHintsThePlayButtonAndShutsRaceAndArenaWhileOffline()
         {
             StartGame();
-            new MenuScreenState().OnStateEnter();
+            Enter(new MenuScreenState());
             var menu = Assert.IsType<SideMenuWindow>(MenuFlowController.Instance.CurrentWindow);
             var layout = menu.transform.Find(AbTestingHelper.IsArenaButtonAboveRace() ? "ArenaAbove" : "RaceAbove");
             var race = layout.Find("Race").GetComponent<Button>();

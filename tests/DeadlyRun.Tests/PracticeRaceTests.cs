@@ -72,7 +72,7 @@ namespace DeadlyRun.Tests
             UnityEngine.Object.FindObjectOfType<NextButton>().OnClick();
             Assert.True(MenuSceneController.Instance.MenuAnimator.IsTriggerSet("NextClicked"));
             Assert.DoesNotContain(EngineHost.Log, line => line.StartsWith("Exception"));
-            new LoadMenuState().OnStateEnter();
+            Enter(new LoadMenuState());
             Assert.True(EngineHost.RunUntil(() => EngineHost.ActiveScene == "MainMenu", 500), "The menu did not come back");
             EngineHost.RunFrames(2);
             Assert.Null(GameSceneController.Instance);

@@ -66,7 +66,7 @@ namespace DeadlyRun.Tests
         {
             StartWithQuests(1, new JumpNTimes(0), new UseJerkNTimes(0), new SpendNEnergy(0));
             var state = new QuestsModalWindowState();
-            state.OnStateEnter();
+            Enter(state);
             var window = UnityEngine.Object.FindObjectOfType<QuestListWindow>();
             Assert.Equal(3, window.Quests.Count);
 
@@ -98,7 +98,7 @@ namespace DeadlyRun.Tests
             Assert.False(Profile.Quests.HasNotRewardedQuests);
             Assert.Equal(2, window.Quests.Count);
             Assert.Equal(window.Quests, Profile.Quests.GetAllQuests());
-            state.OnStateExit();
+            Exit(state);
         }
 
         [Fact]
@@ -162,7 +162,7 @@ namespace DeadlyRun.Tests
                 race.UserPlayer.MakeJump(true);
             }
             Assert.True(EngineHost.RunUntil(() => finished, 3000), "The user's player did not finish");
-            new LoadMenuState().OnStateEnter();
+            Enter(new LoadMenuState());
             Assert.True(EngineHost.RunUntil(() => EngineHost.ActiveScene == "MainMenu" && MenuSceneController.Instance, 500));
             EngineHost.RunFrames(2);
         }

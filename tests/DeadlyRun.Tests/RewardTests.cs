@@ -41,26 +41,26 @@ namespace DeadlyRun.Tests
             PracticeRaceTests.StartPracticeRace(new RewardedRace());
             Assert.True(EngineHost.RunUntil(() => Profile.Data.RewardsStack != null, 3000), "The race gave no rewards");
 
-            new LoadMenuState().OnStateEnter();
+            Enter(new LoadMenuState());
             Assert.True(EngineHost.RunUntil(() => EngineHost.ActiveScene == "MainMenu" && MenuSceneController.Instance, 500));
             EngineHost.RunFrames(2);
             var rewardsState = new RewardsWindowsState();
-            rewardsState.OnStateEnter();
-            rewardsState.OnStateExit();
+            Enter(rewardsState);
+            Exit(rewardsState);
             Assert.Equal(2, Profile.Level.Level);
             Assert.True(MenuAnimator.GetBool("NotYetRewardedForLevelup"));
 
             var teeth = Profile.Wallet.GetAmount(CurrencyType.Teeth);
             var jumps = Profile.Inventory.Chest.GetBoosterAmounts(BoosterType.Jump);
             var levelUp = new LevelUpState();
-            levelUp.OnStateEnter();
+            Enter(levelUp);
             EngineHost.RunFrames(1);
             // The window shows the level and an item per reward, the booster's as its potion.
             var window = Assert.IsType<LevelUpWindow>(MenuFlowController.Instance.CurrentWindow);
             Assert.Equal("2", window.GetComponentInChildren<Text>().text);
             Assert.Equal(2, window.GetComponentsInChildren<RewardItem>().Length);
             Assert.NotNull(window.GetComponentInChildren<PotionView>());
-            levelUp.OnStateExit();
+            Exit(levelUp);
             Assert.Equal(teeth + GameValues.PremPLev(), Profile.Wallet.GetAmount(CurrencyType.Teeth));
             Assert.Equal(jumps + GameValues.FreePerk(2), Profile.Inventory.Chest.GetBoosterAmounts(BoosterType.Jump));
             Assert.False(MenuAnimator.GetBool("NotYetRewardedForLevelup"));
@@ -87,9 +87,9 @@ namespace DeadlyRun.Tests
             var keys = Profile.Inventory.Keys;
             Assert.Equal("GetDailyRewards", Check());
             var daily = new DailyRewardsState();
-            daily.OnStateEnter();
+            Enter(daily);
             Assert.Single(MenuFlowController.Instance.CurrentWindow.GetComponentsInChildren<RewardItem>());
-            daily.OnStateExit();
+            Exit(daily);
             Assert.Equal(keys + 1, Profile.Inventory.Keys);
             Assert.Equal("GetDailyRewards", Check());
             Assert.Equal("2030-01-01", Profile.Inventory.LastDailyRewardDate);
@@ -192,7 +192,7 @@ namespace DeadlyRun.Tests
         /// <summary>Runs the daily check and gives the trigger it set.</summary>
         private static string Check()
         {
-            new CheckDailyRewards().OnStateEnter();
+            Enter(new CheckDailyRewards());
             string trigger = null;
             EngineHost.RunUntil(() => (trigger = new[] { "GetDailyRewards", "SkipDailyRewards" }
                 .FirstOrDefault(MenuAnimator.IsTriggerSet)) != null, 200, true);

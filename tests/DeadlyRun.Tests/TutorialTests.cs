@@ -73,16 +73,16 @@ namespace DeadlyRun.Tests
             Assert.True(EngineHost.RunUntil(() => Steps().Contains("Finished"), 3000), "The user's player did not finish");
             Assert.Equal(1f, Time.timeScale);
 
-            new LoadMenuState().OnStateEnter();
+            Enter(new LoadMenuState());
             Assert.True(EngineHost.RunUntil(() => EngineHost.ActiveScene == "MainMenu", 500), "The menu did not come back");
             EngineHost.RunFrames(2);
             // The normal menu start-up ran: it asks for the zombie.
             Assert.True(MenuSceneController.Instance.MenuAnimator.GetBool("ZombieNotCreatedYet"));
             var createZombie = new CreateZombieState();
-            createZombie.OnStateEnter();
+            Enter(createZombie);
             EngineHost.RunFrames(1);
             Object.FindObjectOfType<NextButton>().OnClick();
-            createZombie.OnStateExit();
+            Exit(createZombie);
             EngineHost.RunFrames(1);
 
             Assert.Equal(new[] { "Prepare", "Countdown", "Start", "JumpTutor", "Jumped", "WeaponTutor", "WeaponUsed",
@@ -107,17 +107,17 @@ namespace DeadlyRun.Tests
                 }
                 GameAnalytics.Recorded.Clear();
                 var menu = MenuSceneController.Instance.MenuAnimator;
-                new ArenaClickedState().OnStateEnter();
+                Enter(new ArenaClickedState());
                 Assert.Equal(first, menu.GetBool("ShowArenaTutorial"));
                 if (first)
                 {
                     var arenaTutorial = new ArenaTutorialState();
-                    arenaTutorial.OnStateEnter();
-                    arenaTutorial.OnStateExit();
+                    Enter(arenaTutorial);
+                    Exit(arenaTutorial);
                     Assert.False(menu.GetBool("ShowArenaTutorial"));
                 }
 
-                new CheckDailyRewards().OnStateEnter();
+                Enter(new CheckDailyRewards());
                 Assert.Equal(first, menu.IsTriggerSet("GetDailyRewards"));
 
                 MenuSceneController.Instance.SelectGameMode(new PracticeMode());

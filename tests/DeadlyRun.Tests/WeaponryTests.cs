@@ -67,7 +67,7 @@ namespace DeadlyRun.Tests
         internal static WeaponryWindow OpenWeaponry(IGameMode mode)
         {
             MenuSceneController.Instance.SelectGameMode(mode);
-            new WeaponryState().OnStateEnter();
+            Enter(new WeaponryState());
             var window = Assert.IsType<WeaponryWindow>(MenuFlowController.Instance.CurrentWindow);
             window.OnClick();
             EngineHost.RunFrames(2);

@@ -23,7 +23,7 @@ namespace DeadlyRun.Tests
         public void ACreatedZombieIsThereOnTheNextLoad()
         {
             StartGame();
-            new CreateZombieState().OnStateEnter();
+            Enter(new CreateZombieState());
             var window = Assert.IsType<CreateZombieWindow>(MenuFlowController.Instance.CurrentWindow);
             window.GetComponentInChildren<InputField>().text = "Brainy";
             window.RandomizeHead();
@@ -50,7 +50,7 @@ namespace DeadlyRun.Tests
         public void ABoughtClothIsWornAndLosesItsPriceAndABuyWithoutMoneyChangesNothing()
         {
             StartGame();
-            new CustomizeWindowState().OnStateEnter();
+            Enter(new CustomizeWindowState());
             var elements = Object.FindObjectOfType<CustomizeWindow>().GetComponentsInChildren<CustomizeElement>();
             // Both opened for a new player, neither paid for.
             var hat = elements.Single(element => element.Cloth.id == AppConfig.DefaultClothes[0]);

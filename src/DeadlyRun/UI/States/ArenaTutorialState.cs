@@ -1,4 +1,5 @@
 using DeadlyRun.Utils;
+using UnityEngine;
 
 namespace DeadlyRun.UI.States
 {
@@ -9,9 +10,9 @@ namespace DeadlyRun.UI.States
             return MenuFlowController.ShowArenaTutorial();
         }
 
-        public override void OnStateExit()
+        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
-            base.OnStateExit();
+            base.OnStateExit(animator, stateInfo, layerIndex);
             
             GameGlobalMonoBehaviour<MenuFlowController>.Instance.MenuStateMachine.SetShowArenaTutorial(false);
         }

@@ -1,4 +1,5 @@
 using static DeadlyRun.UI.Windows.Abstract.ObjectsPanel;
+using UnityEngine;
 
 namespace DeadlyRun.UI.States
 {
@@ -16,7 +17,7 @@ namespace DeadlyRun.UI.States
         /// The base method is not called, so this state's exit removes the highlight but does not
         /// close the window.
         /// </summary>
-        public override void OnStateExit()
+        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
             MenuFlowController.Unhighlight(LabelHighlightType.Boosters);
         }

@@ -1,6 +1,7 @@
 using DeadlyRun.UI.Windows.Abstract;
 using static DeadlyRun.UI.Windows.Abstract.ObjectsPanel;
 using DeadlyRun.Utils;
+using UnityEngine;
 
 namespace DeadlyRun.UI.States
 {
@@ -13,9 +14,9 @@ namespace DeadlyRun.UI.States
             return MenuFlowController.ShowCustomizeWindow();
         }
 
-        public override void OnStateExit()
+        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
-            base.OnStateExit();
+            base.OnStateExit(animator, stateInfo, layerIndex);
             MenuFlowController.Unhighlight(LabelHighlightType.Customize);
         }
     }

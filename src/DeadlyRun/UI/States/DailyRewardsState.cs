@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using DeadlyRun.Game.Players.Rewards;
 using DeadlyRun.UI.Windows.Abstract;
 using Utils;
+using UnityEngine;
 
 namespace DeadlyRun.UI.States
 {
@@ -22,12 +23,12 @@ namespace DeadlyRun.UI.States
             return SingletonMonoBehaviour<WindowPrefabs>.Instance.ShowDailyRewardWindow(rewards);
         }
 
-        public override void OnStateExit()
+        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
             // Rewards are granted before the window closes; rewards stays null if InitWindow never
             // ran.
             rewards.ForEach(reward => reward.Get());
-            base.OnStateExit();
+            base.OnStateExit(animator, stateInfo, layerIndex);
         }
     }
 }

@@ -1,5 +1,6 @@
 using DeadlyRun.Utils;
 using JetBrains.Annotations;
+using UnityEngine;
 
 namespace DeadlyRun.UI.States
 {
@@ -47,7 +48,7 @@ namespace DeadlyRun.UI.States
         }
 
         [UsedImplicitly]
-        public void OnStateExit()
+        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
             // Exit can run before StartState has set the controller, so it is fetched again here.
             MenuFlowController = GameGlobalMonoBehaviour<MenuFlowController>.Instance;

@@ -4,6 +4,7 @@ using static DeadlyRun.Core.Players.Profile;
 using DeadlyRun.Game.Players.Rewards;
 using DeadlyRun.UI.Windows.Abstract;
 using Utils;
+using UnityEngine;
 
 namespace DeadlyRun.UI.States
 {
@@ -20,7 +21,7 @@ namespace DeadlyRun.UI.States
         }
 
 
-        public override void OnStateExit()
+        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
             // The Animator flag is cleared first so the level-up state is not entered again.
             MenuFlowController.MenuStateMachine.OnLevelUpRewardGot();
@@ -34,7 +35,7 @@ namespace DeadlyRun.UI.States
 
             Core.Players.Profile.Data.HasNewClothes = true;
          
-            base.OnStateExit();
+            base.OnStateExit(animator, stateInfo, layerIndex);
         }
     }
 }

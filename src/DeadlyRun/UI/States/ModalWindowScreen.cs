@@ -1,4 +1,5 @@
 using JetBrains.Annotations;
+using UnityEngine;
 
 namespace DeadlyRun.UI.States
 {
@@ -18,7 +19,7 @@ namespace DeadlyRun.UI.States
         }
 
         [UsedImplicitly]
-        public virtual void OnStateExit()
+        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
             // Close ignores repeated calls, so exiting twice is harmless.
             Window.Close();

@@ -1,4 +1,5 @@
 using JetBrains.Annotations;
+using UnityEngine;
 
 namespace DeadlyRun.UI.States
 {
@@ -13,7 +14,7 @@ namespace DeadlyRun.UI.States
         }
 
         [UsedImplicitly]
-        public void OnStateExit()
+        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
             MenuFlowController.MenuStateMachine.OnPopupShow();
         }

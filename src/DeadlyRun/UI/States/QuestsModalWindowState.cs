@@ -1,6 +1,7 @@
 using static DeadlyRun.Core.Players.Profile;
 using DeadlyRun.UI.Windows.Abstract;
 using static DeadlyRun.UI.Windows.Abstract.ObjectsPanel;
+using UnityEngine;
 
 namespace DeadlyRun.UI.States
 {
@@ -31,13 +32,13 @@ namespace DeadlyRun.UI.States
             return window;
         }
 
-        public override void OnStateExit()
+        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
             Core.Players.Profile.Quests.QuestRemoved -= window.RemoveQuest;
             Core.Players.Profile.Quests.NewQuestArrived -= window.AddNewQuest;
             Core.Players.Profile.Quests.NoMoreQuests -= window.ShowNoMoreQuests;
             // The events are removed before the window closes so it gets no further updates.
-            base.OnStateExit();
+            base.OnStateExit(animator, stateInfo, layerIndex);
             MenuFlowController.Unhighlight(LabelHighlightType.Quests);
         }
     }

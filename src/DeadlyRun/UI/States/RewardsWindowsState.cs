@@ -4,6 +4,7 @@ using DeadlyRun.Game.Players.Rewards;
 using DeadlyRun.Tools;
 using DeadlyRun.UI.Windows.Abstract;
 using Utils;
+using UnityEngine;
 
 namespace DeadlyRun.UI.States
 {
@@ -19,7 +20,7 @@ namespace DeadlyRun.UI.States
             return SingletonMonoBehaviour<WindowPrefabs>.Instance.ShowRewardWindow(rewards);
         }
 
-        public override void OnStateExit()
+        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
             UnityEngine.Debug.Log($"exiting reward state");
             UnityEngine.Debug.Log($"Rewards to get: {rewards.AsString()}");
@@ -29,7 +30,7 @@ namespace DeadlyRun.UI.States
 
             Core.Players.Profile.Data.CleanUpRewardsStack();
             
-            base.OnStateExit();
+            base.OnStateExit(animator, stateInfo, layerIndex);
         }
     }
 }

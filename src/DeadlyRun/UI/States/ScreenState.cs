@@ -15,7 +15,7 @@ namespace DeadlyRun.UI.States
         protected MenuSceneController MenuSceneController;
 
         [UsedImplicitly]
-        public void OnStateEnter()
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
             MenuFlowController = GameGlobalMonoBehaviour<MenuFlowController>.Instance;
             MenuSceneController = GameGlobalMonoBehaviour<MenuSceneController>.Instance;

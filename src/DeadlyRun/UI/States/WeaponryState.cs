@@ -1,4 +1,5 @@
 using DeadlyRun.UI.Windows.Abstract;
+using UnityEngine;
 
 namespace DeadlyRun.UI.States
 {
@@ -17,9 +18,9 @@ namespace DeadlyRun.UI.States
 			return MenuFlowController.ShowWeaponry(); 
 		}
 
-		public override void OnStateExit()
+		public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 		{
-			base.OnStateExit();
+			base.OnStateExit(animator, stateInfo, layerIndex);
 		}
 	}
 }

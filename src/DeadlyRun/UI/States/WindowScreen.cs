@@ -22,7 +22,7 @@ namespace DeadlyRun.UI.States
         }
 
         [UsedImplicitly]
-        public virtual void OnStateExit()
+        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
             Window.Close();
         }

@@ -3,6 +3,7 @@ using DeadlyRun.UI.Windows.Abstract;
 using DeadlyRun.Utils;
 using JetBrains.Annotations;
 using Utils;
+using UnityEngine;
 
 namespace DeadlyRun.UI.States.Logic
 {
@@ -16,7 +17,7 @@ namespace DeadlyRun.UI.States.Logic
         }
 
         [UsedImplicitly]
-        public void OnStateExit()
+        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
             // The main HUD is restored when the race state is left.
             SingletonMonoBehaviour<GameSceneController>.Instance.ChangeToMainHud();

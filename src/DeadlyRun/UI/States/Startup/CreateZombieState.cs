@@ -1,4 +1,5 @@
 using JetBrains.Annotations;
+using UnityEngine;
 
 namespace DeadlyRun.UI.States.Startup
 {
@@ -14,9 +15,9 @@ namespace DeadlyRun.UI.States.Startup
         }
 
         [UsedImplicitly]
-        public override void OnStateExit()
+        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
-            base.OnStateExit();
+            base.OnStateExit(animator, stateInfo, layerIndex);
             // IsRace is cleared so that leaving character creation goes to the menu.
             MenuFlowController.MenuStateMachine.SetIsRace(false);
             MenuFlowController.ShowHud();
