@@ -35,6 +35,8 @@ namespace DeadlyRun.Tests
             var cells = OpenBank(bank);
             // The ad cell first, then the packs in the config's order.
             var teethPack = cells.GetChild(1).GetComponent<ShopItemCell>();
+            // The teeth bank opens at its first teeth pack.
+            Assert.Equal(-CellWidth(cells), cells.localPosition.x);
             var amount = GameValues.AmountOfCurrencyPackForLevel(Profile.Level.Level, 1, ShopItemType.CoinsPackHard);
             Assert.Equal(amount.ToString(), teethPack.transform.Find("amount").GetComponent<Text>().text);
 
@@ -60,6 +62,8 @@ namespace DeadlyRun.Tests
             StartGame();
             var cells = OpenBank(new CoinsBankState());
             var softPack = cells.GetChild(6).GetComponent<ShopItemCell>();
+            // The coins bank opens at its first coins pack.
+            Assert.Equal(-6 * CellWidth(cells), cells.localPosition.x);
             var biggerSoftPack = cells.GetChild(7).GetComponent<ShopItemCell>();
 
             biggerSoftPack.OnClick();
@@ -126,5 +130,7 @@ namespace DeadlyRun.Tests
             Assert.Equal(11, cells.childCount);
             return cells;
         }
+
+        private static float CellWidth(Transform cells) => cells.GetChild(0).GetComponent<LayoutElement>().minWidth;
     }
 }

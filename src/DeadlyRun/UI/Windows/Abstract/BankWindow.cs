@@ -45,12 +45,14 @@ namespace DeadlyRun.UI.Windows.Abstract
                 cell.Init(this, item);
             }
 
-            ShopItemType type = currency == Wallet.CurrencyType.Teeth ? ShopItemType.CoinsPackSoft : ShopItemType.CoinsPackHard;
+            // Hard packs give Teeth and soft packs CoinZ, so the bank opens at the packs of the
+            // requested currency.
+            ShopItemType type = currency == Wallet.CurrencyType.Teeth ? ShopItemType.CoinsPackHard : ShopItemType.CoinsPackSoft;
             // Gives -1 when no match is found; index is an array index, not a cell index.
             var index = System.Array.FindIndex(shopItems, item => item.IsCurrencyPack && item.Type == type);
-            // Adds one for the ad cell that comes before the packs. Index 0 is not shifted, and -1
-            // scrolls right by one cell width.
-            if (index >0)
+            // Adds one for the ad cell that comes before the packs; -1 scrolls right by one cell
+            // width.
+            if (index >= 0)
             {
                 index++;
             }
