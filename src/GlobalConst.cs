@@ -13,7 +13,7 @@ public class GlobalConst
 	#region Players count
 
 	public const int PLAYERS_COUNT = 2;
-	public const int WIN_PLACES_COUT = 1;
+	public const int WIN_PLACES_COUNT = 1;
 
 	#endregion
 }
