@@ -118,7 +118,7 @@ public class MenuFlowController : GameGlobalMonoBehaviour<MenuFlowController>
     }
 
 
-    public Window ShowStandartMenu()
+    public Window ShowStandardMenu()
     {
         // Clears a fade left by a previous window before the side menu is built.
         RemoveFade();
@@ -391,7 +391,7 @@ public class MenuFlowController : GameGlobalMonoBehaviour<MenuFlowController>
         nextButton?.UpdateText(text);
     }
 
-    public Window ShowExtAppPopUp()
+    public Window ShowExitAppPopUp()
     {
         return UIBuilder.CreatePopUpWithBackButton(exitAppWindowPrefab, true, "PopUpWindows");
     }

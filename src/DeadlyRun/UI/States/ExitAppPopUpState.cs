@@ -7,7 +7,7 @@ namespace DeadlyRun.UI.States
         protected override Window InitWindow()
         {
             // Opens the exit-app prompt.
-            return GameGlobalMonoBehaviour<MenuFlowController>.Instance.ShowExtAppPopUp();
+            return GameGlobalMonoBehaviour<MenuFlowController>.Instance.ShowExitAppPopUp();
         }
     }
 }

@@ -15,7 +15,7 @@ namespace DeadlyRun.UI.States
             MenuFlowController.HideNextButton();
             MenuFlowController.HideBackButton();
             
-            return MenuFlowController.ShowStandartMenu();
+            return MenuFlowController.ShowStandardMenu();
         }
     }
 }

@@ -25,7 +25,7 @@ namespace DeadlyRun.Menu.Controllers.states
             }
             else
             {
-                menuFlow.ShowStandartMenu();
+                menuFlow.ShowStandardMenu();
             }
         }
     }
