@@ -224,8 +224,7 @@ public class MenuFlowController : GameGlobalMonoBehaviour<MenuFlowController>
 
     public QuestListWindow ShowQuestsWindow()
     {
-        var window = UIBuilder.CreateWindow(questsWindowPrefab, "ModalWindows");
-        return window;
+        return UIBuilder.CreateWindow(questsWindowPrefab, "ModalWindows");
     }
 
     public ChestRoomWindow ShowChestRoom()
@@ -282,7 +281,7 @@ public class MenuFlowController : GameGlobalMonoBehaviour<MenuFlowController>
 
     public void ShowSettings()
     {
-        var settingsWindow = WindowPrefabs.Instance.ShowSettingsWindow();
+        WindowPrefabs.Instance.ShowSettingsWindow();
     }
 
     public void ShowBackButton()
