@@ -49,7 +49,7 @@ namespace DeadlyRun.Network.NetworkProviders
             _networkApplication.EventListener.ConnectionFail -= OnConnectionFail;
             _networkApplication.EventListener.DisconnectedFromPhoton -= OnDisconnectedFromPhoton;
             _networkApplication.EventListener.PhotonInstantiate -= OnPhotonInstantiate;
-            _networkApplication.EventListener.ConnectedToMaster -= OnConnnected;
+            _networkApplication.EventListener.ConnectedToMaster -= OnConnected;
             _networkApplication.EventListener.PhotonMaxCccuReached -= OnPhotonMaxCccuReached;
 			_networkApplication.EventListener.CustomAuthenticationFailed -= OnCustomAuthenticationFailed;
 			_networkApplication.EventListener.OwnershipRequest -= OnOwnershipRequest;
@@ -77,7 +77,7 @@ namespace DeadlyRun.Network.NetworkProviders
             OnConnectionFailed(PHOTON_OWNERSHIP_REQUEST);
         }
 
-        private void OnConnnected() {
+        private void OnConnected() {
             OnConnectionEstablished.Invoke();
         }
 
@@ -112,7 +112,7 @@ namespace DeadlyRun.Network.NetworkProviders
 				_networkApplication.EventListener.ConnectionFail +=OnConnectionFail;
 				_networkApplication.EventListener.DisconnectedFromPhoton +=OnDisconnectedFromPhoton;
 				_networkApplication.EventListener.PhotonInstantiate +=OnPhotonInstantiate;
-				_networkApplication.EventListener.ConnectedToMaster +=OnConnnected;
+				_networkApplication.EventListener.ConnectedToMaster +=OnConnected;
 				_networkApplication.EventListener.PhotonMaxCccuReached +=OnPhotonMaxCccuReached;
 				_networkApplication.EventListener.CustomAuthenticationFailed +=OnCustomAuthenticationFailed;
 				_networkApplication.EventListener.OwnershipRequest +=OnOwnershipRequest;
