@@ -141,7 +141,7 @@ namespace Base.Physics
 
             if (otherCollider.GetComponent<PlatformLevelItem>())
             {
-                CheckPlatformColisions(otherCollider);
+                CheckPlatformCollisions(otherCollider);
             }
         }
 
@@ -163,7 +163,7 @@ namespace Base.Physics
                     return;
                 }
 
-                CheckPlatformColisions(otherCollider);
+                CheckPlatformCollisions(otherCollider);
             }
         }
 
@@ -218,7 +218,7 @@ namespace Base.Physics
 	        Velocity.y = startSpeed.y + Physics2D.gravity.y*(Time.time - verticalForceApplyTime);
 	    }
 
-	    protected virtual void CheckPlatformColisions(Collider2D otherCollider)
+	    protected virtual void CheckPlatformCollisions(Collider2D otherCollider)
 	    {
 	        // When rising, the platform is only remembered as passed through. No landing happens
 	        // on the way up.
