@@ -59,8 +59,7 @@ namespace Base.Physics
 	            var hit = Physics2D.BoxCast(origin, maxSize, 0, Vector3.down, distance, 1 << LayerMask.NameToLayer("platform"));
 	            Debug.DrawLine(origin, origin + Vector3.down * (distance + maxSize.y), Color.yellow, 1f);
 
-	            bool result = hit.collider != null;
-	            return result;
+	            return hit.collider != null;
 	        }
 	    }
 

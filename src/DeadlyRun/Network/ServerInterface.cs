@@ -23,8 +23,7 @@ namespace DeadlyRun.Network
 					Debug.Log ($"response: {response}");
 					return serializer.RestoreFromString<ConnectResponse> (response);
 				} catch (Exception e) {
-					var error = e;
-					Debug.LogError ("Error during fb connection" + error);
+					Debug.LogError ("Error during fb connection" + e);
 				}
 			}
             return null;
@@ -53,9 +52,8 @@ namespace DeadlyRun.Network
             }
             catch (Exception e)
             {
-                var error = e;
                 Debugger.Log("Error during load from cloud", DebugType.Main);
-                Debugger.Log(error, DebugType.Main);
+                Debugger.Log(e, DebugType.Main);
                 return new Response() { Status = Status.ERROR};
             }
         }

@@ -53,8 +53,7 @@ namespace Base.Data.IO
                 }
             }
 
-            var result = source.Equals(extension) ? string.Empty : extension;
-            return result;
+            return source.Equals(extension) ? string.Empty : extension;
         }
 
         #endregion
