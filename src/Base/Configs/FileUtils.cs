@@ -19,8 +19,8 @@ namespace Base.Configs
 
 		public static string ReadFileFromResources(string name)
 		{
-		    TextAsset currentLvl = Resources.Load(name) as TextAsset;
-		    return currentLvl != null ? currentLvl.text : null;
+		    TextAsset textAsset = Resources.Load(name) as TextAsset;
+		    return textAsset != null ? textAsset.text : null;
 		}
 
 		public static T LoadFromResources<T>(string name) where T : class
