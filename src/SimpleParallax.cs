@@ -20,7 +20,7 @@ public class SimpleParallax : MonoBehaviour {
                firstItem = this;
                // Only the original creates a copy; the copy has firstItem set, so it never clones
                // itself again.
-               GameObject goSecondItem = (GameObject)Instantiate(gameObject, transform.position, Quaternion.identity);
+               GameObject goSecondItem = Instantiate(gameObject, transform.position, Quaternion.identity);
                secondItem = goSecondItem.GetComponent<SimpleParallax>();
                secondItem.firstItem = this;
                // The copy sits exactly one sprite width to the right, forming a seamless pair.
