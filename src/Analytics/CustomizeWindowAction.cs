@@ -1,7 +1,7 @@
 namespace Analytics
 {
     /// <summary>
-    /// Only An.OpenClothesWindow takes this, and nothing calls it, so no member is named yet.
+    /// Only An.OpenClothesWindow takes this, and nothing calls it, so it has no members.
     /// </summary>
     public enum CustomizeWindowAction
     {

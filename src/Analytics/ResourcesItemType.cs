@@ -1,7 +1,7 @@
 namespace Analytics
 {
     /// <summary>
-    /// Only GaAnalytics takes this, and nothing calls it, so no member is named yet.
+    /// Only GaAnalytics takes this, and nothing calls it, so it has no members.
     /// </summary>
     public enum ResourcesItemType
     {
