@@ -164,7 +164,7 @@ namespace DeadlyRun.Tests
         /// </summary>
         private class ChargedPracticeMode : PracticeMode, IGameMode
         {
-            public new bool InfinteBoosters => false;
+            public new bool InfiniteBoosters => false;
         }
     }
 }

@@ -184,7 +184,7 @@ namespace DeadlyRun.Tests
             public Price TicketPrice => practice.TicketPrice;
             public bool ShouldTrackQuests => practice.ShouldTrackQuests;
             public bool RerollsAreFree => practice.RerollsAreFree;
-            public bool InfinteBoosters => practice.InfinteBoosters;
+            public bool InfiniteBoosters => practice.InfiniteBoosters;
             public bool AreAllWeaponsAvailable => practice.AreAllWeaponsAvailable;
             public MatchMaker MatchMaker => practice.MatchMaker;
             public bool TryLoadLevel(LevelLoader levelLoader) => practice.TryLoadLevel(levelLoader);

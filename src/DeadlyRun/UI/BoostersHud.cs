@@ -16,7 +16,7 @@ namespace DeadlyRun.UI
 		{
 			// The tip shows only when no booster has a positive count and the game mode does not
 			// grant infinite boosters.
-			if (Profile.Inventory.Chest.Boosters.Any(tuple => tuple.Second > 0) || GameSceneController.Instance.GameMode.InfinteBoosters)
+			if (Profile.Inventory.Chest.Boosters.Any(tuple => tuple.Second > 0) || GameSceneController.Instance.GameMode.InfiniteBoosters)
 				return;
 
 			noBoostersTip.gameObject.SetActive(true);

@@ -82,7 +82,7 @@ namespace DeadlyRun.UI.Game
             get { return false; }
         }
 
-        public bool InfinteBoosters
+        public bool InfiniteBoosters
         {
             get { return false; }
         }

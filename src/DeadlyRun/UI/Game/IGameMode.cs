@@ -15,7 +15,7 @@ namespace DeadlyRun.UI.Game
         Price TicketPrice { get; }
         bool ShouldTrackQuests { get; }
         bool RerollsAreFree { get; }
-        bool InfinteBoosters { get; }
+        bool InfiniteBoosters { get; }
         bool AreAllWeaponsAvailable { get; }
         MatchMaker MatchMaker { get; }
         List<Reward> CreateRewards(int level, int place);

@@ -45,7 +45,7 @@ namespace DeadlyRun.UI.Game
             get { return true; }
         }
 
-        public bool InfinteBoosters
+        public bool InfiniteBoosters
         {
             get { return true; }
         }

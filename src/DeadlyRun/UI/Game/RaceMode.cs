@@ -24,7 +24,7 @@ namespace DeadlyRun.UI.Game
 
 		public bool RerollsAreFree => false;
 
-		public bool InfinteBoosters => false;
+		public bool InfiniteBoosters => false;
 
 		public bool AreAllWeaponsAvailable => false;
 		public bool AutoLevelSelectEnabled => true;

@@ -45,7 +45,7 @@ namespace DeadlyRun.Core.Players.Boosters
 			// With infinite boosters, every booster available at the player's level is offered
 			// with int.MaxValue. BoosterSlot shows that value as an infinity symbol instead of a
 			// count.
-			var isPracticing = GameGlobalMonoBehaviour<MenuSceneController>.Instance.GameMode.InfinteBoosters;
+			var isPracticing = GameGlobalMonoBehaviour<MenuSceneController>.Instance.GameMode.InfiniteBoosters;
 			var boosters = isPracticing ? Profile.Boostery.GetAvailableBoosters(Profile.Level.Level).Select(type => new Tuple<BoosterType, int>(type, int.MaxValue)).ToList() : this.chest.Boosters;
 
 			for (var index = 0; index < slots.Count; index++)

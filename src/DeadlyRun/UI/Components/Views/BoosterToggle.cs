@@ -53,7 +53,7 @@ namespace DeadlyRun.UI.Components.Views
 
             // With no stock and no infinite-boosters mode, the toggle shows greyed out and stays
             // inactive, so OnClick ignores it.
-            if (boostersAmount == 0 && !GameGlobalMonoBehaviour<MenuSceneController>.Instance.GameMode.InfinteBoosters) {
+            if (boostersAmount == 0 && !GameGlobalMonoBehaviour<MenuSceneController>.Instance.GameMode.InfiniteBoosters) {
                 greyBottle.SetActive(true);
                 boosterName.color = effect.color = disabledColor;
             }
@@ -83,7 +83,7 @@ namespace DeadlyRun.UI.Components.Views
             }
             // In infinite-boosters mode nothing is taken from the stock, but the inventory is
             // still saved.
-            if (!GameGlobalMonoBehaviour<MenuSceneController>.Instance.GameMode.InfinteBoosters)
+            if (!GameGlobalMonoBehaviour<MenuSceneController>.Instance.GameMode.InfiniteBoosters)
             {
                 Inventory.Chest.DecrementOrRemove(boosterType);
             }
