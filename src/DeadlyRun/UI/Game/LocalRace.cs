@@ -8,7 +8,7 @@ namespace DeadlyRun.UI.Game
 /// Offline race with no ready delay and no wait for players. It has four slots.
 /// </summary>
 public class LocalRace : Race {
-	protected override float DelayToMakeEveryonReady {
+	protected override float DelayToMakeEveryoneReady {
 		get { return 0; }
 	}
 

@@ -8,7 +8,7 @@ namespace DeadlyRun.UI.Game
 /// Online race with a 3 s ready delay, up to 22 s waiting for players, and four players.
 /// </summary>
 public class NetworkRace : Race {
-    protected override float DelayToMakeEveryonReady {
+    protected override float DelayToMakeEveryoneReady {
         get { return 3; }
     }
 

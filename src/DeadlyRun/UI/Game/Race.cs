@@ -50,7 +50,7 @@ namespace DeadlyRun.UI.Game
             }
         }
 
-        protected abstract float DelayToMakeEveryonReady { get; }
+        protected abstract float DelayToMakeEveryoneReady { get; }
         protected abstract float WaitForPlayersTime { get; }
         protected abstract int PlayersCount { get; }
 
@@ -411,7 +411,7 @@ namespace DeadlyRun.UI.Game
 
         /// <summary>
         /// Drives the lobby phase. It waits until the synced deadline passes or the room fills,
-        /// gives everyone DelayToMakeEveryonReady seconds, then the master fills the gaps with bots
+        /// gives everyone DelayToMakeEveryoneReady seconds, then the master fills the gaps with bots
         /// and starts the race.
         /// </summary>
         private IEnumerator WaitForPlayersCoroutine()
@@ -435,7 +435,7 @@ namespace DeadlyRun.UI.Game
                 });
                 PhotonNetwork.room.SetCustomProperties(new Hashtable
                 {
-                    {"endWaitAt", (float)syncedTime.RoomTime + Mathf.Max(0, WaitForPlayersTime - DelayToMakeEveryonReady)},
+                    {"endWaitAt", (float)syncedTime.RoomTime + Mathf.Max(0, WaitForPlayersTime - DelayToMakeEveryoneReady)},
                 });
                 networkApplication.OpenRoom();
                 NetworkControllerOnSpawnAllowed();
@@ -447,10 +447,10 @@ namespace DeadlyRun.UI.Game
                 yield return true;
             }
 
-            var remainingDelay = DelayToMakeEveryonReady;
+            var remainingDelay = DelayToMakeEveryoneReady;
 
             // The master spends 2 of the ready seconds before spawning bots, so the total wait
-            // stays DelayToMakeEveryonReady on every client.
+            // stays DelayToMakeEveryoneReady on every client.
             if (PhotonNetwork.isMasterClient)
             {
                 networkApplication.CloseRoom();
