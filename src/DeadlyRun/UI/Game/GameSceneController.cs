@@ -201,7 +201,7 @@ namespace DeadlyRun.UI.Game
             matchFailed = true;
 
             Debug.LogError("FailMatch");
-            gameUi.OnErrorOccured();
+            gameUi.OnErrorOccurred();
         }
 
         private void InitQueue(PhotonNetworkApplication app, string levelName)

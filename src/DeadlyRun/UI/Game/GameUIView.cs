@@ -187,7 +187,7 @@ namespace DeadlyRun.UI.Game
         /// <summary>
         /// The match cannot go on (no connection, no room): the error pop-up leads back to the menu.
         /// </summary>
-        public void OnErrorOccured()
+        public void OnErrorOccurred()
         {
             errorPopUp.SetActive(true);
         }
