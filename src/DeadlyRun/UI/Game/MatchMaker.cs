@@ -39,12 +39,12 @@ namespace DeadlyRun.UI.Game
         /// A null strLevel means the level is read from the joined room or, when creating a room,
         /// picked at random from fittingLevels.
         /// </summary>
-        public MatchMaker(List<string> fittingLevels, string strType, string strLevel = null, bool offine = false)
+        public MatchMaker(List<string> fittingLevels, string strType, string strLevel = null, bool offline = false)
         {
             this.fittingLevels = fittingLevels;
             this.strType = strType;
             this.strLevel = strLevel;
-            Offline = offine;
+            Offline = offline;
         }
 
         public void Make()
