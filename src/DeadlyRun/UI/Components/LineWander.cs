@@ -4,7 +4,7 @@ namespace DeadlyRun.UI.Components {
     using UnityEngine;
     using UnityEngine.Serialization;
 
-    public class LineWonder : MonoBehaviour {
+    public class LineWander : MonoBehaviour {
         [Range(0f, 2000f)]
         [SerializeField, EditorAssigned]
         private int offset;
