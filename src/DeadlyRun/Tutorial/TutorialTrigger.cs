@@ -41,11 +41,11 @@ namespace DeadlyRun.Tutorial
             try
             {
                 var diff = (startPosition - player.transform.position).magnitude;
-                var retio = Mathf.InverseLerp(0, maxDistance, diff);
-                retio = Mathf.Clamp01(retio);
+                var ratio = Mathf.InverseLerp(0, maxDistance, diff);
+                ratio = Mathf.Clamp01(ratio);
                 // Time slows as the player moves on from the entry point: 1 at entry, 0.001 at
                 // half of maxDistance (2 units), 0.000001 at 4 units or more.
-                Time.timeScale = Mathf.Pow(0.000001f, retio);
+                Time.timeScale = Mathf.Pow(0.000001f, ratio);
             }
             catch (Exception exp)
             {
