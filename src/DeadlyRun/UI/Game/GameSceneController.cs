@@ -248,9 +248,9 @@ namespace DeadlyRun.UI.Game
                 SingletonMonoBehaviour<DeadlyRun.Tutorial.Tutorial>.Instance.DisableAllTriggers();
         }
 
-        public void WarnPlayer(Transform transform1, ITargetedWeapon weapon)
+        public void WarnPlayer(Transform target, ITargetedWeapon weapon)
         {
-            gameUi.CreateWarning(transform1, weapon);
+            gameUi.CreateWarning(target, weapon);
         }
 
         public void AddWinFx(PlayerController player)
