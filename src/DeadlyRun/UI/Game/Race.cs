@@ -326,9 +326,9 @@ namespace DeadlyRun.UI.Game
         private IEnumerator SpawnMyPlayer()
         {
             int place = -1;
-            foreach (var nothing in TakeNextSpawner())
+            foreach (var result in TakeNextSpawner())
             {
-                place = nothing;
+                place = result;
                 if (place != -1)
                 {
                     break;
@@ -628,8 +628,7 @@ namespace DeadlyRun.UI.Game
         /// </summary>
         public int GetCurrentPlaceOf(DeadlyRun.Game.Players.PlayerController myPlayer)
         {
-            var playerPosition = players.Count(player => myPlayer.position.x <= player.position.x);
-            return playerPosition;
+            return players.Count(player => myPlayer.position.x <= player.position.x);
         }
 
         public DeadlyRun.Game.Players.PlayerController PlayerById(int id)
