@@ -89,10 +89,10 @@ namespace DeadlyRun.UI.Game.Items {
 			var wallScale = gameObject.transform.lossyScale;
 			// The wall gizmo is 0.2 wide and 1.2 times the platform height, drawn on the left
 			// edge.
-			var wallPosition = new Vector3(0.2f, gameObject.transform.lossyScale.y * 1.2f, 0);
+			var wallSize = new Vector3(0.2f, gameObject.transform.lossyScale.y * 1.2f, 0);
 
 			Gizmos.DrawWireCube(new Vector3(transform.position.x - (wallScale.x / 2f), transform.position.y),
-				wallPosition);
+				wallSize);
 		}
 
 		/// <summary>
