@@ -21,7 +21,7 @@ namespace DeadlyRun.UI.Windows.Abstract
 		[SerializeField, EditorAssigned]
 		private FacebookMessageWindow errorPrefab;
 		[SerializeField, EditorAssigned]
-		private OldFbAccountWindow colisionWindowPrefab;
+		private OldFbAccountWindow collisionWindowPrefab;
 
 		public abstract void DisableConnectButton();
 		public abstract void Restore();
@@ -79,7 +79,7 @@ namespace DeadlyRun.UI.Windows.Abstract
 			// On a collision the Facebook token is not saved and no reward is granted.
 			if (connectionResult.Code == StatusCode.UserAlreadyExists)
 			{
-				var window = UIBuilder.CreateWindowWithBackButton(colisionWindowPrefab);
+				var window = UIBuilder.CreateWindowWithBackButton(collisionWindowPrefab);
 				window.Init(this);
 				Hide();
 				return;
@@ -89,9 +89,9 @@ namespace DeadlyRun.UI.Windows.Abstract
 			// The token is saved only after the server accepted the link, then everything is saved
 			// before the reward is handed out.
 			Profile.Data.SetFacebookToken(AccessToken.CurrentAccessToken);
-			var succesWindow = UIBuilder.CreateWindow(successPrefab, "ModalWindows");
+			var successWindow = UIBuilder.CreateWindow(successPrefab, "ModalWindows");
 
-			succesWindow.Init(this, connectionResult.Name);
+			successWindow.Init(this, connectionResult.Name);
 
 			Profile.SaveAll();
 			Hide();
