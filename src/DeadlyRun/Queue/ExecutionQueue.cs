@@ -57,8 +57,7 @@ namespace DeadlyRun.Queue
                     continue;
                 }
 
-                var nextCommand = currentQueue.Dequeue();
-                return nextCommand;
+                return currentQueue.Dequeue();
             }
 
             return null;

@@ -51,10 +51,8 @@ namespace DeadlyRun.UI
 		public static T CreateNetworkInstance<T> (Vector3 position, Quaternion rotation, int group = 0) where T : UnityEngine.Object
 		{
 			if (_prefabMap.ContainsKey (typeof(T))) {
-				T newContainer = default(T);
 				// The prefab root must carry a component of type T, or GetComponent returns null.
-				newContainer = PhotonNetwork.Instantiate(_prefabMap[typeof(T)], position, rotation, group).GetComponent<T>();
-				return newContainer;
+				return PhotonNetwork.Instantiate(_prefabMap[typeof(T)], position, rotation, group).GetComponent<T>();
 			}
 			// Thrown for any type missing from the map, never a null return.
 			throw new Exception (string.Format ("Prefab map doesn't contain type {0}", (typeof(T)).ToString ()));

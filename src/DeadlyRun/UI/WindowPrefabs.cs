@@ -100,8 +100,7 @@ namespace DeadlyRun.UI
 			// Moves the menu state machine into its pop-up state before the window appears, so
 			// back navigation closes the pop-up.
 			GameGlobalMonoBehaviour<MenuFlowController>.Instance.MenuStateMachine.ShowCustomPopUp();
-			var window = UIBuilder.CreatePopUpWithBackButton(settingsWindow, true, "PopUpWindows");
-			return window;
+			return UIBuilder.CreatePopUpWithBackButton(settingsWindow, true, "PopUpWindows");
 		}
 
 	}

@@ -55,8 +55,7 @@ namespace DeadlyRun.UI
 			int no = exclude;
 			while (no == exclude)
 			{
-				var colorIndex = Random.Range(0, Colors.Count);
-				no = colorIndex;
+				no = Random.Range(0, Colors.Count);
 			}
 			return no;
 		}
