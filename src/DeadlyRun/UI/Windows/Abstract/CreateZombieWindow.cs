@@ -96,7 +96,7 @@ namespace DeadlyRun.UI.Windows.Abstract
         protected override void InternalNextAction()
         {
             Profile.Data.UpdateName(nameField.text);
-            ((AutoSaveCostume) (object) Profile.Costume).Save();
+            ((AutoSaveCostume) Profile.Costume).Save();
             Profile.Tutorial.CompleteZombieCreation();
             // Default clothes are removed after the costume is saved, using the ids the character
             // is now wearing.
