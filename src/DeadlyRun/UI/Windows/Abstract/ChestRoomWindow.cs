@@ -84,13 +84,13 @@ namespace DeadlyRun.UI.Windows.Abstract
         protected override void Start()
         {
             base.Start();
-            this.keysPrice.text = GameValues.KeysCost().ToString();
-            this.menuFlowController = GameGlobalMonoBehaviour<MenuFlowController>.Instance;
-            this.chests.ForEach(view => view.ChestClicked += this.OnChestClicked);
+            keysPrice.text = GameValues.KeysCost().ToString();
+            menuFlowController = GameGlobalMonoBehaviour<MenuFlowController>.Instance;
+            chests.ForEach(view => view.ChestClicked += OnChestClicked);
             // From() animates the key indicator growing from zero up to its current scale.
-            this.keys.transform.DOScale(Vector3.zero, 0.3F).From().SetEase(Ease.OutBack);
-            this.ActivateChests();
-            this.CheckKeys();
+            keys.transform.DOScale(Vector3.zero, 0.3F).From().SetEase(Ease.OutBack);
+            ActivateChests();
+            CheckKeys();
         }
 
         /// <summary>
@@ -99,11 +99,11 @@ namespace DeadlyRun.UI.Windows.Abstract
         /// </summary>
         private void ActivateChests()
         {
-            this.activeChests = 9;
-            this.rewards = RewardHelper.GenerateChestsRewards();
-            for (int i = 0; i < this.chests.Count; i++)
+            activeChests = 9;
+            rewards = RewardHelper.GenerateChestsRewards();
+            for (int i = 0; i < chests.Count; i++)
             {
-                ChestView view = this.chests[i];
+                ChestView view = chests[i];
                 view.Reset();
             }
         }
@@ -113,14 +113,14 @@ namespace DeadlyRun.UI.Windows.Abstract
         {
             if (Profile.Wallet.BuyKeys() == BuyResult.Successfull)
             {
-                this.keyToggle.isOn = false;
+                keyToggle.isOn = false;
             }
         }
 
         [UsedImplicitly]
         public void OpenSkullPanel(bool on)
         {
-            this.skullPanel.gameObject.SetActive(on);
+            skullPanel.gameObject.SetActive(on);
         }
 
         /// <summary>
@@ -135,37 +135,37 @@ namespace DeadlyRun.UI.Windows.Abstract
                 return;
             }
 
-            if (this.isGettingReward)
+            if (isGettingReward)
             {
                 return;
             }
 
-            this.menuFlowController.MenuStateMachine.OnChestClicked();
-            this.isGettingReward = true;
-            this.activeChests--;
+            menuFlowController.MenuStateMachine.OnChestClicked();
+            isGettingReward = true;
+            activeChests--;
             // Gives this chest the next reward set and removes it, so each set is handed out only
             // once.
-            chest.Init(this.rewards[0]);
-            this.rewards.RemoveAt(0);
+            chest.Init(rewards[0]);
+            rewards.RemoveAt(0);
             chest.Open();
             // A key is used only after every check above has passed.
             Profile.Inventory.Keys--;
 
-            this.rewardWindow = UIBuilder.CreateWindow<RewardWindow>(this.rewardsPrefab, "ModalWindows");
-            this.rewardWindow.Init(chest.Rewards);
+            rewardWindow = UIBuilder.CreateWindow<RewardWindow>(rewardsPrefab, "ModalWindows");
+            rewardWindow.Init(chest.Rewards);
             rewardWindow.ImageClicked += RewardWindowOnImageClicked;
-            this.chestPosition = chest.transform.position;
+            chestPosition = chest.transform.position;
             // From() makes the pop-up grow out of the chest's position; that position is kept so
             // closing can shrink back to it.
-            this.rewardWindow.transform.DOMove(chest.transform.position, FadeDuration).From();
-            this.rewardWindow.transform.DOScale(Vector3.zero, FadeDuration).From();
-            this.menuFlowController.ShowNextButton();
-            this.menuFlowController.UpdateNextButton("Claim");
+            rewardWindow.transform.DOMove(chest.transform.position, FadeDuration).From();
+            rewardWindow.transform.DOScale(Vector3.zero, FadeDuration).From();
+            menuFlowController.ShowNextButton();
+            menuFlowController.UpdateNextButton("Claim");
             // The room fades out behind the pop-up, and the chest is deactivated only after the
             // fade ends.
-            DOTween.To(() => this.canvasGroup.alpha, value =>
+            DOTween.To(() => canvasGroup.alpha, value =>
             {
-                this.canvasGroup.alpha = value;
+                canvasGroup.alpha = value;
             }, 0, FadeDuration).OnComplete(() =>
             {
                 chest.Deactivate();
@@ -176,7 +176,7 @@ namespace DeadlyRun.UI.Windows.Abstract
         {
             // Unsubscribes first so one pop-up never closes twice from the image.
             rewardWindow.ImageClicked -= RewardWindowOnImageClicked;
-            this.CloseRewardWindow();
+            CloseRewardWindow();
         }
 
         /// <summary>
@@ -184,22 +184,22 @@ namespace DeadlyRun.UI.Windows.Abstract
         /// </summary>
         public override void OnBackAction()
         {
-            if (this.rewardWindow != null)
+            if (rewardWindow != null)
             {
-                this.CloseRewardWindow();
+                CloseRewardWindow();
                 return;
             }
 
-            this.keyToggle.isOn = false;
+            keyToggle.isOn = false;
         }
 
         protected override void InternalNextAction()
         {
             // Cleared on every next action so the button can be used again.
-            this.OnNextClickedActionPerformed = false;
-            if (this.rewardWindow != null)
+            OnNextClickedActionPerformed = false;
+            if (rewardWindow != null)
             {
-                this.CloseRewardWindow();
+                CloseRewardWindow();
             }
         }
 
@@ -210,16 +210,16 @@ namespace DeadlyRun.UI.Windows.Abstract
         {
             if (Profile.Inventory.Keys == 0)
             {
-                this.keyToggle.isOn = true;
+                keyToggle.isOn = true;
             }
         }
 
         public void OnClaimPressed()
         {
             Debug.Log("chest room next action");
-            if (this.rewardWindow != null)
+            if (rewardWindow != null)
             {
-                this.CloseRewardWindow();
+                CloseRewardWindow();
             }
         }
 
@@ -229,31 +229,31 @@ namespace DeadlyRun.UI.Windows.Abstract
         /// </summary>
         public void CloseRewardWindow()
         {
-            var popup = this.rewardWindow;
-            this.rewardWindow = null;
+            var popup = rewardWindow;
+            rewardWindow = null;
             popup.ImageClicked -= RewardWindowOnImageClicked;
             // Scaling, moving and fading all wait for the reward animation to end.
             var animationTime = popup.AnimateRewards();
             popup.transform.DOScale(Vector3.zero, FadeDuration).SetDelay(animationTime);
-            popup.transform.DOMove(this.chestPosition, FadeDuration).SetDelay(animationTime);
-            this.menuFlowController.HideNextButton();
-            DOTween.To(() => this.canvasGroup.alpha, value =>
+            popup.transform.DOMove(chestPosition, FadeDuration).SetDelay(animationTime);
+            menuFlowController.HideNextButton();
+            DOTween.To(() => canvasGroup.alpha, value =>
             {
-                this.canvasGroup.alpha = value;
+                canvasGroup.alpha = value;
             }, 1, FadeDuration).SetDelay(animationTime).OnComplete(() =>
             {
                 popup.GetRewards();
                 popup.Close();
-                this.isGettingReward = false;
-                this.menuFlowController.MenuStateMachine.SetAnimationIsOverTrigger();
-                this.CheckKeys();
+                isGettingReward = false;
+                menuFlowController.MenuStateMachine.SetAnimationIsOverTrigger();
+                CheckKeys();
             });
 
             // Refills right away when the last chest is opened, before the delayed fade-in
             // completes.
-            if (this.activeChests == 0)
+            if (activeChests == 0)
             {
-                this.ActivateChests();
+                ActivateChests();
             }
         }
     }
