@@ -20,7 +20,7 @@ namespace DeadlyRun.UI.Windows
         {
             // Passing false keeps the element's local layout instead of its world position, so the
             // grid can lay it out.
-            element.transform.SetParent(this.grid.transform, false);
+            element.transform.SetParent(grid.transform, false);
             // Only counts up; nothing here lowers the count when an element leaves the grid.
             Count++;
         }

@@ -46,7 +46,7 @@ namespace DeadlyRun.UI.Components.Views
         private void OnClick()
         {
             if (active) {
-                this.ChestClicked(this);
+                ChestClicked(this);
             }
             else {
                 Shake();
@@ -78,7 +78,7 @@ namespace DeadlyRun.UI.Components.Views
 
         public void Init(List<Reward> rewards)
         {
-            this.Rewards = rewards;
+            Rewards = rewards;
         }
 
         public void Shake()

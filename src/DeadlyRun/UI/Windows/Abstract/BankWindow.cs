@@ -58,8 +58,8 @@ namespace DeadlyRun.UI.Windows.Abstract
             }
             // Assumes every cell is as wide as the ad cell; for example index 2 with width 300
             // gives x = -600.
-            float width = this.adItemPrefab.GetComponent<LayoutElement>().minWidth;
-            this.cellsParent.transform.localPosition = new Vector3(-width * index, this.cellsParent.transform.localPosition.y);
+            float width = adItemPrefab.GetComponent<LayoutElement>().minWidth;
+            cellsParent.transform.localPosition = new Vector3(-width * index, cellsParent.transform.localPosition.y);
         }
     }
 }

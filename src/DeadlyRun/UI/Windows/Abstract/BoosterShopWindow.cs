@@ -45,7 +45,7 @@ namespace DeadlyRun.UI.Windows.Abstract
 
         private void ShopItemOnBought(BoosterType boosterType)
         {
-            this.BoosterBought(boosterType);
+            BoosterBought(boosterType);
         }
 
         /// <summary>
@@ -54,13 +54,13 @@ namespace DeadlyRun.UI.Windows.Abstract
         public override void OnEscPressed()
         {
             base.OnEscPressed();
-            this.Close();
+            Close();
         }
 
         public override void OnOutsideClick()
         {
             base.OnOutsideClick();
-            this.Close();
+            Close();
         }
     }
 }

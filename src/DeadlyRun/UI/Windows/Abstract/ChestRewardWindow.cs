@@ -39,16 +39,16 @@ namespace DeadlyRun.UI.Windows.Abstract
             {
                 case RewardType.Teeth:
                 case RewardType.Weapon:
-                    this.bigAmount.SetActive(true);
+                    bigAmount.SetActive(true);
                     break;
 
                 case RewardType.Clothes:
                 case RewardType.Perks:
-                    this.middleAmount.SetActive(true);
+                    middleAmount.SetActive(true);
                     break;
 
                 default:
-                    this.smallAmount.SetActive(true);
+                    smallAmount.SetActive(true);
                     break;
             }
         }

@@ -44,7 +44,7 @@ namespace DeadlyRun.UI.Windows.InventoryWindow
                 // The booster view is attached under this cell and placed second among its
                 // siblings, so it draws above the first child and below the rest.
                 PotionView item = Icons.GetBoosterView(boosterType);
-                item.transform.SetParent(this.transform, false);
+                item.transform.SetParent(transform, false);
                 item.transform.localPosition = boosterIconOffset;
                 // Shown at double size inside the cell.
                 item.transform.localScale = Vector3.one * 2;
@@ -58,7 +58,7 @@ namespace DeadlyRun.UI.Windows.InventoryWindow
 
         public virtual void OnClick()
         {
-            var result = Profile.Wallet.BuyBooster(this.boosterType);
+            var result = Profile.Wallet.BuyBooster(boosterType);
 
             if (result != DeadlyRun.Game.Players.Wallet.BuyResult.Successfull)
             {
@@ -69,11 +69,11 @@ namespace DeadlyRun.UI.Windows.InventoryWindow
 
             // Reads the count back from the inventory instead of adding one, so the label matches
             // the stored amount.
-            this.currentAmount.text = Profile.Inventory.Chest.GetBoosterAmounts(this.boosterType).ToString();
+            currentAmount.text = Profile.Inventory.Chest.GetBoosterAmounts(boosterType).ToString();
             // Completes any running tween first so repeated buys do not stack scale changes.
-            this.currentAmount.transform.DOKill(true);
-            this.currentAmount.transform.DOPunchScale(Vector3.one * 1.5f, 0.3f, 2, 1);
-            this.Bought(this.boosterType);
+            currentAmount.transform.DOKill(true);
+            currentAmount.transform.DOPunchScale(Vector3.one * 1.5f, 0.3f, 2, 1);
+            Bought(boosterType);
         }
 
         /// <summary>

@@ -73,11 +73,11 @@ namespace DeadlyRun.UI.Windows.InventoryWindow
                 int index = shopItem.Size - 1;
                 if (shopItem.Type == ShopItemType.CoinsPackSoft)
                 {
-                    this.softIcons[index].gameObject.SetActive(true);
+                    softIcons[index].gameObject.SetActive(true);
                 }
                 else
                 {
-                    this.hardIcons[index].gameObject.SetActive(true);
+                    hardIcons[index].gameObject.SetActive(true);
                 }
             }
             catch (System.Exception exception)
@@ -90,7 +90,7 @@ namespace DeadlyRun.UI.Windows.InventoryWindow
         public virtual void OnClick()
         {
             // Buys first, then leaves the menu state as if Esc had been pressed.
-            this.shopItem.Buy();
+            shopItem.Buy();
             GameGlobalMonoBehaviour<MenuFlowController>.Instance.MenuStateMachine.OnEscPressed();   
         }
     }

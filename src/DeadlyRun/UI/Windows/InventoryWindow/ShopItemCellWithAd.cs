@@ -31,7 +31,7 @@ namespace DeadlyRun.UI.Windows.InventoryWindow
             // again.
             if (result == ShowResult.Finished)
             {
-                this.shopItem.GiveToPlayer();
+                shopItem.GiveToPlayer();
                 Destroy(gameObject);
             }
 

@@ -27,7 +27,7 @@ namespace DeadlyRun.UI.Windows.Quests
         public void Init(Quest quest, Transform canvas)
         {
             transform.SetParent(canvas,false);
-            this.text.text = Describe(quest, firstHighlightColor, secondHighlightColor);
+            text.text = Describe(quest, firstHighlightColor, secondHighlightColor);
 
             Show();
 
