@@ -26,7 +26,7 @@ namespace DeadlyRun.UI.Windows.Abstract
         public event Action<BoosterType> BoosterBought = a => { };
 
         /// <summary>
-        /// Not used by the code shown here.
+        /// Not used in this class.
         /// </summary>
         private Dictionary<BoosterType, int> deltas = new Dictionary<BoosterType, int>();
         public void Init(List<Tuple<BoosterType, int>> items)
