@@ -95,7 +95,7 @@ namespace DeadlyRun.Game.Items.Weapons
             transform.parent = this.owner.transform;
             transform.localPosition = MouthPosition;
 
-            TobascoFlameParcticle fp = this.GetComponentInChildren<TobascoFlameParcticle>();
+            TobascoFlameParticle fp = this.GetComponentInChildren<TobascoFlameParticle>();
             fp.owner = this.owner;
             // Same set instance, not a copy: hits recorded by the particle are seen here and the
             // reverse.

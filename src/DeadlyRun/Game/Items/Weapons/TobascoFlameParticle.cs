@@ -16,7 +16,7 @@ namespace DeadlyRun.Game.Items.Weapons
     /// Flame particle child of the tobasco weapon; its ignored set is the parent's own set, so one
     /// hit per player covers the whole use.
     /// </summary>
-    public class TobascoFlameParcticle : Weapon, IDamagingWeapon
+    public class TobascoFlameParticle : Weapon, IDamagingWeapon
     {
         #region Private Fields
 
