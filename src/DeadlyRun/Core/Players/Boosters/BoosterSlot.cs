@@ -33,7 +33,7 @@ namespace DeadlyRun.Core.Players.Boosters
 		private BoosterType type;
 		private int amount;
 		private PotionView view;
-		private bool isInfinte;
+		private bool isInfinite;
 
 		public List<Effect> Effects { get; private set; }
 

@@ -265,7 +265,7 @@ namespace DeadlyRun.Game.Items.Weapons
       /// Turns towards the target by at most maxAngleDeltaPerSecond per second. Example: at 15
       /// degrees/s and 60 fps each frame may turn 0.25 degrees.
       /// </summary>
-      private void MoveConstrained(ref Vector3 prevPostion, ref float currentAngle, Vector3 targetPosition)
+      private void MoveConstrained(ref Vector3 prevPosition, ref float currentAngle, Vector3 targetPosition)
       {
          var position = transform.position;
          var vectorToTarget = targetPosition - position;
@@ -293,7 +293,7 @@ namespace DeadlyRun.Game.Items.Weapons
             -(Mathf.Tan(Mathf.Deg2Rad * clampedAngle)));
          currentAngle = clampedAngle;
 
-         prevPostion = transform.position;
+         prevPosition = transform.position;
          transform.rotation = Quaternion.AngleAxis(clampedAngle - 180, Vector3.forward);
 
          transform.Translate(vector.normalized * flyingSpeed * Time.deltaTime, Space.World);

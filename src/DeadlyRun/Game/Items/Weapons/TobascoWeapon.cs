@@ -134,13 +134,13 @@ namespace DeadlyRun.Game.Items.Weapons
         {
             var t = Time.time;
             var distance = 0f;
-            var sing = 1;
+            var sign = 1;
 
             // Rotation is rebuilt from identity each step, so the angle is exactly distance
             // degrees around forward.
             while (Time.time - t < player.Values.Get(PlayerParam.TobascoDuration) && this.active)
             {
-                distance += AppConfig.GameConfig.TobascoRotationSpeed * sing;
+                distance += AppConfig.GameConfig.TobascoRotationSpeed * sign;
 
                 this.GetComponent<Transform>().rotation = Quaternion.identity;
                 this.GetComponent<Transform>().Rotate(Vector3.forward, distance);
@@ -148,7 +148,7 @@ namespace DeadlyRun.Game.Items.Weapons
                 // 30 it swings between about -30 and 30 degrees.
                 if (Mathf.Abs(distance) >= AppConfig.GameConfig.TobascoSpreadAngle)
                 {
-                    sing *= -1;
+                    sign *= -1;
                 }
 
                 yield return new WaitForFixedUpdate();
