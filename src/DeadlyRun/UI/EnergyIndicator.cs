@@ -45,7 +45,7 @@ namespace DeadlyRun.UI
 
 			timer.Elapsed += energy.OnTimer;
 			energy.AmountChanged += UpdateCount;
-			energy.AnimateMinunsOne += AnimateMinusOne;
+			energy.AnimateMinusOne += AnimateMinusOne;
 
 			energy.TimerStartRequested += StartTimer;
 			// The timer runs only while energy is below full; its text is updated only when energy
@@ -65,7 +65,7 @@ namespace DeadlyRun.UI
 				timer.Elapsed -= energy.OnTimer;
 				energy.AmountChanged -= UpdateCount;
 				energy.TimerStartRequested -= StartTimer;
-				energy.AnimateMinunsOne -= AnimateMinusOne;
+				energy.AnimateMinusOne -= AnimateMinusOne;
 			}
 		}
 

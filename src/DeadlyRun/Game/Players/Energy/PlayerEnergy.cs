@@ -33,7 +33,7 @@ namespace DeadlyRun.Game.Players.Energy
 
         public event Action<int> AmountChanged = delegate { };
         public event Action<TimeSpan, bool> TimerStartRequested = delegate { };
-        public event Action AnimateMinunsOne = delegate { };
+        public event Action AnimateMinusOne = delegate { };
 
         private PlayerEnergy(EnergySave save)
         {
@@ -111,7 +111,7 @@ namespace DeadlyRun.Game.Players.Energy
 
         public void AnimateEnergyMinusOne()
         {
-            AnimateMinunsOne();
+            AnimateMinusOne();
         }
 
         public void FullRestore(EnergySource source, bool notify)
