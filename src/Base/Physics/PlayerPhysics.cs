@@ -328,7 +328,7 @@ namespace Base.Physics
             if (leftRightCollision)
             {
                 leftRightCollision.OnTriggerEnter += LeftRightCollisionOnOnTriggerEnter;
-                leftRightCollision.OnTrigerExit += LeftRightCollisionOnOnTrigerExit;
+                leftRightCollision.OnTriggerExit += LeftRightCollisionOnOnTrigerExit;
                 leftRightCollision.OnTriggerStay += LeftRightCollisionOnOnTriggerStay;
 
                 leftRightCollider = leftRightCollision.GetComponent<Collider2D>();

@@ -7,7 +7,7 @@ namespace DeadlyRun.Game.Players {
     /// </summary>
     public class FullBodyCollision : MonoBehaviour {
         public event Action<Collider2D> OnTriggerEnter;
-        public event Action<Collider2D> OnTrigerExit;
+        public event Action<Collider2D> OnTriggerExit;
         /// <summary>
         /// Stay starts with an empty handler, so it is raised without a null check, unlike Enter
         /// and Exit.
@@ -23,8 +23,8 @@ namespace DeadlyRun.Game.Players {
         }
 
         private void OnTriggerExit2D(Collider2D otherCollider) {
-            if (OnTrigerExit != null) {
-                OnTrigerExit(otherCollider);
+            if (OnTriggerExit != null) {
+                OnTriggerExit(otherCollider);
             }
         }
 
