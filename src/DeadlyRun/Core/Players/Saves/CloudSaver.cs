@@ -14,7 +14,7 @@ namespace DeadlyRun.Core.Players.Saves
             ServerInterface.Save(arg.Type.ToKey (), arg, timestamp, Profile.Data.Guid);
         }
 
-        public void SaveImmediatly(string key, ISaveable arg)
+        public void SaveImmediately(string key, ISaveable arg)
         {
             
         }
