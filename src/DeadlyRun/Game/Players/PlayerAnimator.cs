@@ -26,7 +26,7 @@ namespace DeadlyRun.Game.Players
         public const string EatAnimationTrigger = "eat";
         public const string ThrowBackAnimationTrigger = "throw_back";
         public const string FinishAnimationTrigger = "finish";
-        public const string FinishAnimationTypeValName = "placeOnFinish";
+        public const string FinishAnimationTypeVarName = "placeOnFinish";
         public const int WinAnimationsCount = 3;
         public const int LoseAnimationsCount = 3;
         public const string WinAnimationTypeVarName = "finishWinType";
@@ -182,7 +182,7 @@ namespace DeadlyRun.Game.Players
         public void Finish(int place)
         {
             SetTrigger(FinishAnimationTrigger);
-            Animator.SetInteger(FinishAnimationTypeValName, place);
+            Animator.SetInteger(FinishAnimationTypeVarName, place);
             if (place <= 1)
             {
                 var type = Random.Range(0, WinAnimationsCount);
