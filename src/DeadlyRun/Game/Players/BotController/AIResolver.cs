@@ -31,7 +31,7 @@ namespace DeadlyRun.Game.Players.BotController
         private int obstacleLayer;
 
         private bool needJump = false;
-        private bool tutorialComplete;
+        private bool tutorialIncomplete;
         
         [UsedImplicitly]
         private void Awake()
@@ -41,7 +41,7 @@ namespace DeadlyRun.Game.Players.BotController
             config = AppConfig.BotConfig;
             // Holds the negation of TutorialCompleted, so it is true while the tutorial is still
             // unfinished.
-            tutorialComplete = !Core.Players.Profile.Tutorial.TutorialCompleted;
+            tutorialIncomplete = !Core.Players.Profile.Tutorial.TutorialCompleted;
         }
 
         /// <summary>
@@ -186,7 +186,7 @@ namespace DeadlyRun.Game.Players.BotController
         /// </summary>
         private float Hardness()
         {
-            if (tutorialComplete)
+            if (tutorialIncomplete)
             {
                 return 0.005f;
             }
