@@ -387,11 +387,11 @@ namespace DeadlyRun.Game.Players {
 		/// <summary>
 		/// PlayerJumped fires even when neither a normal nor a double jump was possible.
 		/// </summary>
-		public virtual void MakeJump(bool noDouble)
+		public virtual void MakeJump(bool canDouble)
 		{
 			if (PlayerPhysics.CanJump)
 			{
-				PlayerPhysics.MakeJump(noDouble);
+				PlayerPhysics.MakeJump(canDouble);
 				GetComponent<PlayerSounds>().PlayLand();
 			}
 			else if (PlayerPhysics.CanDoubleJump)
