@@ -132,7 +132,7 @@ namespace DeadlyRun.Core.Players
             // Data is still in memory after DeleteAll, so saving it here keeps the same profile
             // data, guid included.
             Data.Save();
-            PlayerPrefs.SetInt("version", 31);
+            PlayerPrefs.SetInt(LocalSaver.VersionKey, LocalSaver.SavesVersion);
             // The menu controller, this profile and the runtime config are destroyed before the
             // Loading scene is loaded.
             DOVirtual.DelayedCall(0.1f, () =>
