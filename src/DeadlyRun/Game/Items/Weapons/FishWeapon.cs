@@ -141,7 +141,7 @@ namespace DeadlyRun.Game.Items.Weapons
                 isFlyingBack = true;
             // Speed is fixed at launch: 10 plus the owner's current horizontal speed, e.g. owner
             // at 6 gives 16 units/s.
-            var moveSpeed = 10f + owner.CurrentHorizontalSpeed;
+            var moveSpeed = Speed + owner.CurrentHorizontalSpeed;
             var currentMovingTime = 0.0f;
             var totalMovingTime = Vector3.Distance(from, followTarget.position) / moveSpeed;
             do
