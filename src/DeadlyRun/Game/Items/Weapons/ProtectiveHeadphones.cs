@@ -70,11 +70,7 @@ namespace DeadlyRun.Game.Items.Weapons
 
       public override void ForceFinish(bool causedByFall)
       {
-         if (
-             !(bool)this ||
-             (bool)this && (bool)gameObject == false ||
-             !owner
-             )
+         if (!this || !gameObject || !owner)
          {
             return;
          }
