@@ -94,7 +94,7 @@ namespace DeadlyRun.Game.Players
             // already there.
             if (grade > 0 && !currentTrail)
             {
-                var obj = (GameObject) Instantiate(trailPrefab, Vector3.zero, Quaternion.identity);
+                var obj = Instantiate(trailPrefab, Vector3.zero, Quaternion.identity);
                 currentTrail = obj.transform;
                 currentTrail.parent = trailParent;
                 currentTrail.localPosition = Vector3.zero;

@@ -35,7 +35,7 @@ namespace DeadlyRun.Game.Players
             {
                 // Each read clones the head joint at the origin, so every access creates a new
                 // object the caller must destroy.
-                var go = Instantiate(headJoint, Vector3.zero, headJoint.transform.rotation) as GameObject;
+                var go = Instantiate(headJoint, Vector3.zero, headJoint.transform.rotation);
                 var renderers = go.GetComponentsInChildren<SpriteRenderer>();
                 foreach (var it in renderers)
                 {

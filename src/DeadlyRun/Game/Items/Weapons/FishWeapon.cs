@@ -195,7 +195,7 @@ namespace DeadlyRun.Game.Items.Weapons
                 BecameNotDangerous();
                 StopAllCoroutines();
                 GetComponent<Collider2D>().enabled = false;
-                var splash = Instantiate(SplashPrefab, followTarget.position, Quaternion.identity) as GameObject;
+                var splash = Instantiate(SplashPrefab, followTarget.position, Quaternion.identity);
                 // Exit offset of 20 units along the flight direction and 20 down, drawn as a
                 // curved path at speed 7.
                 var targetPosition = new Vector3((isFlyingBack ? -1 : 1) * 20, -20, 0);
