@@ -34,9 +34,8 @@ namespace DeadlyRun.Core.Players.Saves
                 return ts;
         }
 
-        public static async Task<T> TryLoadFromCloud<T>(object typ) where T : class, ISaveable<T>, new()
+        public static async Task<T> TryLoadFromCloud<T>(SaveType type) where T : class, ISaveable<T>, new()
         {
-            var type = (SaveType) typ;
             var key = type.ToKey();
             var local = LoadLocal<T>(type);
 
