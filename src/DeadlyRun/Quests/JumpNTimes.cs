@@ -40,8 +40,7 @@ namespace DeadlyRun.Quests
 
         public static Quest GetRandom(int tier)
         {
-            var quest = new JumpNTimes(tier);
-            return quest;
+            return new JumpNTimes(tier);
         }
 
         public JumpNTimes(int tier) : base(tier)

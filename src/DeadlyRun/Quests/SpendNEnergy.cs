@@ -29,8 +29,7 @@ namespace DeadlyRun.Quests {
 		}
 
 		public static Quest GetRandom(int tier) {
-			var q = new SpendNEnergy(tier);
-			return q;
+			return new SpendNEnergy(tier);
 		}
 
 		public SpendNEnergy(int tier) : base(tier) { }

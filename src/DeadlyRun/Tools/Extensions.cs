@@ -54,8 +54,7 @@ namespace DeadlyRun.Tools
         /// </summary>
         public static IDictionary AsDictionary(this Facebook.Unity.IGraphResult graphResult)
         {
-            var asDictionary = Facebook.MiniJSON.Json.Deserialize(graphResult.RawResult) as IDictionary;
-            return asDictionary;
+            return Facebook.MiniJSON.Json.Deserialize(graphResult.RawResult) as IDictionary;
         }
         
         public static T RandomElement<T>(this T[] array)

@@ -64,8 +64,7 @@ namespace DeadlyRun.Core.Players.Boosters
         {
             // A type already in the chest can stack even when all Capacity entries are used. Only
             // a new type needs a free entry.
-            var hasBooster = Boosters.Count < Capacity || Boosters.Any(pair => pair.First == type);
-            return hasBooster;
+            return Boosters.Count < Capacity || Boosters.Any(pair => pair.First == type);
         }
 
         /// <summary>

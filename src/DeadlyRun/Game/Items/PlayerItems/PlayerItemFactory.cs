@@ -76,14 +76,12 @@ namespace DeadlyRun.Game.Items.PlayerItems
         private static T CreateItem<T>(string name) where T : PlayerItem
         {
             GameObject obj = new GameObject(name);
-            var item = obj.AddComponent<T>();
-            return item;
+            return obj.AddComponent<T>();
         }
 
         private static T CreateNetworkItem<T>() where T : PlayerItem
         {
-            var item = PrefabFactory.CreateNetworkInstance<T>(Vector3.zero, Quaternion.identity);
-            return item;
+            return PrefabFactory.CreateNetworkInstance<T>(Vector3.zero, Quaternion.identity);
         }
     }
 }

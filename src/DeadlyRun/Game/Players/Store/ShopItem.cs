@@ -46,8 +46,7 @@ namespace DeadlyRun.Game.Players.Store
         {
             get
             {
-                string name = StoreName;
-                return name;
+                return StoreName;
             }
         }
 
