@@ -2,7 +2,7 @@ namespace DeadlyRun.Game.Players.Wallet
 {
     public enum BuyResult
     {
-        Successfull,
+        Successful,
         NotEnoughMoney
     }
 }

@@ -131,7 +131,7 @@ namespace DeadlyRun.Game.Players.Wallet
                 
             }
 
-            return BuyResult.Successfull;
+            return BuyResult.Successful;
         }
 
         public BuyResult BuyArenaTicket()

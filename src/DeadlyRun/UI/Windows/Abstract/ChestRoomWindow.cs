@@ -111,7 +111,7 @@ namespace DeadlyRun.UI.Windows.Abstract
         [UsedImplicitly]
         public void OnBuyClicked()
         {
-            if (Profile.Wallet.BuyKeys() == BuyResult.Successfull)
+            if (Profile.Wallet.BuyKeys() == BuyResult.Successful)
             {
                 this.keyToggle.isOn = false;
             }

@@ -83,7 +83,7 @@ namespace DeadlyRun.UI.Windows.Abstract
             if (!cloth.Model.IsPurchased)
             {
                 // Not enough money leaves the cloth as it is; the wallet opens the bank.
-                if (Profile.Wallet.BuyCloth(cloth.id) != BuyResult.Successfull)
+                if (Profile.Wallet.BuyCloth(cloth.id) != BuyResult.Successful)
                 {
                     return;
                 }

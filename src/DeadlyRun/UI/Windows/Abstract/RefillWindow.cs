@@ -15,7 +15,7 @@ namespace DeadlyRun.UI.Windows.Abstract
         [UsedImplicitly]
         public void OnRefillClicked()
         {
-            if (Profile.Wallet.BuyFullCharge() == BuyResult.Successfull)
+            if (Profile.Wallet.BuyFullCharge() == BuyResult.Successful)
             {
                 OnEscPressed();
             }

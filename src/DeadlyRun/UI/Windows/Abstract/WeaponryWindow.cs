@@ -170,7 +170,7 @@ namespace DeadlyRun.UI.Windows.Abstract
                 MakeReroll();
                 res = true;
             }
-            else if (Profile.Wallet.BuyReroll() == Wallet.BuyResult.Successfull)
+            else if (Profile.Wallet.BuyReroll() == Wallet.BuyResult.Successful)
             {
                 MakeReroll();
                 res = true;

@@ -60,9 +60,9 @@ namespace DeadlyRun.UI.Windows.InventoryWindow
         {
             var result = Profile.Wallet.BuyBooster(this.boosterType);
 
-            if (result != DeadlyRun.Game.Players.Wallet.BuyResult.Successfull)
+            if (result != DeadlyRun.Game.Players.Wallet.BuyResult.Successful)
             {
-                // Any result other than Successfull leaves the display unchanged and raises no
+                // Any result other than Successful leaves the display unchanged and raises no
                 // event.
                 return;
             }
