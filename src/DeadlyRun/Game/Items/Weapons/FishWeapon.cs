@@ -141,7 +141,7 @@ namespace DeadlyRun.Game.Items.Weapons
                 isFlyingBack = true;
             // Speed is fixed at launch: 10 plus the owner's current horizontal speed, e.g. owner
             // at 6 gives 16 units/s.
-            var moveSpeed = 10f + owner.CurrentHorizontalSpeed;
+            var moveSpeed = Speed + owner.CurrentHorizontalSpeed;
             var currentMovingTime = 0.0f;
             var totalMovingTime = Vector3.Distance(from, followTarget.position) / moveSpeed;
             do
@@ -195,7 +195,7 @@ namespace DeadlyRun.Game.Items.Weapons
                 BecameNotDangerous();
                 StopAllCoroutines();
                 GetComponent<Collider2D>().enabled = false;
-                var splash = Instantiate(SplashPrefab, followTarget.position, Quaternion.identity) as GameObject;
+                var splash = Instantiate(SplashPrefab, followTarget.position, Quaternion.identity);
                 // Exit offset of 20 units along the flight direction and 20 down, drawn as a
                 // curved path at speed 7.
                 var targetPosition = new Vector3((isFlyingBack ? -1 : 1) * 20, -20, 0);
