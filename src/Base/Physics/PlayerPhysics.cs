@@ -327,7 +327,7 @@ namespace Base.Physics
             if (leftRightCollision)
             {
                 leftRightCollision.OnTriggerEnter += LeftRightCollisionOnOnTriggerEnter;
-                leftRightCollision.OnTriggerExit += LeftRightCollisionOnOnTrigerExit;
+                leftRightCollision.OnTriggerExit += LeftRightCollisionOnOnTriggerExit;
                 leftRightCollision.OnTriggerStay += LeftRightCollisionOnOnTriggerStay;
 
                 leftRightCollider = leftRightCollision.GetComponent<Collider2D>();
@@ -352,7 +352,7 @@ namespace Base.Physics
             }
         }
 
-        private void LeftRightCollisionOnOnTrigerExit(Collider2D otherCollider)
+        private void LeftRightCollisionOnOnTriggerExit(Collider2D otherCollider)
         {
             if (otherCollider == walkIntoCollider)
             {
