@@ -24,7 +24,7 @@ namespace DeadlyRun.Weapons
         /// <summary>
         /// Two slots to start with, a third from level 3 and a fourth from level 6.
         /// </summary>
-        public int GetAvailableSlosts(int level)
+        public int GetAvailableSlots(int level)
         {
             if (level >= 6)
                 return 4;

@@ -17,7 +17,7 @@ namespace DeadlyRun.UI.Game
 			return RewardHelper.CreateRewardForRaceComplete(level, place, Analytics.RaceType.Multi);
 		}
 
-		public int WeaponSlots => Profile.Weaponry.GetAvailableSlosts(Profile.Level.Level);
+		public int WeaponSlots => Profile.Weaponry.GetAvailableSlots(Profile.Level.Level);
 		public Analytics.RaceType RaceType => Analytics.RaceType.Multi;
 		public Price TicketPrice => new Price(CurrencyType.Energy, 1);
 		public bool ShouldTrackQuests => true;
