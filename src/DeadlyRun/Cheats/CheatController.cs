@@ -4,6 +4,7 @@ using DeadlyRun.Menu.Controllers;
 using DG.Tweening;
 using JetBrains.Annotations;
 using DeadlyRun.Core.Players;
+using DeadlyRun.Core.Players.Saves;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Wallet = DeadlyRun.Game.Players.Wallet;
@@ -35,7 +36,7 @@ namespace DeadlyRun.Cheats
 			PlayerPrefs.DeleteAll();
 			// Writing the version key after the wipe sets the stored profile version before
 			// anything reads it again.
-			PlayerPrefs.SetInt ("version", 31);
+			PlayerPrefs.SetInt (LocalSaver.VersionKey, LocalSaver.SavesVersion);
 			Profile.Tutorial.SkipTutorialRace ();
 			// The short delay lets the tutorial-skip state settle before the globals holding it
 			// are destroyed and the scene reloads.
