@@ -242,8 +242,8 @@ namespace DeadlyRun.Data
         public static int GetRewardForArenaPlace(int i)
         {
             // i is a 1-based place from 1 to 4.
-            float[] coeficients = {1.75f, 1.25f, 0.7f, 0.1f};
-            return (int)(coeficients[i - 1] * ArenaTicketCost);
+            float[] coefficients = {1.75f, 1.25f, 0.7f, 0.1f};
+            return (int)(coefficients[i - 1] * ArenaTicketCost);
         }
         /// <summary>
         /// These match GetRewardForArenaPlace for a ticket cost of 1000; every place past 3 gets
