@@ -239,11 +239,11 @@ namespace DeadlyRun.Data
             get { return 1000; }
         }
         
-        public static int GetRewardForArenaPlace(int i)
+        public static int GetRewardForArenaPlace(int place)
         {
-            // i is a 1-based place from 1 to 4.
+            // place is 1-based, from 1 to 4.
             float[] coefficients = {1.75f, 1.25f, 0.7f, 0.1f};
-            return (int)(coefficients[i - 1] * ArenaTicketCost);
+            return (int)(coefficients[place - 1] * ArenaTicketCost);
         }
         /// <summary>
         /// These match GetRewardForArenaPlace for a ticket cost of 1000; every place past 3 gets
