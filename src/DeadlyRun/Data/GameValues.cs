@@ -61,7 +61,7 @@ namespace DeadlyRun.Data
         private static int RacesToCompleteLevel(int level, int place)
         {
             // Races needed to level up at a given finishing place, rounded up.
-            return Mathf.CeilToInt((float)ExpToNextLevel(level) / (float)ExpRewardPerPlace(level, place));
+            return Mathf.CeilToInt((float)ExpToNextLevel(level) / ExpRewardPerPlace(level, place));
         }
 
         /// <summary>
