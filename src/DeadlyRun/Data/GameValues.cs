@@ -111,8 +111,7 @@ namespace DeadlyRun.Data
         public static int FullChargeCost()
         {
             PlayerEnergy energy = Profile.Energy;
-            int left = energy.Slots - energy.Points;
-            return left;
+            return energy.Slots - energy.Points;
         }
 
         public static int PremPLev()
