@@ -187,12 +187,12 @@ namespace DeadlyRun.Data
         /// </summary>
         private static int MFloorN(float m, int n)
         {
-            return Mathf.FloorToInt((m / n)) * n;
+            return Mathf.FloorToInt(m / n) * n;
         }
 
         private static int MCeilN(float m, int n)
         {
-            return Mathf.CeilToInt((m / n)) * n;
+            return Mathf.CeilToInt(m / n) * n;
         }
 
         public static int CFQ(int tier)
